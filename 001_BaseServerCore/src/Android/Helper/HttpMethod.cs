@@ -1,0 +1,9 @@
+namespace BaseServer.Core.Android.Helper
+{
+    internal enum HttpMethod
+    {
+        GET = 0,
+        POST = 1,
+        PUT = 2,
+    }
+}

@@ -1,0 +1,15 @@
+using SharedClasses.DependencyResolver;
+
+namespace BaseServer.Core.TL.Helper
+{
+    public interface IRSACryptor : IDependencyService
+    {
+        byte[] GetRSAPublicKey();
+        byte[] GetRSAPrivateKey();
+        void GenerateKeyPair();
+        void InitForEncryptionFromX509SubjectPublicKeyInfo(byte[] x509SubjectPublicKeyInfo);
+        void InitForDecryprion(byte[] privateKeyData);
+        byte[] Encrypt(byte[] plaintext);
+        byte[] Decrypt(byte[] plaintext);
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace BaseServer.TransportObjects.System
+{
+    [ProtoContract]
+    public class ApplicationVersionRequest : BaseSystemObject
+    {
+        public ApplicationVersionRequest() {}
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Components.Favorites
+{
+	internal class Favorite
+	{
+		public Favorite()
+		{
+
+		}
+		public String ID { get; set; }
+		public Guid UserID { get; set; }
+	}
+}

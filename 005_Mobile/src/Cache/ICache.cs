@@ -1,0 +1,8 @@
+namespace Mobile.Cache
+{
+    interface ICache
+    {
+        byte[] GetEntry(string key);
+        void SetEntry(string key, byte[] data);
+    }
+}

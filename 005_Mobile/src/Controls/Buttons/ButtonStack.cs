@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Mobile.Controls.Buttons;
+using Mobile.Extensions;
+using Mobile.MobileDependencyServices;
+using SharedClasses;
+using Xamarin.Forms;
+
+namespace Mobile.Controls.Buttons
+{
+    internal class ButtonStack : ContentView
+    {
+        static IMetrics metrics = DependencyResolver.Resolver.Resolve<IMetrics>();
+
+        readonly StackLayout stackLayout = new StackLayout()
+        {
+            Padding = metrics.ViewStackPadding,
+            Spacing = metrics.DefaultSpacing
+        };
+
+        internal ButtonStack()
+        {
+            Content = stackLayout;
+        }
+
+        internal async Task AddEntriesAsync(IEnumerable<ButtonStackEntry> entries)
+        {
+            foreach (ButtonStackEntry entry in entries)
+            {
+                IconButton button = new IconButton(entry.TextColor) { Text = entry.Text, BackgroundColor = entry.Color, Command = entry.Command };
+                var source = await entry.ImagePath.GetImageSourceAsync(flags: GetImageSourceFlags.IsResxName);
+                button.Image = (source as FileImageSource).File;
+                stackLayout.Children.Add(button.View);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Mobile.Controls.CustomWebView
+{
+    using MobileInterfaces;
+
+    class CustomWebViewStringSource : ICustomWebViewSource
+    {
+        public CustomWebViewStringSource()
+        {
+        }
+
+        public string Html { get; set; }
+    }
+}

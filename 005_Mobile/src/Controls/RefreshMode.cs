@@ -1,0 +1,9 @@
+namespace Mobile.Controls
+{
+    enum RefreshMode
+    {
+        Never,
+        Once,
+        Regularly
+    }
+}

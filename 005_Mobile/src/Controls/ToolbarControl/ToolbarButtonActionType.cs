@@ -1,0 +1,9 @@
+namespace Mobile.Controls.ToolbarControl
+{
+    public enum ToolbarButtonActionType
+    {
+        ActiveWhenSelectionActive,
+        InactiveWhenSelectionActive,
+        AlwaysActive
+    }
+}

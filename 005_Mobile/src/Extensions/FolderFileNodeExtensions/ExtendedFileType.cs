@@ -1,0 +1,14 @@
+namespace Mobile.Extensions.FolderFileNodeExtensions
+{
+    enum ExtendedFileType
+    {
+        ImageFile,
+        MSWordFile,
+        VideoFile,
+        MSPowerPoint,
+        PDF,
+        AudioFile,
+        MSExcel,
+        UnknownFileNodeType
+    }
+}

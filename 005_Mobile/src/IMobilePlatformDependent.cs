@@ -1,0 +1,11 @@
+using Mobile.Cache;
+using Mobile.ImageLoader;
+
+namespace Mobile
+{
+    interface IMobilePlatformDependent
+    {
+        ICache CreateMemoryCache();
+        IResourceLoader CreateResourceLoader(CombinedMemAndDiskCache memDiskCache);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Mobile.Interfaces
+{
+    static class BaseUrlWebViewProperties
+    {
+        internal const string OnFinishedLoadingProperty = "OnFinishedLoading";
+        internal const string SourceProperty = "Source";
+        internal const string BackgroundColorProperty = "BackgroundColor";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.Interfaces
+{
+    static class ButtonProperties
+    {
+        internal const string IsEnabledProperty = "IsEnabled";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.Interfaces
+{
+    static class EmailListItemProperties
+    {
+        internal const string EmailProperty = "Email";
+    }
+}

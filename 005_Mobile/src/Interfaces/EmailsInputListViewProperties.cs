@@ -1,0 +1,7 @@
+namespace Mobile.Interfaces
+{
+    static class EmailsInputListViewProperties
+    {
+        internal const string HasValidEntryProperty = "HasValidEntry";
+    }
+}

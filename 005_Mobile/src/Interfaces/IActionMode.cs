@@ -1,0 +1,10 @@
+using System;
+
+namespace Mobile.Interfaces
+{
+    interface IActionMode
+    {
+        void Stop();
+        void SetTitle(String title);
+    }
+}

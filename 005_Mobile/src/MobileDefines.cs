@@ -1,0 +1,11 @@
+using System;
+
+namespace Mobile
+{
+    static class MobileDefines
+    {
+
+        internal const String SupportEmail = "support@mail.example";
+
+    }
+}

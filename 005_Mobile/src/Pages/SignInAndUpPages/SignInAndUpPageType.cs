@@ -1,0 +1,12 @@
+/*
+ * Names the three sign-in pages: login, registration and Google login.
+ */
+namespace Mobile.Pages.SignInAndUpPages
+{
+    internal enum SignInAndUpPageType
+    {
+        Login,
+        RegisterUser,
+        GoogleLogin
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace SharedClasses.RestTransportObjects
+{
+    [Serializable]
+    [System.Runtime.Serialization.DataContract]
+    public abstract class BaseRootRequest
+    {
+        protected BaseRootRequest()
+        {
+        }
+    }
+}

@@ -726,43 +726,43 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
 
     BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty field1enum = field1;
 
-    if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Unknown)
+    if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureDateTaken)
     {
       ProtoWriter.WriteInt32 (0, writer);
     }
 
     else
-      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Size)
+      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureOrientation)
     {
       ProtoWriter.WriteInt32 (1, writer);
     }
 
     else
-      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationTimeUtc)
+      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsCamerarollImage)
     {
       ProtoWriter.WriteInt32 (2, writer);
     }
 
     else
-      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.ModificationTimeUtc)
+      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PreviewPictureIDs)
     {
       ProtoWriter.WriteInt32 (3, writer);
     }
 
     else
-      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Name)
+      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFavorite)
     {
       ProtoWriter.WriteInt32 (10, writer);
     }
 
     else
-      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Path)
+      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.FavoriteLinkID)
     {
       ProtoWriter.WriteInt32 (11, writer);
     }
 
     else
-      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFolder)
+      if (field1enum == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationDate)
     {
       ProtoWriter.WriteInt32 (20, writer);
     }
@@ -803,43 +803,43 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
 
         if (field1Int == 0)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Unknown;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureDateTaken;
         }
 
         else
           if (field1Int == 1)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Size;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureOrientation;
         }
 
         else
           if (field1Int == 2)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationTimeUtc;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsCamerarollImage;
         }
 
         else
           if (field1Int == 3)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.ModificationTimeUtc;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PreviewPictureIDs;
         }
 
         else
           if (field1Int == 10)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Name;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFavorite;
         }
 
         else
           if (field1Int == 11)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Path;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.FavoriteLinkID;
         }
 
         else
           if (field1Int == 20)
         {
-          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFolder;
+          field1 = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationDate;
         }
 
         else
@@ -1061,43 +1061,43 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
 
     BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty enumValue = obj;
 
-    if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Unknown)
+    if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureDateTaken)
     {
       ProtoWriter.WriteInt32 (0, writer);
     }
 
     else
-      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Size)
+      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureOrientation)
     {
       ProtoWriter.WriteInt32 (1, writer);
     }
 
     else
-      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationTimeUtc)
+      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsCamerarollImage)
     {
       ProtoWriter.WriteInt32 (2, writer);
     }
 
     else
-      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.ModificationTimeUtc)
+      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PreviewPictureIDs)
     {
       ProtoWriter.WriteInt32 (3, writer);
     }
 
     else
-      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Name)
+      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFavorite)
     {
       ProtoWriter.WriteInt32 (10, writer);
     }
 
     else
-      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Path)
+      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.FavoriteLinkID)
     {
       ProtoWriter.WriteInt32 (11, writer);
     }
 
     else
-      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFolder)
+      if (enumValue == BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationDate)
     {
       ProtoWriter.WriteInt32 (20, writer);
     }
@@ -1119,43 +1119,43 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
 
     if (num == 0)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Unknown;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureDateTaken;
     }
 
     else
       if (num == 1)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Size;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PictureOrientation;
     }
 
     else
       if (num == 2)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationTimeUtc;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsCamerarollImage;
     }
 
     else
       if (num == 3)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.ModificationTimeUtc;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.PreviewPictureIDs;
     }
 
     else
       if (num == 10)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Name;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFavorite;
     }
 
     else
       if (num == 11)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.Path;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.FavoriteLinkID;
     }
 
     else
       if (num == 20)
     {
-      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.IsFolder;
+      toReturn = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileProperty.CreationDate;
     }
 
     else

@@ -41,7 +41,7 @@ public sealed partial class TransportObjectsSerializer : TypeModel
 	/// raises InvalidCastException. A null value under a KeyValuePair key such as 73 or 80 throws
 	/// when it is unboxed, because this side has no null guard.
 	/// </summary>
-	protected internal override void Serialize(int ptr, object value, ProtoWriter dest)
+	protected override void Serialize(int ptr, object value, ProtoWriter dest)
 	{
 		// A key outside 0 to 82 matches no case, so the method returns without writing anything
 		// and without raising an error.
@@ -312,7 +312,7 @@ public sealed partial class TransportObjectsSerializer : TypeModel
 	/// through unchanged. Keys 68, 73 to 80 and 82 instead route through the helpers below, which
 	/// turn null into default(T).
 	/// </summary>
-	protected internal override object Deserialize(int ptr, object value, ProtoReader source)
+	protected override object Deserialize(int ptr, object value, ProtoReader source)
 	{
 		// This switch must list the same key for the same type as the switch in Serialize.
 		switch (ptr)

@@ -493,13 +493,13 @@ namespace BaseServer.TransportObjects.FilesFolders
         /// Treats the first non-empty slash-separated segment as the instance GUID. Because empty
         /// entries are removed, "/{guid}/x" and "{guid}/x" both yield the GUID.
         /// </summary>
-        public static System.Guid InstanceIDFromNodePath( string nodePath )
+        public static global::System.Guid InstanceIDFromNodePath( string nodePath )
         {
             // Null or empty input returns Guid.Empty, the same value returned for every other
             // failure, so callers test against Guid.Empty.
             if( string.IsNullOrEmpty(nodePath) == true )
             {
-                return (System.Guid.Empty);
+                return (global::System.Guid.Empty);
             }   // if( string.IsNullOrEmpty(nodePath) == true )
 
             string[]    nodeSplit = nodePath.Split(new char[] { '/' },
@@ -509,7 +509,7 @@ namespace BaseServer.TransportObjects.FilesFolders
             // with Guid.Empty.
             if (nodeSplit.Length >= 1)
             {
-                System.Guid instanceID;
+                global::System.Guid instanceID;
 
                 // Only the first segment is tried, so a path whose first segment is not a GUID,
                 // such as a bare folder name, returns Guid.Empty even if a later segment would
@@ -521,12 +521,12 @@ namespace BaseServer.TransportObjects.FilesFolders
                 }   // if (Guid.TryParse(nodeSplit[0],
                     else
                     {
-                        return (System.Guid.Empty);
+                        return (global::System.Guid.Empty);
                     }// if (Guid.TryParse(nodeSplit[0],
             }   // if (nodeSplit.Length >= 1)
             else
             {
-                return (System.Guid.Empty);
+                return (global::System.Guid.Empty);
             }   // if (nodeSplit.Length >= 1)
         }   // END     public static System.Guid InstanceIDFromNodePath( string nodePath )
         #endregion // Instance ID

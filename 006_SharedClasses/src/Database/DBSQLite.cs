@@ -10,7 +10,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
-using Mono.Data.Sqlite;
+using Microsoft.Data.Sqlite;
 
 namespace SharedClasses.Database
 {
@@ -39,7 +39,7 @@ namespace SharedClasses.Database
 		{
 			// The path is wrapped in double quotes, so a path containing spaces or semicolons
 			// stays one value.
-			string s = "Data Source=\"" + DatabaseName + "\"; Version=3";
+			string s = "Data Source=\"" + DatabaseName + "\"";
 			return s;
 		}
 

@@ -21,7 +21,7 @@ namespace SharedClasses.Router
             rijndaelCFB.KeySize = 128;
             rijndaelCFB.Mode = CipherMode.CFB;
             rijndaelCFB.FeedbackSize = 128;
-            rijndaelCFB.Padding = PaddingMode.PKCS7;
+            rijndaelCFB.Padding = PaddingMode.None;
             rijndaelCFB.GenerateKey();
         }
 
@@ -35,7 +35,7 @@ namespace SharedClasses.Router
             rijndaelCFB.KeySize = 128;
             rijndaelCFB.Mode = CipherMode.CFB;
             rijndaelCFB.FeedbackSize = 128;
-            rijndaelCFB.Padding = PaddingMode.PKCS7;
+            rijndaelCFB.Padding = PaddingMode.None;
             rijndaelCFB.Key = aesKey;
         }
 

@@ -1,9 +1,8 @@
-using SharedClasses.IO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Defines;
+using SharedClasses.Defines;
 
 using SharedClasses.Authentication;
 using SharedClasses.Models;
@@ -14,7 +13,6 @@ using SharedClasses.RestTransportObjects.APIv1.Instance;
 using SharedClasses.RestTransportObjects.APIv1.Auth;
 using SharedClasses.RestTransportObjects.APIv1.Share;
 
-using NLog;
 using SharedClasses.RestTransportObjects;
 using SharedClasses.Helper;
 using SharedClasses.Cache;

@@ -1,4 +1,3 @@
-namespace TransportObjectsSerializer {
     
     
     public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel {
@@ -9,7 +8,7 @@ namespace TransportObjectsSerializer {
             }
             long operationResult = @obj.OperationResult;
             if ((operationResult != 0)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteInt64(operationResult, writer);
             }
             else {
@@ -65,7 +64,7 @@ namespace TransportObjectsSerializer {
                         entry = ((global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>>)(enumerator.Current));
                         ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(null, writer);
-                        global::TransportObjectsSerializer.TransportObjectsSerializer.Write(entry, writer);
+                        global::TransportObjectsSerializer.Write(entry, writer);
                         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
                     }
                 }
@@ -108,7 +107,7 @@ namespace TransportObjectsSerializer {
                             entry = default(global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>>);
                             global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>> defaultEntry = entry;
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>> readEntry = ((global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>>)(global::TransportObjectsSerializer.TransportObjectsSerializer.Read(defaultEntry, reader)));
+                            global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>> readEntry = ((global::System.Collections.Generic.KeyValuePair<int, global::System.Collections.Generic.SortedDictionary<int, int>>)(global::TransportObjectsSerializer.Read(defaultEntry, reader)));
                             ProtoBuf.ProtoReader.EndSubItem(token, reader);
                             dictionary.Add(readEntry.Key, readEntry.Value);
                         }
@@ -164,14 +163,14 @@ namespace TransportObjectsSerializer {
             }
             bool newTrialStarted = @obj.NewTrialStarted;
             if ((newTrialStarted == true)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteBoolean(newTrialStarted, writer);
             }
             else {
             }
             bool alreadyHadTrial = @obj.AlreadyHadTrial;
             if ((alreadyHadTrial == true)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteBoolean(alreadyHadTrial, writer);
             }
             else {
@@ -249,7 +248,7 @@ namespace TransportObjectsSerializer {
                 global::SharedClasses.Defines.TLAPIResult[] results = userResults;
                 for (int index = 0; (index < results.Length); index = (index + 1)) {
                     global::SharedClasses.Defines.TLAPIResult result = results[index];
-                    ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                    ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                     ProtoBuf.ProtoWriter.WriteInt32(((int)(result)), writer);
                 }
             }
@@ -288,7 +287,7 @@ namespace TransportObjectsSerializer {
                         }
                         else {
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                            while ((ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Varint, reader) == true)) {
+                            while ((ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, reader) == true)) {
                                 readValues.Add(((global::SharedClasses.Defines.TLAPIResult)(reader.ReadInt32())));
                             }
                             ProtoBuf.ProtoReader.EndSubItem(token, reader);
@@ -392,7 +391,7 @@ namespace TransportObjectsSerializer {
                         entry = ((global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult>)(enumerator.Current));
                         ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(null, writer);
-                        global::TransportObjectsSerializer.TransportObjectsSerializer.Write(entry, writer);
+                        global::TransportObjectsSerializer.Write(entry, writer);
                         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
                     }
                 }
@@ -404,21 +403,21 @@ namespace TransportObjectsSerializer {
             }
             int state = @obj._state;
             if ((state != 0)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteInt32(state, writer);
             }
             else {
             }
             int command = @obj._command;
             if ((command != 0)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteInt32(command, writer);
             }
             else {
             }
             int totalNodes = @obj.TotalNodes;
             if ((totalNodes != 0)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteInt32(totalNodes, writer);
             }
             else {
@@ -472,7 +471,7 @@ namespace TransportObjectsSerializer {
                             entry = default(global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult>);
                             global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult> defaultEntry = entry;
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult> readEntry = ((global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult>)(global::TransportObjectsSerializer.TransportObjectsSerializer.Read(defaultEntry, reader)));
+                            global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult> readEntry = ((global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult>)(global::TransportObjectsSerializer.Read(defaultEntry, reader)));
                             ProtoBuf.ProtoReader.EndSubItem(token, reader);
                             ((global::System.Collections.Generic.ICollection<global::System.Collections.Generic.KeyValuePair<string, global::SharedClasses.Defines.TLAPIResult>>)(failedNodes)).Add(readEntry);
                         }
@@ -547,7 +546,7 @@ namespace TransportObjectsSerializer {
                         entry = ((global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance>)(enumerator.Current));
                         ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(null, writer);
-                        global::TransportObjectsSerializer.TransportObjectsSerializer.Write(entry, writer);
+                        global::TransportObjectsSerializer.Write(entry, writer);
                         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
                     }
                 }
@@ -588,7 +587,7 @@ namespace TransportObjectsSerializer {
                             entry = default(global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance>);
                             global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance> defaultEntry = entry;
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance> readEntry = ((global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance>)(global::TransportObjectsSerializer.TransportObjectsSerializer.Read(defaultEntry, reader)));
+                            global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance> readEntry = ((global::System.Collections.Generic.KeyValuePair<global::System.Guid, global::SharedClasses.RestTransportObjects.APIv1.User.GeneralInstanceSharesResponseInstance>)(global::TransportObjectsSerializer.Read(defaultEntry, reader)));
                             ProtoBuf.ProtoReader.EndSubItem(token, reader);
                             rootNodes.Add(readEntry.Key, readEntry.Value);
                         }
@@ -651,18 +650,17 @@ namespace TransportObjectsSerializer {
             }
             int photoIndexer = @obj._photoIndexer;
             if ((photoIndexer != 0)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteInt32(photoIndexer, writer);
             }
             else {
             }
             bool hideInstance = @obj.HideInstance;
             if ((hideInstance == true)) {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteBoolean(hideInstance, writer);
             }
             else {
             }
         }
     }
-}

@@ -1,12 +1,9 @@
 using BaseServer.TransportObjects;
 using BaseServer.TransportObjects.FilesFolders;
-using BaseServer.TransportObjects.MediaLibrary;
 using BaseServer.TransportObjects.Operations;
 using BaseServer.TransportObjects.System;
 using System;
 
-namespace BaseServer.TransportObjects
-{
   /// <summary>
   /// Automatically generated serializer
   /// </summary>
@@ -484,4 +481,3 @@ namespace BaseServer.TransportObjects
       if(obj.GetType()!=typeof(ApplicationVersionRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(ApplicationVersionRequest), obj.GetType());
     }
   }
-}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using BaseServer.TransportObjects;
-namespace BaseServer.TransportObjects {
   public sealed partial class TransportObjectsSerializer : TypeModel {
     private static BaseServer.TransportObjects.Operations.TLAPIResponse Read(BaseServer.TransportObjects.Operations.TLAPIResponse value, ProtoBuf.ProtoReader source) {
       int num;
@@ -34,7 +33,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseFolderFileNode obj0 = (BaseServer.TransportObjects.Operations.TLAPIResponseFolderFileNode)value;
           ProtoBuf.SubItemToken tok0 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseFolderFileNode tmpResult0 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj0, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseFolderFileNode tmpResult0 = TransportObjectsSerializer.Read(obj0, source);
           ProtoBuf.ProtoReader.EndSubItem(tok0, source);
           value = tmpResult0;
           break;
@@ -46,7 +45,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseBool obj1 = (BaseServer.TransportObjects.Operations.TLAPIResponseBool)value;
           ProtoBuf.SubItemToken tok1 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseBool tmpResult1 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj1, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseBool tmpResult1 = TransportObjectsSerializer.Read(obj1, source);
           ProtoBuf.ProtoReader.EndSubItem(tok1, source);
           value = tmpResult1;
           break;
@@ -58,7 +57,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseString obj2 = (BaseServer.TransportObjects.Operations.TLAPIResponseString)value;
           ProtoBuf.SubItemToken tok2 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseString tmpResult2 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj2, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseString tmpResult2 = TransportObjectsSerializer.Read(obj2, source);
           ProtoBuf.ProtoReader.EndSubItem(tok2, source);
           value = tmpResult2;
           break;
@@ -70,7 +69,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.Shares.TLAPIResponseShares obj3 = (BaseServer.TransportObjects.Operations.Shares.TLAPIResponseShares)value;
           ProtoBuf.SubItemToken tok3 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.Shares.TLAPIResponseShares tmpResult3 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj3, source);
+          BaseServer.TransportObjects.Operations.Shares.TLAPIResponseShares tmpResult3 = TransportObjectsSerializer.Read(obj3, source);
           ProtoBuf.ProtoReader.EndSubItem(tok3, source);
           value = tmpResult3;
           break;
@@ -82,7 +81,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseLong obj4 = (BaseServer.TransportObjects.Operations.TLAPIResponseLong)value;
           ProtoBuf.SubItemToken tok4 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseLong tmpResult4 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj4, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseLong tmpResult4 = TransportObjectsSerializer.Read(obj4, source);
           ProtoBuf.ProtoReader.EndSubItem(tok4, source);
           value = tmpResult4;
           break;
@@ -94,7 +93,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseDoubleIndexDictionary obj5 = (BaseServer.TransportObjects.Operations.TLAPIResponseDoubleIndexDictionary)value;
           ProtoBuf.SubItemToken tok5 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseDoubleIndexDictionary tmpResult5 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj5, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseDoubleIndexDictionary tmpResult5 = TransportObjectsSerializer.Read(obj5, source);
           ProtoBuf.ProtoReader.EndSubItem(tok5, source);
           value = tmpResult5;
           break;
@@ -106,7 +105,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseInfoBox obj6 = (BaseServer.TransportObjects.Operations.TLAPIResponseInfoBox)value;
           ProtoBuf.SubItemToken tok6 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseInfoBox tmpResult6 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj6, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseInfoBox tmpResult6 = TransportObjectsSerializer.Read(obj6, source);
           ProtoBuf.ProtoReader.EndSubItem(tok6, source);
           value = tmpResult6;
           break;
@@ -118,7 +117,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseTrialInfo obj7 = (BaseServer.TransportObjects.Operations.TLAPIResponseTrialInfo)value;
           ProtoBuf.SubItemToken tok7 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseTrialInfo tmpResult7 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj7, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseTrialInfo tmpResult7 = TransportObjectsSerializer.Read(obj7, source);
           ProtoBuf.ProtoReader.EndSubItem(tok7, source);
           value = tmpResult7;
           break;
@@ -130,7 +129,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseCreateShares obj8 = (BaseServer.TransportObjects.Operations.TLAPIResponseCreateShares)value;
           ProtoBuf.SubItemToken tok8 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseCreateShares tmpResult8 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj8, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseCreateShares tmpResult8 = TransportObjectsSerializer.Read(obj8, source);
           ProtoBuf.ProtoReader.EndSubItem(tok8, source);
           value = tmpResult8;
           break;
@@ -142,7 +141,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseAsyncFileOp obj9 = (BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseAsyncFileOp)value;
           ProtoBuf.SubItemToken tok9 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseAsyncFileOp tmpResult9 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj9, source);
+          BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseAsyncFileOp tmpResult9 = TransportObjectsSerializer.Read(obj9, source);
           ProtoBuf.ProtoReader.EndSubItem(tok9, source);
           value = tmpResult9;
           break;
@@ -154,7 +153,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseFileOpState obj10 = (BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseFileOpState)value;
           ProtoBuf.SubItemToken tok10 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseFileOpState tmpResult10 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj10, source);
+          BaseServer.TransportObjects.Operations.Transfers.TLAPIResponseFileOpState tmpResult10 = TransportObjectsSerializer.Read(obj10, source);
           ProtoBuf.ProtoReader.EndSubItem(tok10, source);
           value = tmpResult10;
           break;
@@ -166,7 +165,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseRootNodes obj11 = (BaseServer.TransportObjects.Operations.TLAPIResponseRootNodes)value;
           ProtoBuf.SubItemToken tok11 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseRootNodes tmpResult11 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj11, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseRootNodes tmpResult11 = TransportObjectsSerializer.Read(obj11, source);
           ProtoBuf.ProtoReader.EndSubItem(tok11, source);
           value = tmpResult11;
           break;
@@ -178,7 +177,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseLicenseUsers obj12 = (BaseServer.TransportObjects.Operations.TLAPIResponseLicenseUsers)value;
           ProtoBuf.SubItemToken tok12 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseLicenseUsers tmpResult12 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj12, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseLicenseUsers tmpResult12 = TransportObjectsSerializer.Read(obj12, source);
           ProtoBuf.ProtoReader.EndSubItem(tok12, source);
           value = tmpResult12;
           break;
@@ -190,7 +189,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSettings obj13 = (BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSettings)value;
           ProtoBuf.SubItemToken tok13 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSettings tmpResult13 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj13, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSettings tmpResult13 = TransportObjectsSerializer.Read(obj13, source);
           ProtoBuf.ProtoReader.EndSubItem(tok13, source);
           value = tmpResult13;
           break;
@@ -202,7 +201,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseStringList obj14 = (BaseServer.TransportObjects.Operations.TLAPIResponseStringList)value;
           ProtoBuf.SubItemToken tok14 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseStringList tmpResult14 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj14, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseStringList tmpResult14 = TransportObjectsSerializer.Read(obj14, source);
           ProtoBuf.ProtoReader.EndSubItem(tok14, source);
           value = tmpResult14;
           break;
@@ -214,7 +213,7 @@ namespace BaseServer.TransportObjects {
           }
           BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSetting obj15 = (BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSetting)value;
           ProtoBuf.SubItemToken tok15 = ProtoBuf.ProtoReader.StartSubItem(source);
-          BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSetting tmpResult15 = BaseServer.TransportObjects.TransportObjectsSerializer.Read(obj15, source);
+          BaseServer.TransportObjects.Operations.TLAPIResponseDeviceSetting tmpResult15 = TransportObjectsSerializer.Read(obj15, source);
           ProtoBuf.ProtoReader.EndSubItem(tok15, source);
           value = tmpResult15;
           break;
@@ -241,7 +240,7 @@ namespace BaseServer.TransportObjects {
         foreach(BaseServer.TransportObjects.FilesFolders.FolderFileNode item in seq) {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
           ProtoBuf.SubItemToken tok = ProtoBuf.ProtoWriter.StartSubItem(item, dest);
-          BaseServer.TransportObjects.TransportObjectsSerializer.Write((BaseServer.TransportObjects.BaseTransportObject)item, dest);
+          TransportObjectsSerializer.Write((BaseServer.TransportObjects.BaseTransportObject)item, dest);
           ProtoBuf.ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -263,7 +262,7 @@ namespace BaseServer.TransportObjects {
           do {
             ICollection<BaseServer.TransportObjects.FilesFolders.FolderFileNode> obj0 = (ICollection<BaseServer.TransportObjects.FilesFolders.FolderFileNode>)reference0;
             ProtoBuf.SubItemToken tok0 = ProtoBuf.ProtoReader.StartSubItem(source);
-            BaseServer.TransportObjects.FilesFolders.FolderFileNode tmpResult0 = (BaseServer.TransportObjects.FilesFolders.FolderFileNode)BaseServer.TransportObjects.TransportObjectsSerializer.Read((BaseServer.TransportObjects.BaseTransportObject)null, source);
+            BaseServer.TransportObjects.FilesFolders.FolderFileNode tmpResult0 = (BaseServer.TransportObjects.FilesFolders.FolderFileNode)TransportObjectsSerializer.Read((BaseServer.TransportObjects.BaseTransportObject)null, source);
             ProtoBuf.ProtoReader.EndSubItem(tok0, source);
             obj0.Add(tmpResult0);
           } while (source.TryReadFieldHeader(fieldNumber));
@@ -368,7 +367,7 @@ namespace BaseServer.TransportObjects {
         foreach(BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share item in seq) {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
           ProtoBuf.SubItemToken tok = ProtoBuf.ProtoWriter.StartSubItem(item, dest);
-          BaseServer.TransportObjects.TransportObjectsSerializer.Write(item, dest);
+          TransportObjectsSerializer.Write(item, dest);
           ProtoBuf.ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -390,7 +389,7 @@ namespace BaseServer.TransportObjects {
           do {
             ICollection<BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share> obj0 = (ICollection<BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share>)reference0;
             ProtoBuf.SubItemToken tok0 = ProtoBuf.ProtoReader.StartSubItem(source);
-            BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share tmpResult0 = BaseServer.TransportObjects.TransportObjectsSerializer.Read((BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share)null, source);
+            BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share tmpResult0 = TransportObjectsSerializer.Read((BaseServer.TransportObjects.TL.TransportObjects.FilesFolders.Share)null, source);
             ProtoBuf.ProtoReader.EndSubItem(tok0, source);
             obj0.Add(tmpResult0);
           } while (source.TryReadFieldHeader(fieldNumber));
@@ -414,4 +413,3 @@ namespace BaseServer.TransportObjects {
       return value;
     }
   }
-}

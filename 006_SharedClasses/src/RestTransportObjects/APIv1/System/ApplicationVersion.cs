@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using ProtoBuf;
 
-namespace SharedClasses.RestTransportObjects.APIv1.System
+namespace SharedClasses.RestTransportObjects.APIv1.SystemInfo
 {
     /// <summary>
     /// 

@@ -1,0 +1,9 @@
+namespace SharedClasses.DependencyResolver
+{
+    /// <summary>
+    /// Marks a service that the platform registers with the Resolver.
+    /// </summary>
+    public interface IDependencyService
+    {
+    }
+}

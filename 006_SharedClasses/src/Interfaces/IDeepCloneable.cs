@@ -1,0 +1,6 @@
+namespace SharedClasses.Interfaces
+{
+    public interface IDeepCloneable<T>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SharedClasses.RestTransportObjects.APIv1.Marketing
+{
+    public enum DockType
+    {
+        None
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace SharedClasses.RestTransportObjects.APIv1.User
+{
+    [Serializable]
+    [System.Runtime.Serialization.DataContract]
+    public class AddGeneralAccessResponse : BaseRestResponse
+    {
+        public AddGeneralAccessResponse()
+        {
+        }
+
+        [System.Runtime.Serialization.DataMember]
+        public Guid UserID { get; set; }
+    }
+}

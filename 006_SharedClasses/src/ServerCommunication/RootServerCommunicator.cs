@@ -43,7 +43,8 @@ namespace SharedClasses.ServerCommunication
         {
             get
             {
-                return "https://root.coordination-service.example";
+                // The setting ROOT_SERVER_URL points the app at another root server.
+                return Environment.GetEnvironmentVariable("ROOT_SERVER_URL") ?? "https://root.coordination-service.example";
             }
         }
 

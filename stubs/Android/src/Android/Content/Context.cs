@@ -1,0 +1,172 @@
+// Stand-in for the Android host: android.content.Context. One app runs in the process; its
+// folders lie under one data root, taken from the setting ANDROID_DATA_ROOT.
+using System;
+using System.Collections.Generic;
+using Android.Content.PM;
+using Android.Content.Res;
+
+namespace Android.Content
+{
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string ActivityService = "activity";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string WindowService = "window";
+
+        private static string dataRoot;
+
+        /// <summary>
+        /// Intents the app asked to start, in order, for the device to carry out.
+        /// </summary>
+        public static readonly List<Intent> StartedActivities = new List<Intent>();
+
+        /// <summary>
+        /// The folder that holds everything this device keeps. Like Android, the host sets HOME
+        /// to the app's files folder.
+        /// </summary>
+        public static string DataRoot
+        {
+            get
+            {
+                if (dataRoot == null)
+                {
+                    dataRoot = System.Environment.GetEnvironmentVariable("ANDROID_DATA_ROOT")
+                        ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-device");
+                    string files = System.IO.Path.Combine(dataRoot, "files");
+                    System.IO.Directory.CreateDirectory(files);
+                    System.Environment.SetEnvironmentVariable("HOME", files);
+                }
+                return dataRoot;
+            }
+        }
+
+        internal static Java.IO.File Folder(params string[] parts)
+        {
+            string path = System.IO.Path.Combine(DataRoot, System.IO.Path.Combine(parts));
+            System.IO.Directory.CreateDirectory(path);
+            return new Java.IO.File(path);
+        }
+
+        public virtual string PackageName
+        {
+            get { return PackageManager.AppPackageName; }
+        }
+
+        public virtual Java.IO.File FilesDir
+        {
+            get { return Folder("files"); }
+        }
+
+        public virtual Java.IO.File CacheDir
+        {
+            get { return Folder("cache"); }
+        }
+
+        public virtual Java.IO.File ExternalCacheDir
+        {
+            get { return Folder("external", "Android", "data", PackageName, "cache"); }
+        }
+
+        public virtual PackageManager PackageManager { get; } = new PackageManager();
+
+        public virtual Resources Resources
+        {
+            get { return Resources.System; }
+        }
+
+        public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
+
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
+        {
+            return SharedPreferences.Open(System.IO.Path.Combine(Folder("shared_prefs").Path, name + ".json"));
+        }
+
+        public virtual Java.Lang.Object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case ActivityService:
+                    return new App.ActivityManager();
+                case WindowService:
+                    return null; //TEMPWM
+                default:
+                    return null;
+            }
+        }
+
+        public virtual void StartActivity(Intent intent)
+        {
+            lock (StartedActivities)
+            {
+                StartedActivities.Add(intent);
+            }
+        }
+
+        public virtual ComponentName StartService(Intent intent)
+        {
+            return null;
+        }
+
+        public virtual void UnbindService(IServiceConnection conn)
+        {
+        }
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper()
+        {
+        }
+    }
+
+    public class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(string packageName, string className)
+        {
+            PackageName = packageName;
+            ClassName = className;
+        }
+
+        public string PackageName { get; }
+
+        public string ClassName { get; }
+    }
+
+    public interface IServiceConnection : Runtime.IJavaObject
+    {
+        void OnServiceConnected(ComponentName name, OS.IBinder service);
+
+        void OnServiceDisconnected(ComponentName name);
+    }
+
+    public enum FileCreationMode
+    {
+        Private = 0
+    }
+
+    public enum DialogButtonType
+    {
+        Positive = -1,
+        Negative = -2,
+        Neutral = -3
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which)
+        {
+            Which = which;
+        }
+
+        public int Which { get; }
+    }
+
+    public interface IDialogInterface
+    {
+    }
+
+    public interface IDialogInterfaceOnClickListener : Runtime.IJavaObject
+    {
+        void OnClick(IDialogInterface dialog, int which);
+    }
+}

@@ -1,0 +1,1 @@
+namespace Android.Widget { internal class TempPlaceholderXyz { } }

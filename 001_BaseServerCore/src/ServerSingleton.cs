@@ -16,7 +16,6 @@ using System.Runtime.InteropServices;
 using SharedClasses.Database;
 using SharedClasses.Defines;
 using Newtonsoft.Json;
-using TransportObjectsSerializer;
 
 namespace BaseServer.Core
 {

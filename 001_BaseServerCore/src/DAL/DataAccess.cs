@@ -23,7 +23,6 @@ using System.Collections.ObjectModel;
 using SharedClasses.Defines;
 using SharedClasses.RestTransportObjects.APIv1.User.Token;
 using Newtonsoft.Json;
-using TransportObjectsSerializer;
 using SharedClasses.Cache;
 using System.Collections.Concurrent;
 

@@ -1,5 +1,3 @@
-using BaseServer.Core.TL.TL;
-using BaseServer.Core.TL.TL.v1;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

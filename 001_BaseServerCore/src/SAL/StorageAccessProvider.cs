@@ -15,7 +15,6 @@ using BaseServer.TransportObjects.Operations.Transfers;
 using SharedClasses.Defines;
 using SharedClasses.RestTransportObjects.APIv1.MetaData;
 using SharedClasses.RestTransportObjects.APIv1.User.Token;
-using TransportObjectsSerializer;
 
 namespace BaseServer.Core.SAL
 {

@@ -67,7 +67,7 @@ namespace BaseServer.Core.SAL
 
         #endregion
 
-        public static explicit operator FolderFileNode(StorageNode s)
+        public static implicit operator FolderFileNode(StorageNode s)
         {
             if (s == null)
             {

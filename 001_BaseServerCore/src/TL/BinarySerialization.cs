@@ -9,7 +9,6 @@ using ProtoBuf;
 
 using SharedClasses;
 
-using TLTransportObjects;
 
 namespace BaseServer.Core.TL {
     public static class BinarySerialization {

@@ -57,7 +57,7 @@ namespace BaseServer.Core.TL
                         Logging.LogError("HandleDownloadResponse failed: " + ex);
                         downloadFileResponse.Dispose();
                         downloadFileResponse = null;
-                        tcpTransportLayer.ReceivedResponseObjects.TryAdd(msg.Header.Id, new TLDownloadToErrorResponse(Defines.TLAPIResult.InternalServerError));
+                        tcpTransportLayer.ReceivedResponseObjects.TryAdd(msg.Header.Id, new TLDownloadToErrorResponse(SharedClasses.Defines.TLAPIResult.InternalServerError));
                     }
                 }
                 else

@@ -17,7 +17,7 @@ namespace BaseServer.TransportObjects.Operations
 
         public TLAPIResponseRootNodes(TLAPIResult result) : base(result) { }
 
-        public TLAPIResponseRootNodes(TLAPIResult result, string message, Dictionary<Guid, GeneralInstanceSharesResponseInstance> rootNodeList) : base(result, message)
+        public TLAPIResponseRootNodes(TLAPIResult result, string message = null, Dictionary<Guid, GeneralInstanceSharesResponseInstance> rootNodeList = null) : base(result, message)
         {
             RootNodeList = rootNodeList;
         }

@@ -549,7 +549,7 @@ namespace Components.Cameraroll.Classes {
 
         public override TLAPIResponse Delete(bool moveToRecycleBin) {
             try {
-                System.IO.File.Delete (RealPath);
+                global::System.IO.File.Delete (RealPath);
                 return new TLAPIResponse (TLAPIResult.Success);
             } catch (Exception e) {
                 return new TLAPIResponse (TLAPIResult.PermissionDenied, e.Message);

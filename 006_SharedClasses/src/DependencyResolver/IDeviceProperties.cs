@@ -6,5 +6,10 @@ namespace SharedClasses.DependencyResolver
         /// The device's language, such as "en" or "de".
         /// </summary>
         string Language { get; }
+
+        /// <summary>
+        /// The folder that keeps scaled images.
+        /// </summary>
+        string ImageCachePath { get; }
     }
 }

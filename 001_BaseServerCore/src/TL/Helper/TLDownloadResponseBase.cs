@@ -10,7 +10,7 @@ namespace BaseServer.Core.TL.Helper
     {
         private string filename;
 
-        Defines.TLAPIResult ITLDownloadStreamWriter.Result => base.Result;
+        SharedClasses.Defines.TLAPIResult ITLDownloadStreamWriter.Result => base.Result;
 
         public string Filename { set => filename = value; }
         public virtual long Filesize { get; set; }

@@ -17,7 +17,6 @@ using SharedClasses;
 using SharedClasses.Defines;
 using SharedClasses.RestTransportObjects.APIv1.User.Token;
 using SharedClasses.Singleton;
-using TransportObjectsSerializer;
 
 namespace BaseServer.Core.TL.LocalRouter
 {

@@ -7,24 +7,43 @@ namespace BaseServer.TransportObjects.Operations.Transfers
     {
         None = 0,
         STARTING = 1,
+        Started = STARTING,
         RUNNING = 2,
+        Running = RUNNING,
+        InProgress = RUNNING,
         CANCELLED = 3,
+        Cancelled = CANCELLED,
         TIMEOUT = 4,
+        Aborted = TIMEOUT,
+        Deleting = 5,
+        Error = 6,
+        Invalid = 7,
+        RequestProcessed = 8,
 
         WAITING_FOR_OVERWRITE_DIR = 10,
+        ConflictDirectoryExists = WAITING_FOR_OVERWRITE_DIR,
         WAITING_FOR_OVERWRITE_FILE = 11,
+        ConflictFileExists = WAITING_FOR_OVERWRITE_FILE,
 
         WAITING_FOR_OVERWRITE_PROTECTED_FILE = 12,
+        ConflictFileExistsWriteProtected = WAITING_FOR_OVERWRITE_PROTECTED_FILE,
         WAITING_FOR_OVERWRITE_PROTECTED_DIR = 13,
+        ConflictDirectoryExistsWriteProtected = WAITING_FOR_OVERWRITE_PROTECTED_DIR,
 
         WAITING_FOR_OVERWRITE_SYSTEM_FILE = 14,
+        ConflictFileExistsSystem = WAITING_FOR_OVERWRITE_SYSTEM_FILE,
         WAITING_FOR_OVERWRITE_SYSTEM_DIR = 15,
+        ConflictDirectoryExistsSystem = WAITING_FOR_OVERWRITE_SYSTEM_DIR,
 
         WAITING_FOR_OVERWRITE_HIDDEN_FILE = 16,
+        ConflictFileExistsHidden = WAITING_FOR_OVERWRITE_HIDDEN_FILE,
         WAITING_FOR_OVERWRITE_HIDDEN_DIR = 17,
+        ConflictDirectoryExistsHidden = WAITING_FOR_OVERWRITE_HIDDEN_DIR,
 
         WAITING_FOR_CONTINUE = 20,
+        ClientActionRequired = WAITING_FOR_CONTINUE,
 
-        DONE = 100
+        DONE = 100,
+        Done = DONE
     }
 }

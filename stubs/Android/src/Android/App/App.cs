@@ -19,7 +19,7 @@ namespace Android.App
         }
     }
 
-    public class PendingIntent : Java.Lang.Object
+    public class PendingIntent : Java.Lang.Object, OS.IParcelable
     {
         private PendingIntent(Content.Intent intent)
         {

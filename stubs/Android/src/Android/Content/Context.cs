@@ -88,7 +88,9 @@ namespace Android.Content
                 case ActivityService:
                     return new App.ActivityManager();
                 case WindowService:
-                    return null; //TEMPWM
+                    return new Views.WindowManager();
+                case LayoutInflaterService:
+                    return Views.LayoutInflater.From(this);
                 default:
                     return null;
             }

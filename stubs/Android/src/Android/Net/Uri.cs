@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Android.Net
 {
-    public class Uri : Java.Lang.Object
+    public class Uri : Java.Lang.Object, OS.IParcelable
     {
         private readonly string text;
 

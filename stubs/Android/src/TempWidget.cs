@@ -1,1 +1,0 @@
-namespace Android.Widget { internal class TempPlaceholderXyz { } }

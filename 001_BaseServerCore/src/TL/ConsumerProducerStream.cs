@@ -114,7 +114,7 @@ namespace BaseServer.Core.TL {
         /// still returns the bytes left in the queue and returns 0 after that.
         /// </summary>
         public void ProducerClose() {
-            if(!disposed) {
+            if(!disposed && this.internalDataBlocks != null) {
                 this.internalDataBlocks.CompleteAdding();
             }
         }

@@ -18,7 +18,7 @@ namespace BaseServer.Core.TL
         TLAPIResponseBool RenameNode(RemoteInstanceAccessToken remoteInstanceAccessToken, string srcPath, string newName);
         TLAPIResponseAsyncFileOp MoveCopyFileFolderAsync(RemoteInstanceAccessToken remoteInstanceAccessToken, string jsonNodePaths, string destinationPath, bool isMoveOperation);
         TLAPIResponseBool CreateFolder(RemoteInstanceAccessToken remoteInstanceAccessToken, string path);
-        TLDownloadToResponse DownloadTo(RemoteInstanceAccessToken remoteInstanceAccessToken, IEnumerable<string> names, bool flatZip, string parentPath);
+        TLDownloadToResponse DownloadTo(RemoteInstanceAccessToken remoteInstanceAccessToken, IEnumerable<string> names, bool flatZip = false, string parentPath = null);
         TLAPIResponseFolderFileNode GetNode(RemoteInstanceAccessToken remoteInstanceAccessToken, string path);
         TLAPIResponseBool FolderFileExists(RemoteInstanceAccessToken remoteInstanceAccessToken, string path);
         TLDownloadToResponse GetSquareIconStreamWriter(RemoteInstanceAccessToken remoteInstanceAccessToken, string nodePath, int squareWidth);

@@ -1,3 +1,4 @@
+using BaseServer.Core.TL.Helper;
 using BaseServer.Core.TL.Tcp;
 using BaseServer.TransportObjects;
 using BaseServer.TransportObjects.Operations;

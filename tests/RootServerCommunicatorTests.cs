@@ -3,12 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Web;
-using BaseServer.Core.Android.Helper;
 using SharedClasses.Authentication;
-using SharedClasses.Cache;
-using SharedClasses.DependencyResolver;
 using SharedClasses.Defines;
 using SharedClasses.Models;
 using SharedClasses.ServerCommunication;
@@ -20,36 +16,12 @@ namespace Tests
     /// The instance's calls to the root server, made as the app makes them, against the root
     /// server stand-in on a loopback port.
     /// </summary>
-    public class RootServerCommunicatorTests : IClassFixture<RootServerCommunicatorTests.RootServerFixture>
+    [Collection("Device")]
+    public class RootServerCommunicatorTests
     {
-        public sealed class RootServerFixture : IDisposable
-        {
-            public RootServerFixture()
-            {
-                TestDevice.Prepare();
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Server = new RootServer.Server(port, Path.Combine(Path.GetTempPath(), "root-" + Guid.NewGuid().ToString("N") + ".db"));
-                Server.Start();
-                Environment.SetEnvironmentVariable("ROOT_SERVER_URL", Server.Prefix.TrimEnd('/'));
-                var cache = new CoreCache();
-                Resolver.Register<ICoreCache>(() => cache);
-                Resolver.Register<IServerCommunicator>(() => new ServerCommunicator());
-            }
+        private readonly DeviceFixture fixture;
 
-            public RootServer.Server Server { get; }
-
-            public void Dispose()
-            {
-                Server.Dispose();
-            }
-        }
-
-        private readonly RootServerFixture fixture;
-
-        public RootServerCommunicatorTests(RootServerFixture fixture)
+        public RootServerCommunicatorTests(DeviceFixture fixture)
         {
             this.fixture = fixture;
         }
@@ -127,7 +99,7 @@ namespace Tests
             var handler = new HttpClientHandler { AllowAutoRedirect = false };
             using (var client = new HttpClient(handler))
             {
-                var answer = client.GetAsync(fixture.Server.Prefix + "o/oauth2/authorize?redirect_uri=" + Uri.EscapeDataString("http://localhost/back") + "&state=s1&login_hint=g@example.com").Result;
+                var answer = client.GetAsync(fixture.Root.Prefix + "o/oauth2/authorize?redirect_uri=" + Uri.EscapeDataString("http://localhost/back") + "&state=s1&login_hint=g@example.com").Result;
                 Assert.Equal(HttpStatusCode.Redirect, answer.StatusCode);
                 var back = HttpUtility.ParseQueryString(answer.Headers.Location.Query);
                 Assert.Equal("s1", back["state"]);

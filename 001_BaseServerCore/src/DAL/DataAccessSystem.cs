@@ -81,7 +81,7 @@ namespace BaseServer.Core.DAL
                     setGlobalSettingCmd.Parameters.Add(DB.CreateParameter(DbType.String, "@setting"));
                     setGlobalSettingCmd.Parameters.Add(DB.CreateParameter(DbType.String, "@value"));
 
-                    ((IDataParameter)setGlobalSettingCmd.Parameters[0]).Value = setting;
+                    ((IDataParameter)setGlobalSettingCmd.Parameters[0]).Value = Enum.GetName(typeof(GlobalSetting), setting);
                     ((IDataParameter)setGlobalSettingCmd.Parameters[1]).Value = value.ToString();
 
                     setGlobalSettingCmd.Prepare();
@@ -91,7 +91,7 @@ namespace BaseServer.Core.DAL
                 else
                 {
 
-                    ((IDataParameter)setGlobalSettingCmd.Parameters[0]).Value = setting;
+                    ((IDataParameter)setGlobalSettingCmd.Parameters[0]).Value = Enum.GetName(typeof(GlobalSetting), setting);
                     ((IDataParameter)setGlobalSettingCmd.Parameters[1]).Value = value.ToString();
 
                 }

@@ -10,6 +10,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace SharedClasses.Database
@@ -89,9 +90,14 @@ namespace SharedClasses.Database
 			return Int32.Parse (ExecuteScalar (cmd).ToString ()) > 0;
 		}
 
+		/// <summary>
+		/// The command comes on the open connection, so callers can Prepare it before it runs.
+		/// </summary>
 		public IDbCommand CreateCommand (string command)
 		{
-			return new SqliteCommand (command);
+			lock (dbLock) {
+				return Open () ? new SqliteCommand (command, Sqlconn) : new SqliteCommand (command);
+			}
 		}
 
 		/// <summary>
@@ -101,7 +107,7 @@ namespace SharedClasses.Database
 		{
 			// A null command is ignored silently, which is the same in all three overloads.
 			if (command != null) {
-				IDbDataParameter p = new SqliteParameter (parameter, value);
+				IDbDataParameter p = new SqliteParameter (NameInSql (command, parameter), value);
 				p.Value = value;
 				command.Parameters.Add (p);
 			}
@@ -110,7 +116,7 @@ namespace SharedClasses.Database
 		public void AddParam (IDbCommand command, string parameter, byte[] value)
 		{
 			if (command != null) {
-				IDbDataParameter p = new SqliteParameter (parameter, value);
+				IDbDataParameter p = new SqliteParameter (NameInSql (command, parameter), value);
 				p.Value = value;
 				command.Parameters.Add (p);
 			}
@@ -119,10 +125,20 @@ namespace SharedClasses.Database
 		public void AddParam (IDbCommand command, string parameter, int value)
 		{
 			if (command != null) {
-				IDbDataParameter p = new SqliteParameter (parameter, value);
+				IDbDataParameter p = new SqliteParameter (NameInSql (command, parameter), value);
 				p.Value = value;
 				command.Parameters.Add (p);
 			}
+		}
+
+		/// <summary>
+		/// The parameter name as the command's SQL spells it: SQLite providers differ in whether
+		/// they match names regardless of case, and the callers' SQL relies on that.
+		/// </summary>
+		static string NameInSql (IDbCommand command, string parameter)
+		{
+			Match match = Regex.Match (command.CommandText, Regex.Escape (parameter) + @"\b", RegexOptions.IgnoreCase);
+			return match.Success ? match.Value : parameter;
 		}
 
 		/// <summary>

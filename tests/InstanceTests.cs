@@ -21,48 +21,18 @@ namespace Tests
     [Collection("Device")]
     public class InstanceTests
     {
-        private static readonly object startLock = new object();
-        private static Instance instance;
-        private static BrowserInstanceToken user;
-        private static string storage;
+        private readonly Instance instance;
+        private readonly BrowserInstanceToken user;
+        private readonly string storage;
 
         public InstanceTests(DeviceFixture fixture)
         {
-            lock (startLock)
-            {
-                if (instance == null)
-                {
-                    // The camera roll is read once, when it is first used, so the photos are
-                    // there before the instance starts.
-                    storage = Android.OS.Environment.ExternalStorageDirectory.Path;
-                    Directory.CreateDirectory(Path.Combine(storage, "DCIM"));
-                    WritePhoto(Path.Combine(storage, "DCIM", "march.jpg"), new DateTime(2026, 3, 5));
-                    WritePhoto(Path.Combine(storage, "DCIM", "july.jpg"), new DateTime(2026, 7, 9));
-
-                    instance = Instance.LoadInstance();
-                    KeyPairGenerator.GenerateRSAKeypairIfNecessary(instance.InstanceID);
-                    ServerSingleton.Instance.InitComponents(instance.InstanceID);
-
-                    string email = Guid.NewGuid().ToString("N") + "@example.com";
-                    RootServerCommunicator.RequestNewUserCreation(new User(email, "en", "Ann"), "pw");
-                    var pair = RootServerCommunicator.AuthenticateUserOnInstance(instance.InstanceID, email, "pw");
-                    user = new BrowserInstanceToken(pair.BrowserInstanceToken, true, "en");
-                }
-            }
+            instance = fixture.Instance;
+            user = fixture.User;
+            storage = fixture.Storage;
         }
 
-        private static void WritePhoto(string path, DateTime taken)
-        {
-            using (var picture = new SkiaSharp.SKBitmap(40, 30))
-            using (var data = picture.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 80))
-            using (var file = File.Create(path))
-            {
-                data.SaveTo(file);
-            }
-            File.SetLastWriteTime(path, taken);
-        }
-
-        private static string NodePath(params string[] parts)
+        private string NodePath(params string[] parts)
         {
             return string.Join("/", new[] { instance.InstanceID.ToString("N"), "storage" }.Concat(parts));
         }

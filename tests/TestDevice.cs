@@ -3,13 +3,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using BaseServer.Core;
-using BaseServer.Core.Android.Helper;
-using BaseServer.Core.Components;
-using BaseServer.Core.SAL;
-using BaseServer.Core.SAL.Helper;
-using BaseServer.Core.TL.Helper;
-using SharedClasses.Cache;
-using SharedClasses.DependencyResolver;
+using BaseServer.Core.Helper;
+using SharedClasses.Authentication;
+using SharedClasses.Models;
 using SharedClasses.ServerCommunication;
 using Xunit;
 
@@ -44,10 +40,8 @@ namespace Tests
     }
 
     /// <summary>
-    /// One device of the test run: the root server stand-in on a loopback port, and the services
-    /// the app registers. The core's own implementations are registered as the app's
-    /// ServiceRegistration does; the device properties and the component container are the Android
-    /// app's (005), which is not in the build yet, so small equivalents stand here.
+    /// One device of the test run, with the services the app registers, and the root server
+    /// stand-in on a loopback port.
     /// </summary>
     public sealed class DeviceFixture : IDisposable
     {
@@ -59,60 +53,60 @@ namespace Tests
             Environment.SetEnvironmentVariable("ROOT_SERVER_URL", Root.Prefix.TrimEnd('/'));
             Environment.SetEnvironmentVariable("TL_LISTEN_ADDRESS", "127.0.0.1");
             Environment.SetEnvironmentVariable("TL_PORT", TestDevice.FreePort().ToString());
-            var cache = new CoreCache();
-            Resolver.Register<ICoreCache>(() => cache);
-            Resolver.Register<IServerCommunicator>(() => new ServerCommunicator());
-            Resolver.Register<IRSACryptor>(() => new RSACryptor());
-            Resolver.Register<IZip>(() => new Zip());
-            Resolver.Register<IImageFileReader>(() => new ImageFileReader());
-            var properties = new DeviceProperties();
-            Resolver.Register<IDeviceProperties>(() => properties);
-            Resolver.Register<IComponentContainer>(() => ComponentContainer.Instance);
+            Device.RegisterServices();
+
+            // The camera roll is read once, when it is first used, so the photos are there
+            // before the instance starts.
+            Storage = Android.OS.Environment.ExternalStorageDirectory.Path;
+            Directory.CreateDirectory(Path.Combine(Storage, "DCIM"));
+            WritePhoto(Path.Combine(Storage, "DCIM", "march.jpg"), new DateTime(2026, 3, 5));
+            WritePhoto(Path.Combine(Storage, "DCIM", "july.jpg"), new DateTime(2026, 7, 9));
+
+            Instance = Instance.LoadInstance();
+            KeyPairGenerator.GenerateRSAKeypairIfNecessary(Instance.InstanceID);
+            ServerSingleton.Instance.InitComponents(Instance.InstanceID);
+
+            Email = Guid.NewGuid().ToString("N") + "@example.com";
+            RootServerCommunicator.RequestNewUserCreation(new User(Email, "en", "Ann"), Password);
+            User = SignIn(Instance.InstanceID);
         }
+
+        public const string Password = "pw";
 
         public RootServer.Server Root { get; }
 
+        public Instance Instance { get; }
+
+        public string Storage { get; }
+
+        public string Email { get; }
+
+        /// <summary>
+        /// The signed-in user's token on this device.
+        /// </summary>
+        public BrowserInstanceToken User { get; }
+
+        public BrowserInstanceToken SignIn(Guid instanceId)
+        {
+            var pair = RootServerCommunicator.AuthenticateUserOnInstance(instanceId, Email, Password);
+            return new BrowserInstanceToken(pair.BrowserInstanceToken, true, "en");
+        }
+
+        internal static void WritePhoto(string path, DateTime taken)
+        {
+            using (var picture = new SkiaSharp.SKBitmap(40, 30))
+            using (var data = picture.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 80))
+            using (var file = File.Create(path))
+            {
+                data.SaveTo(file);
+            }
+            File.SetLastWriteTime(path, taken);
+        }
+
         public void Dispose()
         {
+            Instance.Dispose();
             Root.Dispose();
-        }
-
-        private sealed class DeviceProperties : IDeviceProperties
-        {
-            public string Language => "en";
-
-            public string ImageCachePath => Directory.CreateDirectory(Path.Combine(Android.App.Application.Context.CacheDir.Path, "images")).FullName;
-        }
-
-        private sealed class ComponentContainer : IComponentContainer
-        {
-            internal static readonly ComponentContainer Instance = new ComponentContainer();
-
-            private ComponentContainer()
-            {
-                var cameraroll = new Components.Cameraroll.Component_Cameraroll();
-                cameraroll.StartComponent(ServerSingleton.Instance.GetDBProvider);
-                Cameraroll = cameraroll;
-                var favorites = new Components.Favorites.Component_Favorites();
-                favorites.StartComponent(ServerSingleton.Instance.GetDBProvider);
-                Favorites = favorites;
-            }
-
-            public ICameraroll Cameraroll { get; }
-
-            public IFavorites Favorites { get; }
-
-            public IInbox Inbox => null;
-
-            public ITray Tray => null;
-
-            public IExternalStorage ExternalStorage => null;
-
-            public IDemoClient DemoClient => null;
-
-            public void StopComponents()
-            {
-            }
         }
     }
 }

@@ -387,7 +387,8 @@ namespace RootServer
             store.Execute("INSERT INTO Tokens VALUES ('remote', @p0, @p1, @p2, @p3, @p4, NULL, @p5)", user, remote, random, sending, thirdParty, paths);
             var token = new RemoteInstanceAccessToken
             {
-                Type = thirdParty == Guid.Empty ? TokenType.RemoteInstance : TokenType.ThirdParty,
+                // A third party that is the target itself is none: the target verifies the token.
+                Type = thirdParty == Guid.Empty || thirdParty == remote ? TokenType.RemoteInstance : TokenType.ThirdParty,
                 UserID = user,
                 InstanceID = remote,
                 RandomValue = random,
@@ -487,9 +488,14 @@ namespace RootServer
             return Result(new GetInstanceResponse { Instance = InstanceObject(instance) }, TLAPIResult.SUCCESS);
         }
 
+        /// <summary>
+        /// The instances in the caller's network, with the address each last came from. The
+        /// addresses of this machine (127.x.x.x) make up one network, as the devices of a home
+        /// network share one address to the outside.
+        /// </summary>
         private InstancesByIPResponse InstancesByIP(string address)
         {
-            var instances = store.Query("SELECT InstanceID, SeenFrom FROM Instances WHERE SeenFrom = @p0", address)
+            var instances = store.Query("SELECT InstanceID, SeenFrom FROM Instances WHERE SeenFrom = @p0 OR (@p0 LIKE '127.%' AND SeenFrom LIKE '127.%')", address)
                 .ToDictionary(row => Guid.Parse((string)row["InstanceID"]), row => (string)row["SeenFrom"]);
             return Result(new InstancesByIPResponse { LocalIPByInstanceID = instances }, TLAPIResult.SUCCESS);
         }

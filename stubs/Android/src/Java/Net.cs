@@ -47,11 +47,34 @@ namespace Java.Net
     /// </summary>
     public class HttpURLConnection : URLConnection
     {
-        private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseCookies = false });
+        private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseCookies = false, ConnectCallback = Connect });
         private readonly Uri uri;
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
         private readonly MemoryStream body = new MemoryStream();
         private HttpResponseMessage response;
+
+        /// <summary>
+        /// Connections leave from the device's own address, the setting ANDROID_LOCAL_IP.
+        /// </summary>
+        private static async System.Threading.Tasks.ValueTask<Stream> Connect(SocketsHttpConnectionContext context, System.Threading.CancellationToken cancellation)
+        {
+            var socket = new Socket(SocketType.Stream, ProtocolType.Tcp) { NoDelay = true };
+            try
+            {
+                string local = Environment.GetEnvironmentVariable("ANDROID_LOCAL_IP");
+                if (local != null)
+                {
+                    socket.Bind(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(local), 0));
+                }
+                await socket.ConnectAsync(context.DnsEndPoint, cancellation);
+                return new NetworkStream(socket, true);
+            }
+            catch
+            {
+                socket.Dispose();
+                throw;
+            }
+        }
 
         internal HttpURLConnection(Uri uri)
         {

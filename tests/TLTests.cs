@@ -1,0 +1,147 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BaseServer.Core;
+using BaseServer.TransportObjects.Operations.Transfers;
+using SharedClasses.Authentication;
+using SharedClasses.Defines;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A second device, the test device host in a process of its own with its own data root and
+    /// loopback address, owned by the same user.
+    /// </summary>
+    public sealed class SecondDevice : IDisposable
+    {
+        private readonly Process process;
+
+        public SecondDevice(DeviceFixture first)
+        {
+            DataRoot = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
+            Storage = Path.Combine(DataRoot, "external");
+            Directory.CreateDirectory(Path.Combine(Storage, "DCIM"));
+            DeviceFixture.WritePhoto(Path.Combine(Storage, "DCIM", "may.jpg"), new DateTime(2025, 5, 1));
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "DeviceHost.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            start.Environment["ANDROID_DATA_ROOT"] = DataRoot;
+            start.Environment["ANDROID_LOCAL_IP"] = "127.0.0.2";
+            start.Environment["TL_LISTEN_ADDRESS"] = "127.0.0.2";
+            start.Environment.Remove("TL_PORT");
+            process = Process.Start(start);
+            string ready = process.StandardOutput.ReadLine();
+            Assert.StartsWith("ready ", ready);
+            InstanceId = Guid.Parse(ready.Substring(6));
+            process.StandardInput.WriteLine("takeover " + first.SignIn(InstanceId).StringRepresentation);
+            Assert.Equal("takeover True", process.StandardOutput.ReadLine());
+        }
+
+        public string DataRoot { get; }
+
+        public string Storage { get; }
+
+        public Guid InstanceId { get; }
+
+        public void Dispose()
+        {
+            process.StandardInput.Close();
+            if (!process.WaitForExit(10000))
+            {
+                process.Kill();
+            }
+        }
+    }
+
+    /// <summary>
+    /// One device uses the folders of the other over TL, through the instance's own methods.
+    /// </summary>
+    [Collection("Device")]
+    public class TLTests : IClassFixture<SecondDevice>
+    {
+        private readonly Instance here;
+        private readonly BrowserInstanceToken user;
+        private readonly SecondDevice there;
+
+        public TLTests(DeviceFixture fixture, SecondDevice there)
+        {
+            here = fixture.Instance;
+            user = fixture.User;
+            this.there = there;
+        }
+
+        private string NodePath(params string[] parts)
+        {
+            return string.Join("/", new[] { there.InstanceId.ToString("N"), "storage" }.Concat(parts));
+        }
+
+        [Fact]
+        public void FoldersAndFilesOfTheOtherDevice()
+        {
+            string folder = "tl" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Directory.CreateDirectory(Path.Combine(there.Storage, folder));
+            File.WriteAllText(Path.Combine(there.Storage, folder, "a.txt"), "over the wire");
+
+            var children = here.GetFolderChildren(user, NodePath(folder));
+            Assert.Equal(TLAPIResult.Success, children.Result);
+            Assert.Equal("a.txt", Assert.Single(children.ResultList).Title);
+
+            using (var read = here.ReadFile(user, NodePath(folder, "a.txt"), 0, -1, true))
+            using (var bytes = new MemoryStream())
+            {
+                Assert.True(read.DownloadTo(bytes));
+                Assert.Equal("over the wire", System.Text.Encoding.UTF8.GetString(bytes.ToArray()));
+            }
+
+            Assert.Equal(TLAPIResult.Success, here.CreateFolder(user, NodePath(folder, "made")).Result);
+            Assert.True(Directory.Exists(Path.Combine(there.Storage, folder, "made")));
+            Assert.Equal(TLAPIResult.Success, here.RenameNode(user, NodePath(folder, "a.txt"), "b.txt").Result);
+            var operation = here.MoveCopyFileFolderAsync(user, new[] { NodePath(folder, "b.txt") }, NodePath(folder, "made"), false);
+            FileOpState state = FileOpState.None;
+            for (int i = 0; i < 100 && state != FileOpState.Done; i++)
+            {
+                Thread.Sleep(50);
+                state = here.GetFileOperationState(user, operation.FileOperationID).State;
+            }
+            Assert.Equal(FileOpState.Done, state);
+            Assert.Equal(TLAPIResult.Success, here.DeleteFilesFolders(user, new[] { NodePath(folder, "b.txt") }, false).Result);
+            Assert.Equal(new[] { "made" }, Directory.GetFileSystemEntries(Path.Combine(there.Storage, folder)).Select(Path.GetFileName));
+            Assert.True(File.Exists(Path.Combine(there.Storage, folder, "made", "b.txt")));
+        }
+
+        [Fact]
+        public void PhotosOfTheOtherDevice()
+        {
+            var months = here.GetMonthsWithPhotosSorted(user, there.InstanceId).DoubleIndexDictionary;
+            Assert.Equal(new[] { 5 }, months[2025].Keys);
+
+            using (var icon = here.GetSquareIconStreamWriter(user, NodePath("DCIM", "may.jpg"), 16, false))
+            using (var bytes = new MemoryStream())
+            {
+                Assert.True(icon.DownloadTo(bytes));
+                using (var picture = SkiaSharp.SKBitmap.Decode(bytes.ToArray()))
+                {
+                    Assert.Equal((16, 16), (picture.Width, picture.Height));
+                }
+            }
+        }
+
+        [Fact]
+        public void DownloadCopiesAFileFromTheOtherDevice()
+        {
+            File.WriteAllText(Path.Combine(there.Storage, "download.txt"), "copied here");
+
+            using (var download = here.DownloadTo(user, new[] { NodePath("download.txt") }, false))
+            using (var bytes = new MemoryStream())
+            {
+                Assert.True(download.DownloadTo(bytes));
+                Assert.Equal("copied here", System.Text.Encoding.UTF8.GetString(bytes.ToArray()));
+            }
+        }
+    }
+}

@@ -40,8 +40,8 @@ namespace Tests
     }
 
     /// <summary>
-    /// One device of the test run, with the services the app registers, and the root server
-    /// stand-in on a loopback port.
+    /// One device of the test run, with the services the app registers, and the root server and
+    /// router stand-ins on loopback ports.
     /// </summary>
     public sealed class DeviceFixture : IDisposable
     {
@@ -51,6 +51,9 @@ namespace Tests
             Root = new RootServer.Server(TestDevice.FreePort(), Path.Combine(Path.GetTempPath(), "root-" + Guid.NewGuid().ToString("N") + ".db"));
             Root.Start();
             Environment.SetEnvironmentVariable("ROOT_SERVER_URL", Root.Prefix.TrimEnd('/'));
+            Router = new global::Router.Server(TestDevice.FreePort());
+            Router.Start();
+            Environment.SetEnvironmentVariable("ROUTER_HOST", "127.0.0.1:" + Router.Port);
             Environment.SetEnvironmentVariable("TL_LISTEN_ADDRESS", "127.0.0.1");
             Environment.SetEnvironmentVariable("TL_PORT", TestDevice.FreePort().ToString());
             Device.RegisterServices();
@@ -74,6 +77,8 @@ namespace Tests
         public const string Password = "pw";
 
         public RootServer.Server Root { get; }
+
+        public global::Router.Server Router { get; }
 
         public Instance Instance { get; }
 
@@ -106,6 +111,7 @@ namespace Tests
         public void Dispose()
         {
             Instance.Dispose();
+            Router.Dispose();
             Root.Dispose();
         }
     }

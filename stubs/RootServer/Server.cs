@@ -1,15 +1,20 @@
 // Stand-in for the root coordination server: answers the routes that the app's
 // RootServerCommunicator calls, and the Google sign-in authorize page, from what it was sent and
-// what it stored. Licence and trial routes always refuse.
+// what it stored. Licence and trial routes always refuse. When a user's view of the devices
+// changes, it asks the router stand-in to push InstanceShouldReloadPushMsg to the user's instances
+// (owned or signed in on).
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Web;
+using BaseServer.TransportObjects.SystemNotifications;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SharedClasses.Authentication;
@@ -191,6 +196,7 @@ namespace RootServer
                 case "userv1/addgeneralaccess": return AddGeneralAccess(r);
                 case "userv1/removegeneralaccess":
                     store.Execute("DELETE FROM Access WHERE InstanceID = @p0 AND UserID = @p1", Id(r["OwnInstanceID"]), Id(r["UserIDShareHolder"]));
+                    PushReload(Id(r["UserIDShareHolder"]));
                     return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
                 case "userv1/getuserdetailsbyid": return UserDetails(store.Row("SELECT * FROM Users WHERE UserID = @p0", Id(r["UserID"])));
                 case "userv1/getuserdetailsbyemail": return UserDetails(store.Row("SELECT * FROM Users WHERE Email = @p0", (string)r["Email"]));
@@ -525,12 +531,14 @@ namespace RootServer
 
         private BaseRestResponse SetDeviceSettings(JObject r)
         {
-            if (OwnedInstance(r, "InstanceID") == null)
+            var instance = OwnedInstance(r, "InstanceID");
+            if (instance == null)
             {
                 return Refuse(TLAPIResult.AccessDenied, "Only the owner changes the device's settings.");
             }
             store.Execute("UPDATE Instances SET CustomName = @p0, HiddenWhenOffline = @p1 WHERE InstanceID = @p2",
                 (string)r["InstanceName"], (bool)r["InstanceHiddenWhenOffline"] ? 1 : 0, Id(r["InstanceID"]));
+            PushReload(Guid.Parse((string)instance["OwnerID"]));
             return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
         }
 
@@ -589,6 +597,7 @@ namespace RootServer
                 return Result(new AddGeneralAccessResponse(), TLAPIResult.INVALID_USER, "No user has that e-mail address.");
             }
             store.Execute("INSERT INTO Access VALUES (@p0, @p1, @p2, @p3)", Id(r["InstanceID"]), (string)holder["UserID"], Id(r["ShareID"]), (string)r["ShareName"]);
+            PushReload(Guid.Parse((string)holder["UserID"]));
             return Result(new AddGeneralAccessResponse { UserID = Guid.Parse((string)holder["UserID"]) }, TLAPIResult.SUCCESS);
         }
 
@@ -662,6 +671,47 @@ namespace RootServer
                 CreatedByUserId = Guid.Parse((string)share["CreatedBy"]),
                 AssignedTo = share["AssignedTo"] == null ? Guid.Empty : Guid.Parse((string)share["AssignedTo"])
             }, TLAPIResult.SUCCESS);
+        }
+
+        /// <summary>
+        /// Asks the router stand-in (ROUTER_HOST) to tell the instances that the user owns or signed
+        /// in on, where connected to it, to reload the user's devices: one push notification frame
+        /// (type 6) per instance, its payload the instance id and the serialized notification.
+        /// </summary>
+        private void PushReload(Guid user)
+        {
+            string host = Environment.GetEnvironmentVariable("ROUTER_HOST");
+            if (host == null)
+            {
+                return;
+            }
+            byte[] notification;
+            using (var buffer = new MemoryStream())
+            {
+                new TransportObjectsSerializer().Serialize(buffer, new InstanceShouldReloadPushMsg { UserID = user });
+                notification = buffer.ToArray();
+            }
+            try
+            {
+                var router = new Uri("tcp://" + host);
+                using (var client = new TcpClient(router.Host, router.Port > 0 ? router.Port : 4142))
+                using (var stream = client.GetStream())
+                {
+                    foreach (var row in store.Query("SELECT InstanceID FROM Instances WHERE OwnerID = @p0 UNION SELECT InstanceID FROM Tokens WHERE Kind = 'browser' AND UserID = @p0", user))
+                    {
+                        byte[] frame = new byte[9 + 16 + notification.Length];
+                        frame[0] = 6;
+                        BinaryPrimitives.WriteInt32LittleEndian(frame.AsSpan(5), 16 + notification.Length);
+                        Guid.Parse((string)row["InstanceID"]).ToByteArray().CopyTo(frame, 9);
+                        notification.CopyTo(frame, 25);
+                        stream.Write(frame, 0, frame.Length);
+                    }
+                }
+            }
+            catch (Exception e) when (e is SocketException || e is IOException)
+            {
+                Console.Error.WriteLine("The router at " + host + " is not there: " + e.Message);
+            }
         }
 
         /// <summary>

@@ -21,7 +21,10 @@ namespace Mobile.Controls
             base.OnBindingContextChanged();
             BaseViewModel item = BindingContext as BaseViewModel;
             if (item != null)
+            {
                 layout.BindingContext = item;
+                item.BoundView = layout;
+            }
         }
 
         protected override void OnAppearing()

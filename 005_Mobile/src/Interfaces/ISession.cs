@@ -58,7 +58,7 @@ namespace Mobile.Interfaces
         /// go in one call, and GetInstanceSettingsAsync reads settings back for the same instance
         /// id.
         /// </summary>
-        Task<TLAPIResponse> SetDeviceSettingsAsync(Guid instanceID, string deviceName, bool hideWhenOffline, Defines.DeviceSetting photoIndexerSetting, bool deleteDatabase);
+        Task<TLAPIResponse> SetDeviceSettingsAsync(Guid instanceID, string deviceName, bool hideWhenOffline, SharedClasses.Defines.DeviceSetting photoIndexerSetting, bool deleteDatabase);
         Task<TLAPIResponseDeviceSettings> GetInstanceSettingsAsync(Guid instanceID);
         void ClearInstancesInfoCacheForUser();
         Task<TLAPIResponse> RemoveFavoriteAsync(string favoriteId);
@@ -81,10 +81,10 @@ namespace Mobile.Interfaces
         Task<TLAPIResponseBool> CreateFolderAsync(string path);
         Task<TLAPIResponse> WakeInstanceAsync(Guid instanceId);
         Task<GeneralInstanceSharesResponseInstance> GetInstanceInfoAsync(Guid instanceid);
-        Task<TLAPIResponseCreateShares> CreateShareAsync(string nodePath, string[] shareReceiverEmails, Defines.StorageAccessPermissions access);
+        Task<TLAPIResponseCreateShares> CreateShareAsync(string nodePath, string[] shareReceiverEmails, SharedClasses.Defines.StorageAccessPermissions access);
         Task<TLAPIResponseShares> GetSharesAsync(Guid instanceId);
         Task<TLAPIResponse> RemoveShareAsync(Guid instanceId, Guid shareId);
-        Task<TLAPIResponse> ChangeShareAsync(Guid instanceId, Guid shareId, Defines.StorageAccessPermissions permissions);
+        Task<TLAPIResponse> ChangeShareAsync(Guid instanceId, Guid shareId, SharedClasses.Defines.StorageAccessPermissions permissions);
         Task<ITLDownloadStreamWriter> DownloadToAsync(string nodeId);
         Task<TLAPIResponseDoubleIndexDictionary> GetMonthsWithPhotosSortedAsync(Guid instanceId);
         Task<TLAPIResponseFolderFileNode> GetPhotosByMonthAsync(Guid instanceId, int year, int month);

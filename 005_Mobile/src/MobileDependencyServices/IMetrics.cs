@@ -48,6 +48,8 @@ namespace Mobile.MobileDependencyServices
         int ButtonBorderRadius { get; }
         double ButtonHeight { get; }
         Thickness PageWithoutNavbarPadding { get; }
+        double LargeFontSize { get; }
+        double SmallFontSize { get; }
 
     }
 }

@@ -5,7 +5,7 @@ using Mobile.Helper;
 using Mobile.Interfaces;
 using Mobile.MobileDependencyServices;
 using SharedClasses.DependencyResolver;
-using SharedClasses.Logging;
+using SharedClasses;
 using SharedClasses.Properties;
 using System;
 using Xamarin.Forms;

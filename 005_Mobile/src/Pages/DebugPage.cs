@@ -3,7 +3,7 @@ using Mobile.Extensions;
 using Mobile.Interfaces;
 using Mobile.MobileDependencyServices;
 using SharedClasses.DependencyResolver;
-using SharedClasses.Logging;
+using SharedClasses;
 using SharedClasses.Properties;
 using System;
 

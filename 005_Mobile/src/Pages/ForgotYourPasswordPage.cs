@@ -16,7 +16,6 @@ using Mobile.Controls.Entries;
 using Mobile.Controls.Buttons;
 using Xamarin.Forms;
 using Mobile.Controls.Labels;
-using Mobile.Controls.Layout;
 
 
 

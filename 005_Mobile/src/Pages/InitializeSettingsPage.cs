@@ -80,6 +80,8 @@ namespace Mobile.Pages
 		        }
 
                 KeyPairGenerator.GenerateRSAKeypairIfNecessary(this.Session.LocalInstanceId);
+                // The first start is complete once the key pair exists; GetMainPageAsync reads this.
+                BaseServer.Core.DAL.DataAccessSystem.SetGlobalSetting(SharedClasses.Database.GlobalSetting.FIRST_LOAD, true.ToString());
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {

@@ -45,7 +45,8 @@ namespace Mobile.Pages
 
 		async void KeepMeLoggedInClicked()
 		{
-			DataAccessSystem.SetGlobalSetting(GlobalSetting.KEEP_ME_LOGGED_IN, this.Session.KeepMeLoggedIn().ToString());
+			// KeepMeLoggedIn reads this setting inverted, so storing its current value toggles it.
+			DataAccessSystem.SetGlobalSetting(GlobalSetting.SessionLogOffAfterRestart, this.Session.KeepMeLoggedIn().ToString());
 
 			await UpdateViewsGuiThreadAsync();
 		}
@@ -183,7 +184,7 @@ namespace Mobile.Pages
 			    SharedClasses.RestTransportObjects.APIv1.User.UserTransportObj user = await Session.GetCurrentUserDetailsAsync();
                 if (user != null)
                 {
-                    DataAccessSystem.SetGlobalSetting(GlobalSetting.EMAIL_BACKUP, user.Email);
+                    DataAccessSystem.SetGlobalSetting(GlobalSetting.SessionUserName, user.Email);
                     GuiThread.ExecuteCustomAction(() => profileSetting.Title = user.UserName);
                 }
 			}

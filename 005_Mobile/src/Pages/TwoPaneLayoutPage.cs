@@ -85,7 +85,7 @@ namespace Mobile.Pages
             private set;
         }
 
-        internal void Init(BaseViewModel parentMasterItem, string focusedNodeId)
+        internal void Init(BaseViewModel parentMasterItem, string focusedNodeId = null)
         {
             var metrics = SharedClasses.DependencyResolver.Resolver.Resolve<IMetrics>();
 
@@ -116,7 +116,7 @@ namespace Mobile.Pages
 
             layout.Children.Add(MasterView);
 
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             BindingContext = MasterView;
         }
 

@@ -60,7 +60,7 @@ namespace Mobile.ViewModels
         }
 
         public ISelectableCollection Collection { get; set; }
-        internal ISelectableLayout BoundView { get; private set; }
+        internal ISelectableLayout BoundView { get; set; }
 
         public Xamarin.Forms.Color TitleTextColor {
             get {

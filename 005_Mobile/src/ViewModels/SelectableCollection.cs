@@ -8,7 +8,6 @@ using Mobile.Helper;
 using Mobile.MobileDependencyServices;
 using Mobile.UserSession;
 using MobileInterfaces;
-using Serilog;
 using SharedClasses;
 using SharedClasses.Properties;
 using MobileInterfaces.Controls.ToolbarControl;
@@ -30,7 +29,7 @@ namespace Mobile.ViewModels
         IActionMode actionMode;
 
 
-        internal SelectableCollection(ISelectableCollectionView view, string focusedNodeId)
+        internal SelectableCollection(ISelectableCollectionView view, string focusedNodeId = null)
 		{
             this.focusedNodeId = focusedNodeId;
             ListLock = new object();

@@ -24,14 +24,13 @@ namespace Mobile.Controls.Buttons
             Content = stackLayout;
         }
 
-        internal async Task AddEntriesAsync(IEnumerable<ButtonStackEntry> entries)
+        internal async Task AddEntriesAsync(params IEnumerable<ButtonStackEntry> entries)
         {
             foreach (ButtonStackEntry entry in entries)
             {
-                IconButton button = new IconButton(entry.TextColor) { Text = entry.Text, BackgroundColor = entry.Color, Command = entry.Command };
-                var source = await entry.ImagePath.GetImageSourceAsync(flags: GetImageSourceFlags.IsResxName);
-                button.Image = (source as FileImageSource).File;
-                stackLayout.Children.Add(button.View);
+                IconButton button = new IconButton() { Text = entry.Text, Command = entry.Command };
+                button.Image = await Mobile.Helper.ImageSourceCache.GetImageAsync2(entry.IconFile);
+                stackLayout.Children.Add(button);
             }
         }
     }

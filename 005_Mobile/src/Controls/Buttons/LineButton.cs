@@ -1,8 +1,6 @@
 using Mobile.Interfaces;
 using Mobile.MobileDependencyServices;
-using Mobile.ServerInterface;
 using SharedClasses;
-using TransportObjects;
 using Xamarin.Forms;
 
 namespace Mobile.Controls.Buttons

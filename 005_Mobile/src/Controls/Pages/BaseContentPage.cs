@@ -16,7 +16,8 @@ namespace Mobile.Controls.Pages
         protected ISession Session { get; private set; }
 
 
-        public BaseContentPage(ISession session, string title, bool showDropdownMenu)
+        // hasLeftButton and isPageRequiresUserBeingLoggedIn are named by callers; nothing in the tree reads them.
+        public BaseContentPage(ISession session, string title, bool showDropdownMenu = false, bool hasLeftButton = false, bool isPageRequiresUserBeingLoggedIn = true)
         {
             this.Session = session;
             this.BackgroundColor = colors.PrimaryColor;

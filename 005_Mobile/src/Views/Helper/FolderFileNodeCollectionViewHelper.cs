@@ -98,10 +98,10 @@ namespace Mobile.Views.Helper
                 {
                     if (node != null)
                     {
-                        if (node.Type == BaseServer.TransportObjects.Defines.StorageNodeType.Link)
+                        if (node.Type == FolderFileType.Link)
                             return false;
 
-                        if (node.Type == BaseServer.TransportObjects.Defines.StorageNodeType.BackgroundJob)
+                        if (node.Type == FolderFileType.BackgroundJob)
                             return false;
                     }
                 }
@@ -145,9 +145,9 @@ namespace Mobile.Views.Helper
         {
             return parentFolder.Permissions.HasFlag(StorageAccessPermissions.ReadItems | StorageAccessPermissions.WriteItems | StorageAccessPermissions.DeleteItems) && 
                 !itemView.Items.SelectedItems<FolderFileNodeViewModel>().Any() && 
-                parentFolder.Type != BaseServer.TransportObjects.Defines.StorageNodeType.Link && 
-                parentFolder.Type != BaseServer.TransportObjects.Defines.StorageNodeType.BackgroundJob &&
-                parentFolder.Type != BaseServer.TransportObjects.Defines.StorageNodeType.Share;
+                parentFolder.Type != FolderFileType.Link && 
+                parentFolder.Type != FolderFileType.BackgroundJob &&
+                parentFolder.Type != FolderFileType.Share;
         }
     }
 }

@@ -137,7 +137,7 @@ namespace Mobile.Views.Panes.MasterPanes
 
         private void AddYourComputerClicked()
         {
-            this.ParentView().DisplayAlert(TranslationGetter.Get("Add your computer"),
+            this.ParentView<Page>().DisplayAlert(TranslationGetter.Get("Add your computer"),
                 TranslationGetter.Get("Raldelix gets cooler if you install it on all your computers, servers and devices. Visit www.raldelix.com to download it for your PC."),
                 TranslationGetter.Get("OK"));
         }

@@ -56,7 +56,7 @@ namespace Mobile.Views.Panes.MasterPanes
                 
                 if (model.IsDirectory)
                 {
-                    if (model.Type == TLFilesFolders.FolderTypes.PictureFolder)
+                    if (model.Type == FolderFileType.PictureFolder)
                     {
                         var picturesPane = new PicturePane(model, session);
                         picturesPane.Init();
@@ -64,7 +64,7 @@ namespace Mobile.Views.Panes.MasterPanes
                         return picturesPane;
                     }
                     
-                    if (model.Type == TLFilesFolders.FolderTypes.SharesRoot)
+                    if (model.Type == FolderFileType.SharesRoot)
                     {
                         var sharesList = new ShareListView(model, session);
                         sharesList.Init();

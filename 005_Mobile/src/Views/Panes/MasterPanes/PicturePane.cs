@@ -332,11 +332,11 @@ namespace Mobile.Views.Panes.MasterPanes
         /// <returns>Task to wait on.</returns>
         private async Task LoadMonthsWithPhotosAsync()
         {
-            var monthList = await Session.GetMonthsWithPhotosAsync(CameraRollFolder.InstanceId);
+            var monthList = await Session.GetMonthsWithPhotosSortedAsync(CameraRollFolder.InstanceId);
 
             SortedDictionary<int, SortedDictionary<int, int>> yearMonths;
 
-            if (monthList == null || monthList.Result != TLAPIResult.Success || monthList.ResultDictionary == null || monthList.ResultDictionary.Count == 0)
+            if (monthList == null || monthList.Result != TLAPIResult.Success || monthList.DoubleIndexDictionary == null || monthList.DoubleIndexDictionary.Count == 0)
             {
                 SortedDictionary<int, int> months = new SortedDictionary<int, int>();
                 months.Add(DateTime.Now.Month, 0);
@@ -345,7 +345,7 @@ namespace Mobile.Views.Panes.MasterPanes
             }
             else
             {
-                yearMonths = monthList.ResultDictionary;
+                yearMonths = monthList.DoubleIndexDictionary;
             }
 
             Mobile.Helper.GuiThread.ExecuteCustomAction(() =>
@@ -359,9 +359,9 @@ namespace Mobile.Views.Panes.MasterPanes
                 {
                     foreach (var month in yearMonths[yearMonth].Keys)
                     {
-                        var monthButton = new MonthButton(this, yearMonth, month);
+                        var monthButton = new MonthButton(yearMonth, month, yearMonths[yearMonth][month], backgroundColor);
 
-                        monthSelection.Children.Add(monthButton.View);
+                        monthSelection.Children.Add(monthButton);
 
                         if (latestButton == null)
                         {
@@ -374,12 +374,12 @@ namespace Mobile.Views.Panes.MasterPanes
 
                 if (activeButton != null)
                 {
-                    activeButton.PressedHandler(activeButton, EventArgs.Empty);
+                    activeButton.Command.Execute(null);
                 }
 
                 if (pictureGrid.Items.Count < 2 && latestButton != null)
                 {
-                    latestButton.PressedHandler(latestButton, EventArgs.Empty);
+                    latestButton.Command.Execute(null);
                 }
             });
         }

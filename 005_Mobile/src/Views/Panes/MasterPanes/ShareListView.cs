@@ -24,7 +24,7 @@ using Mobile.Views.Cells;
 
 namespace Mobile.Views.Panes.MasterPanes
 {
-	internal class ShareListView : MasterPane
+	internal class ShareListView : MasterPane, IOnPaneAppearingListener
 	{
 		/// <summary>
 		/// Stays null until Init runs, so SelectableCollectionView returns null before that.

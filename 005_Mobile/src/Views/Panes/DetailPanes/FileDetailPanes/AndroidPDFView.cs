@@ -99,7 +99,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
                 localFileName = await CurrentFile.CopyToLocalTempFile(cancellationTokenSource.Token);
             }
             
-            Helper.GuiThread.ChangeVisibility(activityIndicator, false, null);
+            Mobile.Helper.GuiThread.ChangeVisibility(activityIndicator, false, null);
 
             if (string.IsNullOrEmpty(localFileName))
             {

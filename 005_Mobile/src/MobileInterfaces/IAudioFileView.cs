@@ -1,0 +1,6 @@
+namespace MobileInterfaces
+{
+    public interface IAudioFileView
+    {
+    }
+}

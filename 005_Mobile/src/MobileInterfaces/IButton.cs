@@ -1,0 +1,7 @@
+namespace MobileInterfaces
+{
+    public interface IButton
+    {
+        bool IsEnabled { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MobileInterfaces
+{
+    public interface IImageViewPager
+    {
+        int Index { get; set; }
+    }
+}

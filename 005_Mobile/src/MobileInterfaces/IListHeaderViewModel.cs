@@ -1,0 +1,8 @@
+namespace MobileInterfaces
+{
+    public interface IListHeaderViewModel
+    {
+        string Text { get; set; }
+        bool IsLoading { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+
+namespace MobileInterfaces
+{
+    public interface IPaneView
+    {
+        string Title { get; }
+        View Content { get; set; }
+    }
+}

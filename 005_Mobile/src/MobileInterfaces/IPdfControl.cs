@@ -1,0 +1,7 @@
+namespace MobileInterfaces.Controls
+{
+    public interface IPdfControl
+    {
+        string FileName { get; set; }
+    }
+}

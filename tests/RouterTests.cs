@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using BaseServer.Core;
+using BaseServer.Core.TL.LocalRouter;
+using BaseServer.TransportObjects;
+using BaseServer.TransportObjects.SystemNotifications;
+using SharedClasses.Authentication;
+using SharedClasses.Defines;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A device of the same user, as the test device host in a process of its own, whose direct
+    /// path is unavailable: its TL server does not listen on the port that is dialled directly,
+    /// so it is reached through the router stand-in only.
+    /// </summary>
+    public sealed class RoutedDevice : IDisposable
+    {
+        private readonly Process process;
+
+        public RoutedDevice(DeviceFixture first)
+        {
+            string dataRoot = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
+            Storage = Path.Combine(dataRoot, "external");
+            Directory.CreateDirectory(Storage);
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "DeviceHost.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            start.Environment["ANDROID_DATA_ROOT"] = dataRoot;
+            start.Environment["ANDROID_LOCAL_IP"] = "127.0.0.3";
+            start.Environment["TL_LISTEN_ADDRESS"] = "127.0.0.3";
+            start.Environment["TL_PORT"] = TestDevice.FreePort().ToString();
+            process = Process.Start(start);
+            string ready = process.StandardOutput.ReadLine();
+            Assert.StartsWith("ready ", ready);
+            InstanceId = Guid.Parse(ready.Substring(6));
+            process.StandardInput.WriteLine("takeover " + first.SignIn(InstanceId).StringRepresentation);
+            Assert.Equal("takeover True", process.StandardOutput.ReadLine());
+        }
+
+        public string Storage { get; }
+
+        public Guid InstanceId { get; }
+
+        public void Dispose()
+        {
+            process.StandardInput.Close();
+            if (!process.WaitForExit(10000))
+            {
+                process.Kill();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The router stand-in carries what the direct path cannot: a tunnel between two devices
+    /// and the root server's push notifications.
+    /// </summary>
+    [Collection("Device")]
+    public class RouterTests : IClassFixture<RoutedDevice>
+    {
+        private readonly Instance here;
+        private readonly BrowserInstanceToken user;
+        private readonly RoutedDevice there;
+
+        public RouterTests(DeviceFixture fixture, RoutedDevice there)
+        {
+            here = fixture.Instance;
+            user = fixture.User;
+            this.there = there;
+        }
+
+        [Fact]
+        public void BrowsesTheOtherDeviceThroughTheRouter()
+        {
+            Directory.CreateDirectory(Path.Combine(there.Storage, "routed"));
+            File.WriteAllText(Path.Combine(there.Storage, "routed", "r.txt"), "through the router");
+            string path = there.InstanceId.ToString("N") + "/storage/routed";
+
+            // the other device logs in to the router right after it starts
+            var children = here.GetFolderChildren(user, path);
+            for (int i = 0; i < 3 && children.Result != TLAPIResult.Success; i++)
+            {
+                Thread.Sleep(500);
+                children = here.GetFolderChildren(user, path);
+            }
+            Assert.Equal(TLAPIResult.Success, children.Result);
+            Assert.Equal("r.txt", Assert.Single(children.ResultList).Title);
+        }
+
+        [Fact]
+        public void ASettingsChangeIsPushedThroughTheRouter()
+        {
+            BaseSystemNotification received = null;
+            var arrived = new ManualResetEventSlim();
+            EventHandler<PushNotificationReceivedEventArgs> handler = (s, e) =>
+            {
+                received = e.Notification;
+                arrived.Set();
+            };
+            var routers = here.NetworkConnectionsManager.RouterConnectionsManager;
+            routers.PushNotificationReceived += handler;
+            try
+            {
+                Assert.Equal(TLAPIResult.Success, here.SetDeviceSettings(there.InstanceId, "routed", false, DeviceSetting.NotSet, false, user).Result);
+                Assert.True(arrived.Wait(10000));
+            }
+            finally
+            {
+                routers.PushNotificationReceived -= handler;
+            }
+            Assert.Equal(user.UserID, Assert.IsType<InstanceShouldReloadPushMsg>(received).UserID);
+        }
+    }
+}

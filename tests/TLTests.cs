@@ -67,10 +67,12 @@ namespace Tests
         private readonly Instance here;
         private readonly BrowserInstanceToken user;
         private readonly SecondDevice there;
+        private readonly string hereStorage;
 
         public TLTests(DeviceFixture fixture, SecondDevice there)
         {
             here = fixture.Instance;
+            hereStorage = fixture.Storage;
             user = fixture.User;
             this.there = there;
         }
@@ -129,6 +131,24 @@ namespace Tests
                     Assert.Equal((16, 16), (picture.Width, picture.Height));
                 }
             }
+        }
+
+        [Fact]
+        public void CopyUploadsAFileOntoTheOtherDevice()
+        {
+            string name = "up" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
+            File.WriteAllText(Path.Combine(hereStorage, name), "sent there");
+
+            var operation = here.MoveCopyFileFolderAsync(user, new[] { here.InstanceID.ToString("N") + "/storage/" + name }, NodePath(), false);
+            FileOpState state = FileOpState.None;
+            for (int i = 0; i < 100 && state != FileOpState.Done; i++)
+            {
+                Thread.Sleep(50);
+                state = here.GetFileOperationState(user, operation.FileOperationID).State;
+            }
+
+            Assert.Equal(FileOpState.Done, state);
+            Assert.Equal("sent there", File.ReadAllText(Path.Combine(there.Storage, name)));
         }
 
         [Fact]

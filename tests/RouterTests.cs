@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using BaseServer.Core;
@@ -17,43 +16,10 @@ namespace Tests
     /// path is unavailable: its TL server does not listen on the port that is dialled directly,
     /// so it is reached through the router stand-in only.
     /// </summary>
-    public sealed class RoutedDevice : IDisposable
+    public sealed class RoutedDevice : SecondDevice
     {
-        private readonly Process process;
-
-        public RoutedDevice(DeviceFixture first)
+        public RoutedDevice(DeviceFixture first) : base(first, "127.0.0.3", TestDevice.FreePort().ToString())
         {
-            string dataRoot = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
-            Storage = Path.Combine(dataRoot, "external");
-            Directory.CreateDirectory(Storage);
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "DeviceHost.dll"))
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            };
-            start.Environment["ANDROID_DATA_ROOT"] = dataRoot;
-            start.Environment["ANDROID_LOCAL_IP"] = "127.0.0.3";
-            start.Environment["TL_LISTEN_ADDRESS"] = "127.0.0.3";
-            start.Environment["TL_PORT"] = TestDevice.FreePort().ToString();
-            process = Process.Start(start);
-            string ready = process.StandardOutput.ReadLine();
-            Assert.StartsWith("ready ", ready);
-            InstanceId = Guid.Parse(ready.Substring(6));
-            process.StandardInput.WriteLine("takeover " + first.SignIn(InstanceId).StringRepresentation);
-            Assert.Equal("takeover True", process.StandardOutput.ReadLine());
-        }
-
-        public string Storage { get; }
-
-        public Guid InstanceId { get; }
-
-        public void Dispose()
-        {
-            process.StandardInput.Close();
-            if (!process.WaitForExit(10000))
-            {
-                process.Kill();
-            }
         }
     }
 

@@ -15,11 +15,18 @@ namespace Tests
     /// A second device, the test device host in a process of its own with its own data root and
     /// loopback address, owned by the same user.
     /// </summary>
-    public sealed class SecondDevice : IDisposable
+    public class SecondDevice : IDisposable
     {
         private readonly Process process;
 
-        public SecondDevice(DeviceFixture first)
+        public SecondDevice(DeviceFixture first) : this(first, "127.0.0.2", null)
+        {
+        }
+
+        /// <summary>
+        /// A TL port of null leaves the device on the port the code dials.
+        /// </summary>
+        protected SecondDevice(DeviceFixture first, string address, string tlPort)
         {
             DataRoot = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
             Storage = Path.Combine(DataRoot, "external");
@@ -31,9 +38,13 @@ namespace Tests
                 RedirectStandardOutput = true
             };
             start.Environment["ANDROID_DATA_ROOT"] = DataRoot;
-            start.Environment["ANDROID_LOCAL_IP"] = "127.0.0.2";
-            start.Environment["TL_LISTEN_ADDRESS"] = "127.0.0.2";
+            start.Environment["ANDROID_LOCAL_IP"] = address;
+            start.Environment["TL_LISTEN_ADDRESS"] = address;
             start.Environment.Remove("TL_PORT");
+            if (tlPort != null)
+            {
+                start.Environment["TL_PORT"] = tlPort;
+            }
             process = Process.Start(start);
             string ready = process.StandardOutput.ReadLine();
             Assert.StartsWith("ready ", ready);

@@ -8,8 +8,10 @@ global using FolderFileType = BaseServer.TransportObjects.FilesFolders.FolderFil
 
 // Namespaces that the sources import but that hold no type this project uses.
 namespace BaseServer.Core.Communication { }
+namespace BaseServer.Core.TL.Helper.Protocol { }
 namespace BaseServer.Core.Settings { }
 namespace BaseServer.Enhancements { }
+namespace BaseServer.MetaDataTypes { }
 namespace BaseServer.TransportObjects.Datasets { }
 namespace BaseServer.TransportObjects.Operations.Responses { }
 namespace BaseServer.TransportObjects.Storage { }
@@ -31,7 +33,9 @@ namespace Mobile.Views.Layouts.DetailLayout { }
 namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes.BaseClasses { }
 namespace MobileInterfaces.Enums { }
 namespace SharedClasses.DependencyServices { }
+namespace SharedClasses.Entities { }
 namespace SharedClasses.MCrypt { }
+namespace SharedClasses.Other { }
 namespace SharedClasses.Platform { }
 namespace SharedClasses.RestTransportObjects.APIv1.Device { }
 namespace SharedClasses.TransportObjects { }

@@ -235,7 +235,7 @@ namespace Mobile.Android
             Logging.LogInfo("Binding to BaseServerAndroidService");
             baseServerServiceConnection = ServiceHelper.BindToService<BaseServerAndroidService>(this, this);
 
-            Logging.LogInfo("Starting Main activity {1} on {0}", OSHelper.GetMachineName(), Core.Instance.GetApplicationVersion().Version);
+            Logging.LogInfo("Starting Main activity {1} on {0}", OSHelper.GetMachineName(), BaseServer.Core.Instance.GetApplicationVersion().Version);
             
         }
 

@@ -77,6 +77,13 @@ namespace Mobile.Interfaces
         /// </summary>
         FileOperationWrapper StartFileOperation(FolderFileNodeViewModel[] srcNodes, FolderFileNodeViewModel destNode, bool move);
         FileOperationWrapper GetFileOperationWrapper(int fileOperationIndex);
+        /// <summary>
+        /// The root folders of this device: each root's key paired with the node path of that
+        /// root. TryGetRootFolder looks a root up by its key and gives false for an unknown or null
+        /// key.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, string>> GetRegisteredRootSegments();
+        bool TryGetRootFolder(string rootSegment, out RootFolder rootFolder);
         Task<TLAPIResponseBool> RenameNodeAsync(string srcPath, string newName);
         Task<TLAPIResponseBool> CreateFolderAsync(string path);
         Task<TLAPIResponse> WakeInstanceAsync(Guid instanceId);

@@ -243,6 +243,25 @@ namespace Mobile.UserSession
             return fileOpWrapper;
         }
 
+        /// <summary>
+        /// The roots are those the instance offers at the top of its tree, titled in the device's
+        /// language; a root's node path is this instance's id followed by the root's key.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, string>> GetRegisteredRootSegments()
+        {
+            string instanceSegment = LocalInstanceId.ToString("N");
+            return InstanceRootFolders.GetInstanceRootFolders(Resolver.Resolve<IDeviceProperties>().Language)
+                .Select(root => new System.Collections.Generic.KeyValuePair<string, string>(root.Key, instanceSegment + "/" + root.Key))
+                .ToArray();
+        }
+
+        public bool TryGetRootFolder(string rootSegment, out RootFolder rootFolder)
+        {
+            rootFolder = null;
+            return rootSegment != null &&
+                InstanceRootFolders.GetInstanceRootFolders(Resolver.Resolve<IDeviceProperties>().Language).TryGetValue(rootSegment, out rootFolder);
+        }
+
         public Instance LocalInstance
         {
             get { return localInstance; }

@@ -98,7 +98,7 @@ namespace Mobile.Android.Helper
                 Register<IRSACryptor>(() => new RSACryptor());
                 Register<IServerCommunicator>(() => new ServerCommunicator());
                 Register<IZip>(() => new Zip());
-                Register<IToolbarControl>(() => new ToolbarControl());
+                Register<IToolbarControl>(() => new Controls.ToolbarControl());
                 Register<IImageViewPagerControl>(() => new ImageViewPagerControl());
                 Register<ILongTextViewControl>(() => new LongTextViewControl());
                 Register<IExternalFileHandler>(() => new ExternalFileHandler());

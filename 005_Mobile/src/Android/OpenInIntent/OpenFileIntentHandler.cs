@@ -8,7 +8,6 @@ using Android.Net;
 using Android.Provider;
 using BaseServer;
 using BaseServer.Core.SAL;
-using Mobile.AndroidApp;
 using Mobile.Controls.Pages;
 using Mobile.Helper.RequestProcessing;
 using Mobile.Interfaces;

@@ -23,7 +23,7 @@ using MobileInterfaces.Controls;
 
 namespace Mobile.Android.Renderer
 {
-	class ToolbarControlRenderer : ViewRenderer<ToolbarControl, global::Android.Views.View>, ActionMenuView.IOnMenuItemClickListener
+	class ToolbarControlRenderer : ViewRenderer<Controls.ToolbarControl, global::Android.Views.View>, ActionMenuView.IOnMenuItemClickListener
 	{
 		ActionMenuView actionMenu;
 		IToolbarButton[] buttons;
@@ -64,7 +64,7 @@ namespace Mobile.Android.Renderer
 			}
 		}
 
-		protected override void OnElementChanged (ElementChangedEventArgs<ToolbarControl> e)
+		protected override void OnElementChanged (ElementChangedEventArgs<Controls.ToolbarControl> e)
 		{
 			// Setup runs only when an element is attached; the buttons are snapshotted here, so
 			// buttons added later get no menu item.

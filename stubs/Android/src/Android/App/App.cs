@@ -32,6 +32,11 @@ namespace Android.App
         {
             return new PendingIntent(intent);
         }
+
+        public static PendingIntent GetActivity(Content.Context context, int requestCode, Content.Intent intent, PendingIntentFlags flags)
+        {
+            return new PendingIntent(intent);
+        }
     }
 
     [System.Flags]
@@ -48,6 +53,11 @@ namespace Android
         public static class Color
         {
             public const int Transparent = 0x0106000d;
+        }
+
+        public static class Drawable
+        {
+            public const int StatSysUpload = 0x01080088;
         }
     }
 }

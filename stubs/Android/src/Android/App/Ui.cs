@@ -44,6 +44,28 @@ namespace Android.App
 
         public int ContentLayoutId { get; private set; }
 
+        /// <summary>
+        /// Starts an activity as the system does: creates it, gives it the intent and runs
+        /// OnCreate, OnPostCreate and OnPostResume.
+        /// </summary>
+        public static Activity Launch(Type activityType, Intent intent)
+        {
+            var activity = (Activity)Activator.CreateInstance(activityType, true);
+            activity.Intent = intent;
+            activity.OnCreate(null);
+            activity.OnPostCreate(null);
+            activity.OnPostResume();
+            return activity;
+        }
+
+        /// <summary>
+        /// Ends an activity as the system does: runs OnDestroy.
+        /// </summary>
+        public static void Destroy(Activity activity)
+        {
+            activity.OnDestroy();
+        }
+
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -172,6 +194,14 @@ namespace Android.App
 
         public EventHandler<DialogClickEventArgs> NegativeButtonHandler { get; private set; }
 
+        /// <summary>
+        /// The list of choices, if the dialog shows one; a tap on choice N runs ItemsHandler with
+        /// Which = N.
+        /// </summary>
+        public string[] Items { get; private set; }
+
+        public EventHandler<DialogClickEventArgs> ItemsHandler { get; private set; }
+
         public void SetTitle(string title)
         {
             Title = title;
@@ -215,6 +245,18 @@ namespace Android.App
             Dismiss();
         }
 
+        /// <summary>
+        /// What a tap on a list choice does: its handler runs, then the dialog closes.
+        /// </summary>
+        public void PerformItemClick(int which)
+        {
+            if (ItemsHandler != null)
+            {
+                ItemsHandler(this, new DialogClickEventArgs(which));
+            }
+            Dismiss();
+        }
+
         public override void Show()
         {
             base.Show();
@@ -248,6 +290,8 @@ namespace Android.App
             private EventHandler<DialogClickEventArgs> positiveHandler;
             private string negativeText;
             private EventHandler<DialogClickEventArgs> negativeHandler;
+            private string[] items;
+            private EventHandler<DialogClickEventArgs> itemsHandler;
 
             public Builder(Context context) : this(context, 0)
             {
@@ -302,6 +346,13 @@ namespace Android.App
                 return this;
             }
 
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
+            {
+                this.items = items;
+                itemsHandler = handler;
+                return this;
+            }
+
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(context)
@@ -313,7 +364,9 @@ namespace Android.App
                     PositiveButtonText = positiveText,
                     PositiveButtonHandler = positiveHandler,
                     NegativeButtonText = negativeText,
-                    NegativeButtonHandler = negativeHandler
+                    NegativeButtonHandler = negativeHandler,
+                    Items = items,
+                    ItemsHandler = itemsHandler
                 };
                 dialog.SetCancelable(cancelable);
                 return dialog;

@@ -104,13 +104,47 @@ namespace Android.Content
             }
         }
 
+        /// <summary>
+        /// Starts the app's service the intent names. An intent for the Google services framework
+        /// goes to its stand-in; any other intent starts nothing.
+        /// </summary>
         public virtual ComponentName StartService(Intent intent)
         {
+            if (intent.ComponentType != null)
+            {
+                return App.RunningServices.Start(intent);
+            }
+            if (intent.Package == Google.Gcm.ServicesPackage)
+            {
+                return Google.Gcm.Handle(this, intent);
+            }
             return null;
+        }
+
+        public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags)
+        {
+            return App.RunningServices.Bind(service, conn);
         }
 
         public virtual void UnbindService(IServiceConnection conn)
         {
+            App.RunningServices.Unbind(conn);
+        }
+
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            BroadcastReceiver.Register(this, receiver, filter);
+            return null;
+        }
+
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            BroadcastReceiver.Unregister(receiver);
+        }
+
+        public virtual void SendBroadcast(Intent intent)
+        {
+            BroadcastReceiver.Send(intent, false);
         }
     }
 
@@ -139,6 +173,12 @@ namespace Android.Content
         void OnServiceConnected(ComponentName name, OS.IBinder service);
 
         void OnServiceDisconnected(ComponentName name);
+    }
+
+    [Flags]
+    public enum Bind
+    {
+        AutoCreate = 1
     }
 
     public enum FileCreationMode

@@ -26,6 +26,22 @@ namespace Android.Content
             Action = action;
         }
 
+        /// <summary>
+        /// An intent for a component of the app: the class of an activity, service or receiver.
+        /// </summary>
+        public Intent(Context packageContext, System.Type type)
+        {
+            ComponentType = type;
+            Component = new ComponentName(packageContext.PackageName, type.FullName);
+        }
+
+        public ComponentName Component { get; private set; }
+
+        /// <summary>
+        /// The class the intent names, for the host to create; null for an implicit intent.
+        /// </summary>
+        public System.Type ComponentType { get; private set; }
+
         public string Action { get; set; }
 
         public Net.Uri Data { get; set; }
@@ -43,6 +59,12 @@ namespace Android.Content
         {
             object value;
             return Extras.TryGetValue(name, out value) && value is int ? (int)value : defaultValue;
+        }
+
+        public string GetStringExtra(string name)
+        {
+            object value;
+            return Extras.TryGetValue(name, out value) ? value as string : null;
         }
 
         public Intent PutExtra(string name, string value)

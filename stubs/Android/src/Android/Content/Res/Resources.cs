@@ -24,10 +24,18 @@ namespace Android.Content.Res
         {
             foreach (var assembly in global::System.AppDomain.CurrentDomain.GetAssemblies())
             {
-                var type = assembly.GetType(defPackage + ".Resource") ?? assembly.GetType(assembly.GetName().Name + ".Resource");
-                if (type != null)
+                global::System.Type[] types;
+                try
                 {
-                    var kind = type.GetNestedType(char.ToUpperInvariant(defType[0]) + defType.Substring(1));
+                    types = assembly.GetTypes();
+                }
+                catch (global::System.Reflection.ReflectionTypeLoadException e)
+                {
+                    types = global::System.Array.FindAll(e.Types, t => t != null);
+                }
+                foreach (var type in types)
+                {
+                    var kind = type.Name == "Resource" ? type.GetNestedType(char.ToUpperInvariant(defType[0]) + defType.Substring(1)) : null;
                     var field = kind == null ? null : kind.GetField(name);
                     if (field != null)
                     {

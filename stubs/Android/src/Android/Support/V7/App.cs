@@ -111,6 +111,32 @@ namespace Android.Support.V7.App
         {
             Title = title;
         }
+
+        /// <summary>
+        /// The action mode showing now, or null; a finished mode no longer shows.
+        /// </summary>
+        public Android.Support.V7.View.ActionMode SupportActionMode
+        {
+            get { return actionMode != null && !actionMode.Finished ? actionMode : null; }
+        }
+
+        private Android.Support.V7.View.ActionMode actionMode;
+
+        public Android.Support.V7.View.ActionMode StartSupportActionMode(Android.Support.V7.View.ActionMode.ICallback callback)
+        {
+            if (actionMode != null)
+            {
+                actionMode.Finish();
+            }
+            var mode = new Android.Support.V7.View.ActionMode(callback);
+            if (!callback.OnCreateActionMode(mode, mode.Menu))
+            {
+                return null;
+            }
+            actionMode = mode;
+            callback.OnPrepareActionMode(mode, mode.Menu);
+            return mode;
+        }
     }
 
     public class ActionBar : Java.Lang.Object

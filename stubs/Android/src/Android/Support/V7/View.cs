@@ -7,13 +7,38 @@ namespace Android.Support.V7.View
 
     public class ActionMode : Java.Lang.Object
     {
+        private readonly ICallback callback;
+
+        public ActionMode()
+        {
+        }
+
+        /// <summary>
+        /// A mode started by AppCompatDelegate.StartSupportActionMode: Finish reports its end to
+        /// the callback once, as Android does.
+        /// </summary>
+        internal ActionMode(ICallback callback)
+        {
+            this.callback = callback;
+        }
+
         public string Title { get; set; }
 
         public bool Finished { get; private set; }
 
+        public IMenu Menu { get; } = new Android.Views.Menu();
+
         public virtual void Finish()
         {
+            if (Finished)
+            {
+                return;
+            }
             Finished = true;
+            if (callback != null)
+            {
+                callback.OnDestroyActionMode(this);
+            }
         }
 
         public interface ICallback : Runtime.IJavaObject

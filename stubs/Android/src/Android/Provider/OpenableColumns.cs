@@ -1,0 +1,9 @@
+// Stand-in for the Android host: the columns every openable document offers.
+namespace Android.Provider
+{
+    public static class OpenableColumns
+    {
+        public const string DisplayName = "_display_name";
+        public const string Size = "_size";
+    }
+}

@@ -1,8 +1,9 @@
 // Stand-in for the Android host: android.view views. A view keeps what is set on it (listeners,
 // children, layout parameters) so that a device program can list it and fire its click listeners;
-// there is no drawing and no layout.
+// there is no drawing and no layout. Layouts are inflated from the app's layout files.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
@@ -246,11 +247,14 @@ namespace Android.Views
     }
 
     /// <summary>
-    /// Makes views from layout resources. This host has no layout resources, so nothing can be
-    /// inflated.
+    /// Makes views from the app's layout resources: the layout files that the device keeps in its
+    /// Resources/layout folder, named as in the app's Resource class. Each element becomes the
+    /// host's view of that class, with its id.
     /// </summary>
     public class LayoutInflater : Java.Lang.Object
     {
+        private const string AndroidNamespace = "http://schemas.android.com/apk/res/android";
+
         protected LayoutInflater(Context context)
         {
             Context = context;
@@ -263,8 +267,69 @@ namespace Android.Views
             return new LayoutInflater(context);
         }
 
+        /// <summary>
+        /// The views of the layout; null when the app has no layout of that id.
+        /// </summary>
         public View Inflate(int resource, ViewGroup root)
         {
+            string name = ResourceName("Layout", resource);
+            string path = name == null ? null : System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "layout", name + ".xml");
+            if (path == null || !System.IO.File.Exists(path))
+            {
+                return null;
+            }
+            View view = Create(System.Xml.Linq.XElement.Load(path));
+            if (root != null)
+            {
+                root.AddView(view);
+            }
+            return view;
+        }
+
+        private View Create(System.Xml.Linq.XElement element)
+        {
+            string name = element.Name.LocalName;
+            string[] candidates = name.Contains('.') ? new[] { name } : new[] { "Android.Widget." + name, "Android.Views." + name };
+            Type type = typeof(View).Assembly.GetTypes().First(t => typeof(View).IsAssignableFrom(t)
+                && candidates.Any(candidate => string.Equals(t.FullName, candidate, StringComparison.OrdinalIgnoreCase)));
+            var view = (View)Activator.CreateInstance(type, Context);
+            string id = (string)element.Attribute(System.Xml.Linq.XName.Get("id", AndroidNamespace));
+            if (id != null)
+            {
+                view.Id = Resources.System.GetIdentifier(id.Substring(id.IndexOf('/') + 1), "id", null);
+            }
+            foreach (var child in element.Elements())
+            {
+                ((ViewGroup)view).AddView(Create(child));
+            }
+            return view;
+        }
+
+        /// <summary>
+        /// The name of the app's resource of that kind and id, from its generated Resource class.
+        /// </summary>
+        private static string ResourceName(string kind, int id)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (System.Reflection.ReflectionTypeLoadException e)
+                {
+                    types = Array.FindAll(e.Types, t => t != null);
+                }
+                foreach (var type in types.Where(t => t.Name == "Resource" && t.GetNestedType(kind) != null))
+                {
+                    var field = type.GetNestedType(kind).GetFields().FirstOrDefault(f => f.IsLiteral && (int)f.GetValue(null) == id);
+                    if (field != null)
+                    {
+                        return field.Name;
+                    }
+                }
+            }
             return null;
         }
     }

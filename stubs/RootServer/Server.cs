@@ -451,6 +451,7 @@ namespace RootServer
                 return Refuse(TLAPIResult.InvalidToken, "Only the signed-in user can own the instance.");
             }
             store.Execute("UPDATE Instances SET OwnerID = @p0 WHERE InstanceID = @p1", Id(r["OwnerUserID"]), Id(r["OwnInstanceID"]));
+            PushReload(Id(r["OwnerUserID"]));
             return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
         }
 

@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using BaseServer.Core.DAL;
+using BaseServer.TransportObjects.FilesFolders;
+using Mobile.Android;
+using Mobile.MobileDependencyServices;
+using Mobile.UserSession;
+using Mobile.ViewModels;
+using Mobile.Views.Panes.MasterPanes;
+using SharedClasses.Database;
+using SharedClasses.DependencyResolver;
+using SharedClasses.Defines;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The app's view models in this process: the launcher activity is started once, as Android
+    /// starts it, and its bound service's session (signed in with the saved token that Init
+    /// restores) lists folders through the app's own panes. The session loads the fixture's
+    /// instance a second time; its TL server cannot take the port the fixture's holds and stays
+    /// off, and its router connection is dropped. The activity is never destroyed: its session's
+    /// instance shares the cache the app registered.
+    /// </summary>
+    [Collection("Device")]
+    public class MobileTests
+    {
+        private static MainActivity app;
+        private readonly DeviceFixture fixture;
+        private readonly Session session;
+        private string folder;
+
+        public MobileTests(DeviceFixture fixture)
+        {
+            this.fixture = fixture;
+            lock (typeof(MobileTests))
+            {
+                if (app == null)
+                {
+                    DataAccessSystem.SetGlobalSetting(GlobalSetting.SessionBrowserInstanceToken, fixture.User.StringRepresentation);
+                    app = (MainActivity)Activity.Launch(typeof(MainActivity), new Intent(Intent.ActionMain));
+                    // The second load logged in to the router in the fixture's place: give the
+                    // place back, so pushes and tunnels still reach the fixture's instance.
+                    var instance = fixture.Instance;
+                    ((Session)app.Binder.GetService().GetSession()).LocalInstance.NetworkConnectionsManager.StopRouterConnections();
+                    instance.NetworkConnectionsManager.StopRouterConnections();
+                    instance.NetworkConnectionsManager.StartRouterConnections(instance.OnPushNotificationReceived, instance);
+                }
+            }
+            session = (Session)app.Binder.GetService().GetSession();
+        }
+
+        /// <summary>
+        /// A new folder holding a picture and a subfolder, opened from the device's root as the
+        /// user taps down to it; returns its list.
+        /// </summary>
+        private async Task<SelectableCollection> OpenNewFolderAsync()
+        {
+            string name = "b7-" + Guid.NewGuid().ToString("N");
+            folder = Path.Combine(fixture.Storage, name);
+            Directory.CreateDirectory(Path.Combine(folder, "sub"));
+            // A GIF: the media store takes only JPEG and PNG files, so the camera roll stays as it is.
+            File.WriteAllBytes(Path.Combine(folder, "photo.gif"), Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7"));
+            var root = new FolderFileNodeViewModel(session, new FolderFileNode(session.LocalInstanceId.ToString("N")) { Title = "device", Permissions = StorageAccessPermissions.Full });
+            MasterPane pane = new FolderContentListView(root, session);
+            ((FolderContentListView)pane).Init(null);
+            foreach (string segment in new[] { "storage", name, null })
+            {
+                await pane.ExecuteRefreshAsync();
+                if (segment == null)
+                {
+                    break;
+                }
+                var child = pane.SelectableCollectionView().Items.GetItemCopy<FolderFileNodeViewModel>().Single(item => item.Id.EndsWith("/" + segment));
+                pane = MasterPaneFactory.GetMasterPane(session, child, null);
+            }
+            return pane.SelectableCollectionView().Items;
+        }
+
+        [Fact]
+        public async Task FolderListShowsThePictureWithPreviewAndTheSubfolderAsDirectory()
+        {
+            var items = (await OpenNewFolderAsync()).GetItemCopy<FolderFileNodeViewModel>();
+
+            Assert.Equal(new[] { "sub", "photo.gif" }, items.Select(item => item.Title));
+            Assert.True(items[0].IsDirectory);
+            Assert.False(items[0].ImagePreview);
+            Assert.True(items[1].ImagePreview);
+            Assert.False(items[1].IsDirectory);
+        }
+
+        [Fact]
+        public async Task HoldingThenTappingSelectsAndLeavingSelectionClears()
+        {
+            var items = await OpenNewFolderAsync();
+            var nodes = items.GetItemCopy<FolderFileNodeViewModel>();
+
+            // A long press selects (the cell renderer's path), a tap in selection mode adds.
+            items.OnItemSelected(nodes[1]);
+            await items.OnItemTappedAsync(nodes[0]);
+            Assert.True(items.SelectionModeActive);
+            Assert.Equal(new[] { "sub", "photo.gif" }, items.SelectedItems<FolderFileNodeViewModel>().Select(item => item.Title));
+
+            // Back leaves selection mode (TwoPaneLayoutPage).
+            items.ToggleSelectionMode();
+            Assert.False(items.SelectionModeActive);
+            Assert.Empty(items.SelectedItems<FolderFileNodeViewModel>());
+        }
+
+        [Fact]
+        public async Task CopyRunsToCompletedWithItsTitleAndFullPercentage()
+        {
+            var nodes = (await OpenNewFolderAsync()).GetItemCopy<FolderFileNodeViewModel>();
+            FileOperationWrapper operation = null;
+
+            // As the folder list pastes a copied item into a folder.
+            var handler = Resolver.Resolve<IFileOperationServiceManager>().GetFileOperationHandler();
+            await handler.CopyMoveObjectAsync(session, new[] { nodes[1] }, nodes[0], false, created => operation = created).WaitAsync(TimeSpan.FromMinutes(1));
+
+            Assert.Equal("Copying 'photo.gif' to 'sub'", operation.Title);
+            Assert.Equal("Completed", operation.Detail);
+            Assert.Equal("100.0%", operation.PercentComplete);
+            Assert.False(operation.HasErrorOccured);
+            Assert.False(operation.IsRunning);
+            Assert.True(File.Exists(Path.Combine(folder, "sub", "photo.gif")));
+        }
+    }
+}

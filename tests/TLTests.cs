@@ -127,6 +127,29 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(there.Storage, folder, "made", "b.txt")));
         }
 
+        /// <summary>
+        /// The first message names the instance the caller wants, encrypted with that instance's
+        /// key: the other device confirms only its own.
+        /// </summary>
+        [Fact]
+        public void TheOtherDeviceConfirmsOnlyItsOwnInstanceId()
+        {
+            foreach (var (asked, confirmed) in new[] { (there.InstanceId, true), (here.InstanceID, false) })
+            {
+                var tcpTl = new BaseServer.Core.TL.TCPTL(here, asked, new SharedClasses.Router.AesCryptor().CFBKey());
+                var connection = new BaseServer.Core.TL.Tcp.OutgoingTcpConnection(System.Net.IPAddress.Parse("127.0.0.2"), 4142, null);
+                Assert.True(connection.ConnectToPeer(2500));
+                connection.SetReceiver(tcpTl);
+                tcpTl.AsyncConnection = connection;
+                connection.BeginReceive();
+
+                var answer = tcpTl.RemoteTLAPI.SendTLSelectInstanceRequest(asked, 5000);
+
+                Assert.Equal(confirmed, answer != null && answer.TLSelectInstanceResult);
+                tcpTl.Dispose();
+            }
+        }
+
         [Fact]
         public void PhotosOfTheOtherDevice()
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Android host: the activity that hosts a Xamarin.Forms application. As the
-// platform does when it displays a main page, the page shown gets its Appearing, and the page it
-// replaces its Disappearing.
+// platform does when it displays a page, the page shown gets its Appearing, and the page it
+// replaces its Disappearing: for a new main page, and for a page pushed on or popped off a
+// navigation page.
 namespace Xamarin.Forms.Platform.Android
 {
     using Activity = global::Android.App.Activity;
@@ -8,6 +9,7 @@ namespace Xamarin.Forms.Platform.Android
     public class FormsApplicationActivity : Activity
     {
         private Page shownPage;
+        private readonly System.Collections.Generic.HashSet<NavigationPage> watched = new System.Collections.Generic.HashSet<NavigationPage>();
 
         /// <summary>
         /// The application loaded last.
@@ -46,7 +48,41 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (page != null)
             {
+                Watch(page);
                 page.SendAppearing();
+            }
+        }
+
+        /// <summary>
+        /// Follows the navigation pages in the page shown, so pushed and popped pages get their
+        /// Appearing and Disappearing too.
+        /// </summary>
+        private void Watch(Page page)
+        {
+            foreach (var child in page.LogicalChildren)
+            {
+                if (child is Page childPage)
+                {
+                    Watch(childPage);
+                }
+            }
+            if (page is NavigationPage navigation && watched.Add(navigation))
+            {
+                navigation.Pushed += (sender, e) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    if (stack.Count > 1)
+                    {
+                        stack[stack.Count - 2].SendDisappearing();
+                    }
+                    Watch(e.Page);
+                    e.Page.SendAppearing();
+                };
+                navigation.Popped += (sender, e) =>
+                {
+                    e.Page.SendDisappearing();
+                    navigation.CurrentPage?.SendAppearing();
+                };
             }
         }
     }

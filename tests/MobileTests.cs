@@ -37,6 +37,14 @@ namespace Tests
         public MobileTests(DeviceFixture fixture)
         {
             this.fixture = fixture;
+            session = AppSession(fixture);
+        }
+
+        /// <summary>
+        /// The session of the app started in this process, started on first use.
+        /// </summary>
+        internal static Session AppSession(DeviceFixture fixture)
+        {
             lock (typeof(MobileTests))
             {
                 if (app == null)
@@ -51,7 +59,7 @@ namespace Tests
                     instance.NetworkConnectionsManager.StartRouterConnections(instance.OnPushNotificationReceived, instance);
                 }
             }
-            session = (Session)app.Binder.GetService().GetSession();
+            return (Session)app.Binder.GetService().GetSession();
         }
 
         /// <summary>

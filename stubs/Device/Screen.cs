@@ -1,7 +1,7 @@
 // Stand-in for the Android device: its screen. It draws the app's current Xamarin.Forms page, with
 // the native views of the renderers the app exports for its custom views and cells, and the
 // dialogs, action sheets, toasts and notifications on top, as numbered text lines; a command names
-// a line by its number.
+// a line by its number. `pull` pulls down the list that refreshes so, as a finger does.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -50,6 +50,8 @@ namespace Device
         private bool busy;
         private bool menuOpen;
         private Picker openPicker;
+        private Xamarin.Forms.ListView pullable;
+        private Xamarin.Forms.ListView shownPullable;
         private int toastsBefore;
 
         internal Screen(TextWriter output)
@@ -96,6 +98,7 @@ namespace Device
                 {
                     printed = text;
                     shown = lines;
+                    shownPullable = pullable;
                     stable.Restart();
                     printedNow = true;
                     Print();
@@ -136,10 +139,23 @@ namespace Device
                 menuOpen = true;
                 return;
             }
+            if (parts[0] == "pull")
+            {
+                // The platform's pull-to-refresh shows the spinner and runs the list's command.
+                if (shownPullable == null)
+                {
+                    output.WriteLine("(nothing to pull)");
+                }
+                else
+                {
+                    ((IListViewController)shownPullable).SendRefreshing();
+                }
+                return;
+            }
             if ((parts[0] != "tap" && parts[0] != "hold" && parts[0] != "type") || parts.Length < 2
                 || !int.TryParse(parts[1], out number) || (parts[0] == "type") != (parts.Length == 3))
             {
-                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, quit");
+                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, pull, quit");
                 return;
             }
             if (number < 1 || number > shown.Count)
@@ -221,6 +237,7 @@ namespace Device
             for (int attempt = 0; ; attempt++)
             {
                 lines = new List<Line>();
+                pullable = null;
                 busy = false;
                 try
                 {
@@ -430,7 +447,7 @@ namespace Device
                 var image = (Image)element;
                 if (image.Source != null)
                 {
-                    Add("image " + Source(image.Source), tap);
+                    Add("image " + Source(image.Source) + (image.Opacity < 1 ? " (dimmed)" : ""), tap);
                 }
             }
             else if (element is ActivityIndicator)
@@ -591,6 +608,10 @@ namespace Device
         private void DrawList(Xamarin.Forms.ListView list)
         {
             var controller = (IListViewController)list;
+            if (list.IsPullToRefreshEnabled && pullable == null)
+            {
+                pullable = list;
+            }
             if (list.IsRefreshing)
             {
                 busy = true;

@@ -31,7 +31,8 @@ namespace RootServer
     public sealed class Server : IDisposable
     {
         /// <summary>
-        /// An instance counts as online while its last request is at most this old.
+        /// Without a router that reports connections, an instance counts as online while its last
+        /// request is at most this old.
         /// </summary>
         private const int OnlineSeconds = 120;
 
@@ -106,6 +107,11 @@ namespace RootServer
             }
             catch (Exception e)
             {
+                if (!listener.IsListening)
+                {
+                    // stopped while answering
+                    return;
+                }
                 Console.Error.WriteLine(e);
                 context.Response.StatusCode = 500;
             }
@@ -206,6 +212,7 @@ namespace RootServer
                 case "sharev1/createshareforunregistereduser": return CreateUnregisteredShare(r);
                 case "sharev1/getshareforunregistereduser": return GetUnregisteredShare(r);
                 case "routerv1/primaryrouterhost": return PrimaryRouterHost();
+                case "routerv1/instanceconnectionstate": return ConnectionState(r);
                 case "routerv1/routerseemstobeoffline":
                     store.Execute("INSERT INTO Events VALUES ('routeroffline', @p0, @p1, @p2)", (string)r["RouterHost"], (string)r["ExceptionMessage"], Now());
                     return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
@@ -475,7 +482,7 @@ namespace RootServer
                 OriginalInstanceName = (string)instance["Name"],
                 CustomInstanceName = (string)instance["CustomName"] ?? (string)instance["Name"],
                 InstanceHostOS = (OSType)(long)instance["OS"],
-                IsOnline = Now() - lastSeen <= OnlineSeconds,
+                IsOnline = instance["Connected"] == null ? Now() - lastSeen <= OnlineSeconds : (long)instance["Connected"] != 0,
                 IsWakeable = false,
                 LastSeen = DateTimeOffset.FromUnixTimeSeconds(lastSeen).UtcDateTime,
                 BaseServerVersion = (string)instance["Version"],
@@ -540,6 +547,25 @@ namespace RootServer
             store.Execute("UPDATE Instances SET CustomName = @p0, HiddenWhenOffline = @p1 WHERE InstanceID = @p2",
                 (string)r["InstanceName"], (bool)r["InstanceHiddenWhenOffline"] ? 1 : 0, Id(r["InstanceID"]));
             PushReload(Guid.Parse((string)instance["OwnerID"]));
+            return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
+        }
+
+        /// <summary>
+        /// The router stand-in tells when an instance's connection to it begins or ends: the
+        /// instance is online while it is connected, and the users who reach it reload their devices.
+        /// </summary>
+        private BaseRestResponse ConnectionState(JObject r)
+        {
+            var instance = store.Row("SELECT OwnerID FROM Instances WHERE InstanceID = @p0", Id(r["InstanceID"]));
+            if (instance == null)
+            {
+                return Refuse(TLAPIResult.NOT_FOUND, "No such instance.");
+            }
+            store.Execute("UPDATE Instances SET Connected = @p0 WHERE InstanceID = @p1", (bool)r["IsOnline"] ? 1 : 0, Id(r["InstanceID"]));
+            foreach (var row in store.Query("SELECT OwnerID AS UserID FROM Instances WHERE InstanceID = @p0 AND OwnerID IS NOT NULL UNION SELECT UserID FROM Access WHERE InstanceID = @p0", Id(r["InstanceID"])))
+            {
+                PushReload(Guid.Parse((string)row["UserID"]));
+            }
             return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
         }
 

@@ -17,7 +17,7 @@ namespace RootServer
             Execute(@"
 CREATE TABLE IF NOT EXISTS Users (UserID TEXT PRIMARY KEY, Email TEXT UNIQUE COLLATE NOCASE, Salt BLOB, Hash BLOB, UserName TEXT, Language TEXT);
 CREATE TABLE IF NOT EXISTS Instances (InstanceID TEXT PRIMARY KEY, Secret TEXT, Name TEXT, CustomName TEXT, OS INTEGER, OwnerID TEXT,
-    PublicKey BLOB, Version TEXT, SeenFrom TEXT, LastSeen INTEGER, HiddenWhenOffline INTEGER DEFAULT 0);
+    PublicKey BLOB, Version TEXT, SeenFrom TEXT, LastSeen INTEGER, HiddenWhenOffline INTEGER DEFAULT 0, Connected INTEGER);
 CREATE TABLE IF NOT EXISTS Tokens (Kind TEXT, UserID TEXT, InstanceID TEXT, RandomValue TEXT, SendingInstanceID TEXT, ThirdPartyInstanceID TEXT,
     Language TEXT, DestinationPaths TEXT);
 CREATE TABLE IF NOT EXISTS Access (InstanceID TEXT, UserID TEXT, ShareID TEXT, ShareName TEXT);

@@ -4,13 +4,15 @@
 // instance; its secret is not checked. A tunnel request is paired with the target instance's
 // connection (ids from 2^31 on the target's side), and the tunnel's data and close are relayed
 // both ways. A push notification frame whose payload starts with an instance id (as the root
-// server stand-in sends it) is handed on to that instance without the id.
+// server stand-in sends it) is handed on to that instance without the id. When an instance's
+// connection begins or ends, it tells the root server stand-in (setting ROOT_SERVER_URL).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -35,6 +37,7 @@ namespace Router
         private readonly Dictionary<Guid, Connection> instances = new Dictionary<Guid, Connection>();
         private int lastTunnelId;
         private Thread thread;
+        private volatile bool stopped;
 
         public Server(int port)
         {
@@ -52,6 +55,7 @@ namespace Router
 
         public void Dispose()
         {
+            stopped = true;
             listener.Stop();
             lock (connectionsLock)
             {
@@ -110,6 +114,7 @@ namespace Router
                         connection.InstanceId = new Guid(payload.AsSpan(0, 16));
                         instances[connection.InstanceId] = connection;
                     }
+                    Report(connection.InstanceId, true);
                     break;
                 case OpenTunnelMsg:
                     OpenTunnel(connection, id, new Guid(payload.AsSpan(0, 16)));
@@ -198,12 +203,14 @@ namespace Router
         private void Closed(Connection connection)
         {
             List<(Connection Connection, uint Id)> peers;
+            bool gone = false;
             lock (connectionsLock)
             {
                 connections.Remove(connection);
                 if (instances.TryGetValue(connection.InstanceId, out var known) && known == connection)
                 {
                     instances.Remove(connection.InstanceId);
+                    gone = true;
                 }
                 peers = connection.Tunnels.Values.ToList();
                 foreach (var peer in peers)
@@ -217,6 +224,34 @@ namespace Router
                 peer.Connection.Send(TunnelClosedMsg, peer.Id, new byte[0]);
             }
             connection.Close();
+            if (gone && !stopped)
+            {
+                Report(connection.InstanceId, false);
+            }
+        }
+
+        /// <summary>
+        /// Tells the root server stand-in that the instance is now connected, or no longer.
+        /// </summary>
+        private static void Report(Guid instance, bool online)
+        {
+            string root = Environment.GetEnvironmentVariable("ROOT_SERVER_URL");
+            if (root == null)
+            {
+                return;
+            }
+            string body = "{\"InstanceID\":\"" + instance.ToString("N") + "\",\"IsOnline\":" + (online ? "true" : "false") + "}";
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    client.PostAsync(root.TrimEnd('/') + "/root/routerv1/instanceconnectionstate", new StringContent(body)).Wait();
+                }
+            }
+            catch (AggregateException e)
+            {
+                Console.Error.WriteLine("The root server at " + root + " is not there: " + e.InnerException.Message);
+            }
         }
 
         private sealed class Connection

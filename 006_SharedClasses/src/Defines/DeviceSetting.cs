@@ -9,10 +9,11 @@ namespace SharedClasses.Defines
         SETTING_NOT_SET = NotSet,
         DoNotChange = NotSet,
         Enable = 1,
-        IndexingEnabled = Enable,
         Disable = 2,
-        IndexingDisabled = Disable,
         NotSupported = 3,
-        ClearlyCamera = 4
+        ClearlyCamera = 4,
+        // What the app's device settings send: Instance.SetDeviceSettings hands on no Enable, Disable or NotSet.
+        IndexingEnabled = 5,
+        IndexingDisabled = 6
     }
 }

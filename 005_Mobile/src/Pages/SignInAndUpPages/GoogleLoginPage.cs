@@ -28,9 +28,10 @@ namespace Mobile.Pages.SignInAndUpPages
     {
         /// <summary>
         /// The listener prefix and the redirect_uri in the authorization URL are both built from
-        /// this constant, so they always agree.
+        /// this value, so they always agree. The setting GOOGLE_REDIRECT_PORT gives each device on
+        /// one machine a port of its own.
         /// </summary>
-        private const int listeningPort = 4141;
+        private static readonly int listeningPort = int.Parse(Environment.GetEnvironmentVariable("GOOGLE_REDIRECT_PORT") ?? "4141");
 
         private bool disposed;
 
@@ -155,7 +156,8 @@ namespace Mobile.Pages.SignInAndUpPages
 
             var mainLayout = new AbsoluteLayout();
 
-            var url = "https://accounts.google.com/o/oauth2/auth?response_type=code&client_id=YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com&redirect_uri=http://127.0.0.1:" + listeningPort + "/&scope=profile%20email&state=" + Uri.EscapeDataString(state);
+            // The setting GOOGLE_AUTHORIZE_URL points the sign-in at another authorize page.
+            var url = (Environment.GetEnvironmentVariable("GOOGLE_AUTHORIZE_URL") ?? "https://accounts.google.com/o/oauth2/auth") + "?response_type=code&client_id=YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com&redirect_uri=http://127.0.0.1:" + listeningPort + "/&scope=profile%20email&state=" + Uri.EscapeDataString(state);
 
             // The web view fills the whole layout, the spinner is centred on top of it and hidden
             // once loading finishes, and InputTransparent lets touches pass through the spinner.
@@ -179,6 +181,7 @@ namespace Mobile.Pages.SignInAndUpPages
             if (!httpListener.IsListening)
             {
                 httpListener.Start();
+                httpListener.BeginGetContext(ContextReceivedCb, httpListener);
             }
         }
 

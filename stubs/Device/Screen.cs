@@ -1,12 +1,14 @@
 // Stand-in for the Android device: its screen. It draws the app's current Xamarin.Forms page, with
 // the native views of the renderers the app exports for its custom views and cells, and the
 // dialogs, action sheets, toasts and notifications on top, as numbered text lines; a command names
-// a line by its number.
+// a line by its number. The app's own web view (BaseUrlWebView) loads its address as the platform's
+// web view does.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Android.App;
@@ -15,6 +17,7 @@ using Android.Support.V4.App;
 using Android.Support.V7.Widget;
 using Android.Text;
 using Android.Widget;
+using MobileInterfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
@@ -42,6 +45,7 @@ namespace Device
         private readonly TextWriter output;
         private readonly ConditionalWeakTable<VisualElement, AView> renderers = new ConditionalWeakTable<VisualElement, AView>();
         private readonly ConditionalWeakTable<Cell, AView> cellViews = new ConditionalWeakTable<Cell, AView>();
+        private readonly ConditionalWeakTable<IBaseUrlWebView, WebLoad> webLoads = new ConditionalWeakTable<IBaseUrlWebView, WebLoad>();
         private readonly List<AlertArguments> alerts = new List<AlertArguments>();
         private readonly List<ActionSheetArguments> sheets = new List<ActionSheetArguments>();
         private List<Line> lines = new List<Line>();
@@ -425,6 +429,10 @@ namespace Device
             {
                 Add("web " + Source(((WebView)element).Source));
             }
+            else if (element is IBaseUrlWebView)
+            {
+                DrawBaseUrlWebView((IBaseUrlWebView)element);
+            }
             else if (element is Image)
             {
                 var image = (Image)element;
@@ -459,6 +467,69 @@ namespace Device
                 {
                     Walk(child, tap);
                 }
+            }
+        }
+
+        private sealed class WebLoad
+        {
+            internal object Source;
+            internal string Address;
+            internal bool Loading;
+        }
+
+        /// <summary>
+        /// The app's web view with an address as its source: as the platform's web view, it loads
+        /// the address once the source is set, with an HTTP GET that follows redirects, and then
+        /// calls the view's page-finished action. It shows the address it ended at.
+        /// </summary>
+        private void DrawBaseUrlWebView(IBaseUrlWebView view)
+        {
+            object source = view.Source;
+            var url = source == null ? null : source.GetType().GetProperty("Url");
+            if (url == null)
+            {
+                Add("web " + Source(source));
+                return;
+            }
+            WebLoad load = webLoads.GetOrCreateValue(view);
+            lock (load)
+            {
+                if (load.Source != source)
+                {
+                    load.Source = source;
+                    load.Address = (string)url.GetValue(source);
+                    load.Loading = true;
+                    string address = load.Address;
+                    System.Threading.Tasks.Task.Run(async () =>
+                    {
+                        try
+                        {
+                            using (var client = new HttpClient())
+                            using (HttpResponseMessage response = await client.GetAsync(address))
+                            {
+                                address = response.RequestMessage.RequestUri.ToString();
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            Console.Error.WriteLine("web view " + address + ": " + e.Message);
+                        }
+                        lock (load)
+                        {
+                            if (load.Source == source)
+                            {
+                                load.Address = address;
+                                load.Loading = false;
+                            }
+                        }
+                        if (view.OnFinishedLoading != null)
+                        {
+                            view.OnFinishedLoading();
+                        }
+                    });
+                }
+                busy |= load.Loading;
+                Add("web " + load.Address + (load.Loading ? " (loading)" : ""));
             }
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Android host: the activity that hosts a Xamarin.Forms application. As the
 // platform does when it displays a page, the page shown gets its Appearing, and the page it
-// replaces its Disappearing: for a new main page, and for a page pushed on or popped off a
-// navigation page.
+// replaces its Disappearing: for a new main page, for a page pushed on or popped off a
+// navigation page, and for the tab selected on a tabbed page.
 namespace Xamarin.Forms.Platform.Android
 {
     using Activity = global::Android.App.Activity;
@@ -10,6 +10,7 @@ namespace Xamarin.Forms.Platform.Android
     {
         private Page shownPage;
         private readonly System.Collections.Generic.HashSet<NavigationPage> watched = new System.Collections.Generic.HashSet<NavigationPage>();
+        private readonly System.Collections.Generic.HashSet<TabbedPage> watchedTabs = new System.Collections.Generic.HashSet<TabbedPage>();
 
         /// <summary>
         /// The application loaded last.
@@ -65,6 +66,17 @@ namespace Xamarin.Forms.Platform.Android
                 {
                     Watch(childPage);
                 }
+            }
+            if (page is TabbedPage tabbed && watchedTabs.Add(tabbed))
+            {
+                tabbed.PropertyChanging += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(TabbedPage.CurrentPage))
+                    {
+                        tabbed.CurrentPage?.SendDisappearing();
+                    }
+                };
+                tabbed.CurrentPageChanged += (sender, e) => tabbed.CurrentPage?.SendAppearing();
             }
             if (page is NavigationPage navigation && watched.Add(navigation))
             {

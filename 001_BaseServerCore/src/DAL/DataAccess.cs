@@ -473,6 +473,8 @@ namespace BaseServer.Core.DAL
 
                         case (int)FolderFileNode.FolderFileNodeType.SYMLINK:
                             return StorageType.SYMLINK;
+                        case (int)FolderFileNode.FolderFileNodeType.Local_Root_Node:
+                            return StorageType.LOCAL_ROOT;
                         default:
                             return StorageType.SHARE_FILE;
                     }

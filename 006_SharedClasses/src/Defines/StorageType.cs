@@ -12,8 +12,6 @@ namespace SharedClasses.Defines
         SYMLINK,
         REMOTE_INSTANCE,
         SHARES,
-        SHARE_FILE,
-        SHARE_FOLDER,
         SHARE_ALBUM,
         CAMERAROLL,
         ALBUM_IMAGE,
@@ -25,6 +23,10 @@ namespace SharedClasses.Defines
         DALRAVIA_TEMP,
         DALRAVIA_USER,
         DALRAVIA_USER_PROFILE,
-        DALRAVIA_USER_SETTINGS
+        DALRAVIA_USER_SETTINGS,
+
+        // What DataAccess.StorageTypeFromDB names a shared file or folder: a file system node.
+        SHARE_FILE = FILE_SYSTEM,
+        SHARE_FOLDER = FILE_SYSTEM
     }
 }

@@ -2667,7 +2667,7 @@ namespace BaseServer.Core
 
             if (share.UserID != OwnerID)
             {
-                Collection<Share> shares = da.GetSharesForUser();
+                Collection<Share> shares = da.GetSharesForUser(share.UserID);
 
                 if ((shares != null) && shares.Count <= 1)
                 {

@@ -136,7 +136,7 @@ namespace BaseServer.Core.DAL
         /// and again inside it, so threads that waited on the lock reuse a list another thread just
         /// loaded instead of querying again. The cache key is the user ID alone.
         /// </summary>
-        private Collection<Share> GetSharesForUser(Guid userID)
+        internal Collection<Share> GetSharesForUser(Guid userID)
         {
             Collection<Share> returnObject = (Collection<Share>)cache.Get(CacheObjects.ShareForUser, userID.ToString("N"));
             if (returnObject == null)

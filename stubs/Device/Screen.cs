@@ -301,6 +301,7 @@ namespace Device
             var tabbedPages = new List<TabbedPage>();
             while (true)
             {
+                EnablePlatform(page);
                 toolbar.AddRange(page.ToolbarItems);
                 if (page.IsBusy)
                 {
@@ -356,6 +357,18 @@ namespace Device
                 {
                     Walk(child, null);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A page on the screen has its renderer, as the platform gives it one: Xamarin.Forms then
+        /// sends the alerts and action sheets the page was asked for (it holds them back before).
+        /// </summary>
+        private static void EnablePlatform(Page page)
+        {
+            if (!page.IsPlatformEnabled)
+            {
+                page.IsPlatformEnabled = true;
             }
         }
 

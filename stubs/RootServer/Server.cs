@@ -262,6 +262,7 @@ namespace RootServer
             Guid user = Guid.NewGuid();
             byte[] salt = RandomNumberGenerator.GetBytes(16);
             store.Execute("INSERT INTO Users VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", user, email, salt, Store.Hash((string)r["Password"], salt), (string)r["UserName"], (string)r["Language"]);
+            AssignUnregisteredShares(user, email);
             return Result(new RegisterNewUserResponse { UserID = user }, TLAPIResult.SUCCESS);
         }
 
@@ -654,6 +655,20 @@ namespace RootServer
             store.Execute("INSERT OR REPLACE INTO UnregisteredShares VALUES (@p0, @p1, @p2, @p3, @p4, NULL)",
                 Id(r["ShareId"]), Id(r["InstanceId"]), (string)r["Email"], (string)r["ShareName"], Id(r["CreatedByUserId"]));
             return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
+        }
+
+        /// <summary>
+        /// The shares made for an e-mail address without an account go to the account signed up with it:
+        /// the user gets access to the sharing instances, and the instances learn the share's
+        /// receiver from AssignedTo when they ask for the share.
+        /// </summary>
+        private void AssignUnregisteredShares(Guid user, string email)
+        {
+            foreach (var share in store.Query("SELECT * FROM UnregisteredShares WHERE Email = @p0 AND AssignedTo IS NULL", email))
+            {
+                store.Execute("UPDATE UnregisteredShares SET AssignedTo = @p0 WHERE ShareID = @p1", user, (string)share["ShareID"]);
+                store.Execute("INSERT INTO Access VALUES (@p0, @p1, @p2, @p3)", (string)share["InstanceID"], user, (string)share["ShareID"], (string)share["ShareName"]);
+            }
         }
 
         private ShareForUnregisteredUserResponse GetUnregisteredShare(JObject r)

@@ -2274,9 +2274,13 @@ namespace BaseServer.Core
 
             if (response != null)
             {
-                if (!response.AssignedTo.Equals(Guid.Empty) && response.InstanceId.Equals(InstanceID))
+                if (!response.AssignedTo.Equals(Guid.Empty) && response.InstanceId.Equals(InstanceID)
+                    && instanceDataAccessSystem.SetReceiverForUnassignedShare(shareIdToUpdate, response.AssignedTo))
                 {
-                    return instanceDataAccessSystem.SetReceiverForUnassignedShare(shareIdToUpdate, response.AssignedTo);
+                    // The receiver's shares may be cached from before, without this one.
+                    cache.Remove(CacheObjects.ShareForUser, response.AssignedTo.ToString("N"));
+                    cache.Remove(CacheObjects.ShareExistsForUser, InstanceID.ToString("N") + "_" + response.AssignedTo.ToString("N"));
+                    return true;
                 }
             }
 

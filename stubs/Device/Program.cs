@@ -1,7 +1,7 @@
 // Stand-in for the Android device: what Android does for the app. It takes the device's settings
 // as arguments, creates the application context, starts the launcher activity that the manifest
 // names and runs its lifecycle, and then reads the user's commands from standard input (tap N,
-// hold N, type N TEXT, back, menu, quit), printing the screen after each.
+// hold N, type N TEXT, back, menu, wait, quit), printing the screen after each.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +76,8 @@ namespace Device
                     // Nothing left to go back to: Android finishes the activity.
                     break;
                 }
-                if (command != "back")
+                // "wait" only prints the screen once the app is idle.
+                if (command != "back" && command != "wait")
                 {
                     screen.Run(command);
                 }

@@ -139,7 +139,7 @@ namespace Device
             if ((parts[0] != "tap" && parts[0] != "hold" && parts[0] != "type") || parts.Length < 2
                 || !int.TryParse(parts[1], out number) || (parts[0] == "type") != (parts.Length == 3))
             {
-                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, quit");
+                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, wait, quit");
                 return;
             }
             if (number < 1 || number > shown.Count)
@@ -243,7 +243,8 @@ namespace Device
 
         private Line Add(string text, Action tap = null, Action hold = null, Action<string> type = null)
         {
-            var line = new Line { Text = text, Tap = tap, Hold = hold, Type = type };
+            // A text of several lines is shown on one, its lines joined as a row's parts are.
+            var line = new Line { Text = text.Replace("\n", " | "), Tap = tap, Hold = hold, Type = type };
             lines.Add(line);
             return line;
         }
@@ -449,6 +450,10 @@ namespace Device
             {
                 DrawTable((TableView)element);
             }
+            else if (native != null && element is Layout)
+            {
+                WalkHeld(element, tap, native);
+            }
             else if (native != null)
             {
                 DrawNative(native, element);
@@ -459,6 +464,23 @@ namespace Device
                 {
                     Walk(child, tap);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Draws what a layout with a renderer of its own holds; a long press on any of it goes to
+        /// the renderer's view.
+        /// </summary>
+        private void WalkHeld(Element element, Action tap, AView native)
+        {
+            int first = lines.Count;
+            foreach (Element child in ((IElementController)element).LogicalChildren.ToArray())
+            {
+                Walk(child, tap);
+            }
+            foreach (Line line in lines.Skip(first).Where(line => line.Hold == null))
+            {
+                line.Hold = LongClick(native);
             }
         }
 
@@ -545,6 +567,11 @@ namespace Device
                 }
                 return;
             }
+            if (view is Android.Support.V4.View.ViewPager || view is ImageView)
+            {
+                DrawPagerOrImage(view);
+                return;
+            }
             if (view is EditText)
             {
                 var edit = (EditText)view;
@@ -571,6 +598,29 @@ namespace Device
             {
                 DrawNative(group.GetChildAt(i), element);
             }
+        }
+
+        /// <summary>
+        /// A view pager shows its current page between two lines that swipe to the page before
+        /// and after it; an image view shows the size of its bitmap.
+        /// </summary>
+        private void DrawPagerOrImage(AView view)
+        {
+            var pager = view as Android.Support.V4.View.ViewPager;
+            if (pager != null)
+            {
+                Add("pager: swipe to previous", () => pager.SetCurrentItem(pager.CurrentItem - 1, true));
+                AView page = pager.ShownPage;
+                if (page != null)
+                {
+                    DrawNative(page, null);
+                }
+                Add("pager: swipe to next", () => pager.SetCurrentItem(pager.CurrentItem + 1, true));
+                return;
+            }
+            var bitmap = ((ImageView)view).Drawable as Android.Graphics.Drawables.BitmapDrawable;
+            Add(bitmap == null ? "image (empty)" : "image " + bitmap.Bitmap.Width + "x" + bitmap.Bitmap.Height,
+                view.OnClickListener == null ? null : Click(view), view.OnLongClickListener == null ? null : LongClick(view));
         }
 
         private static Action Click(AView view)

@@ -1,7 +1,8 @@
 /*
  * Scrollable grid of square picture thumbnails, one cell per item of its collection, in as many
  * columns of the preferred picture width as fit the view (the screen width until the view has been
- * laid out). Each cell shows its item's selection colour and passes taps to the collection. The
+ * laid out). Each cell shows its item's selection colour and passes taps to the collection, and a
+ * long press (through its Android renderer) selects its item, as on a list row. The
  * thumbnails load in the background and fade in; replacing the items or rebuilding the grid
  * cancels loads that are still pending.
  */
@@ -140,7 +141,7 @@ namespace Mobile.Views
                 InputTransparent = true
             };
 
-            var cell = new ContentView
+            var cell = new PictureGridCell
             {
                 Padding = metrics.PictureGridPictureInternalPadding,
                 Content = image,
@@ -164,5 +165,12 @@ namespace Mobile.Views
 
             return cell;
         }
+    }
+
+    /// <summary>
+    /// A cell of the picture grid, bound to its item; its renderer takes the long press.
+    /// </summary>
+    internal class PictureGridCell : ContentView
+    {
     }
 }

@@ -11,6 +11,7 @@ using Mobile.Android.Renderer.PdfViewPager;
 [assembly: ExportRenderer(typeof(Mobile.Android.Controls.ImageViewPagerControl), typeof(Mobile.Android.Renderer.ImageViewPager.Renderer))]
 [assembly: ExportRenderer(typeof(Mobile.Android.Controls.LongTextViewControl), typeof(LongTextViewRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Controls.PdfControl), typeof(PdfControlRenderer))]
+[assembly: ExportRenderer(typeof(Mobile.Views.PictureGridCell), typeof(PictureGridCellRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Controls.Entries.BaseEntry), typeof(BaseEntryRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Controls.BasePicker), typeof(BasePickerRenderer))]
 [assembly: ExportCell(typeof(Mobile.Controls.MultiSelectCell), typeof(MultiSelectCellRenderer))]

@@ -355,9 +355,9 @@ namespace Mobile.Views.Panes.MasterPanes
                 MonthButton activeButton = null;
                 MonthButton latestButton = null;
 
-                foreach (var yearMonth in yearMonths.Keys)
+                foreach (var yearMonth in yearMonths.Keys.Reverse())
                 {
-                    foreach (var month in yearMonths[yearMonth].Keys)
+                    foreach (var month in yearMonths[yearMonth].Keys.Reverse())
                     {
                         var monthButton = new MonthButton(yearMonth, month, yearMonths[yearMonth][month], backgroundColor);
 
@@ -377,7 +377,7 @@ namespace Mobile.Views.Panes.MasterPanes
                     activeButton.Command.Execute(null);
                 }
 
-                if (pictureGrid.Items.Count < 2 && latestButton != null)
+                if (pictureGrid != null && pictureGrid.Items.Count < 2 && latestButton != null)
                 {
                     latestButton.Command.Execute(null);
                 }

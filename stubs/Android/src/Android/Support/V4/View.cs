@@ -1,6 +1,10 @@
 // Stand-in for the Android host: the v4 support library's view pager. It keeps its adapter and
-// current page; a device program moves the page by setting CurrentItem.
+// current page; a device program moves the page by setting CurrentItem. At its layout pass, here
+// when the device program asks for the page shown, it has the adapter instantiate the current page
+// and one either side, and destroy the pages further away, as Android's pager does.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 
 namespace Android.Support.V4.View
@@ -26,13 +30,75 @@ namespace Android.Support.V4.View
 
     public class ViewPager : ViewGroup
     {
+        private readonly Dictionary<int, Java.Lang.Object> pages = new Dictionary<int, Java.Lang.Object>();
         private int currentItem;
+        private PagerAdapter adapter;
 
         public ViewPager(Context context) : base(context)
         {
         }
 
-        public PagerAdapter Adapter { get; set; }
+        /// <summary>
+        /// The pages of an adapter that is replaced are destroyed.
+        /// </summary>
+        public PagerAdapter Adapter
+        {
+            get { return adapter; }
+            set
+            {
+                foreach (var page in pages.ToArray())
+                {
+                    adapter.DestroyItem(this, page.Key, page.Value);
+                }
+                pages.Clear();
+                adapter = value;
+                currentItem = 0;
+            }
+        }
+
+        /// <summary>
+        /// The view of the current page, after the layout pass; null when there is none.
+        /// </summary>
+        public View ShownPage
+        {
+            get
+            {
+                Populate();
+                Java.Lang.Object shown;
+                if (!pages.TryGetValue(currentItem, out shown))
+                {
+                    return null;
+                }
+                for (int i = 0; i < ChildCount; i++)
+                {
+                    if (adapter.IsViewFromObject(GetChildAt(i), shown))
+                    {
+                        return GetChildAt(i);
+                    }
+                }
+                return null;
+            }
+        }
+
+        private void Populate()
+        {
+            if (adapter == null)
+            {
+                return;
+            }
+            foreach (var page in pages.Where(page => Math.Abs(page.Key - currentItem) > 1).ToArray())
+            {
+                pages.Remove(page.Key);
+                adapter.DestroyItem(this, page.Key, page.Value);
+            }
+            for (int position = Math.Max(0, currentItem - 1); position <= currentItem + 1 && position < adapter.Count; position++)
+            {
+                if (!pages.ContainsKey(position))
+                {
+                    pages[position] = adapter.InstantiateItem(this, position);
+                }
+            }
+        }
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
 

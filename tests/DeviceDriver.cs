@@ -18,7 +18,10 @@ namespace Tests
         private readonly Process process;
         private readonly StringBuilder output = new StringBuilder();
 
-        internal DeviceDriver(DeviceFixture fixture, string data = null)
+        /// <summary>
+        /// Other apps of the device view the MIME types that viewerTypes lists (ANDROID_VIEWER_TYPES).
+        /// </summary>
+        internal DeviceDriver(DeviceFixture fixture, string data = null, string viewerTypes = null)
         {
             Data = data ?? Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
             var start = new ProcessStartInfo("dotnet")
@@ -27,6 +30,10 @@ namespace Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
+            if (viewerTypes != null)
+            {
+                start.Environment["ANDROID_VIEWER_TYPES"] = viewerTypes;
+            }
             foreach (string argument in new[]
             {
                 Path.Combine(AppContext.BaseDirectory, "Device.dll"), "--data", Data,

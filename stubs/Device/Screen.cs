@@ -51,6 +51,7 @@ namespace Device
         private bool menuOpen;
         private Picker openPicker;
         private int toastsBefore;
+        private int activitiesBefore;
 
         internal Screen(TextWriter output)
         {
@@ -129,6 +130,10 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
+            }
             string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             int number;
             if (parts[0] == "menu")
@@ -176,6 +181,10 @@ namespace Device
             lock (Toast.Shown)
             {
                 toastsBefore = Toast.Shown.Count;
+            }
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
             }
             if (menuOpen || openPicker != null)
             {
@@ -292,6 +301,22 @@ namespace Device
                 foreach (Toast toast in Toast.Shown.Skip(toastsBefore))
                 {
                     Add("toast " + toast.Text);
+                }
+            }
+            DrawStartedActivities();
+        }
+
+        /// <summary>
+        /// The activities the app has started since the last command, as the intents that start
+        /// them: an app of the device opens what they name.
+        /// </summary>
+        private void DrawStartedActivities()
+        {
+            lock (Context.StartedActivities)
+            {
+                foreach (Intent intent in Context.StartedActivities.Skip(activitiesBefore))
+                {
+                    Add(("activity " + intent.Action + " " + intent.Data + " " + intent.Type).TrimEnd());
                 }
             }
         }
@@ -450,7 +475,11 @@ namespace Device
             {
                 DrawTable((TableView)element);
             }
-            else if (native != null && element is Layout)
+            else if (native == null && element is MobileInterfaces.IBaseUrlWebView)
+            {
+                DrawWebSource(((MobileInterfaces.IBaseUrlWebView)element).Source);
+            }
+            else if (native is AViewGroup && ((AViewGroup)native).ChildCount == 0 && element is Layout)
             {
                 WalkHeld(element, tap, native);
             }
@@ -468,8 +497,8 @@ namespace Device
         }
 
         /// <summary>
-        /// Draws what a layout with a renderer of its own holds; a long press on any of it goes to
-        /// the renderer's view.
+        /// Draws what a layout holds whose renderer has no native view of its own; a long press on
+        /// any of it goes to the renderer's view.
         /// </summary>
         private void WalkHeld(Element element, Action tap, AView native)
         {
@@ -481,6 +510,34 @@ namespace Device
             foreach (Line line in lines.Skip(first).Where(line => line.Hold == null))
             {
                 line.Hold = LongClick(native);
+            }
+        }
+
+        /// <summary>
+        /// A web view of the app's own kind that no renderer draws: the file, address or HTML it
+        /// is given, and for a file or HTML the text it shows (without the HTML's tags), up to 20
+        /// lines.
+        /// </summary>
+        private void DrawWebSource(object source)
+        {
+            string Property(string name)
+            {
+                var property = source == null ? null : source.GetType().GetProperty(name);
+                return property == null ? null : (string)property.GetValue(source);
+            }
+            string file = Property("Filename");
+            string url = Property("Url");
+            string html = Property("Html");
+            Add("web " + (file != null ? "file://" + file : url ?? (html != null ? "(html)" : "-")));
+            string content = file != null && File.Exists(file) ? File.ReadAllText(file) : html;
+            if (content == null)
+            {
+                return;
+            }
+            foreach (string line in System.Text.RegularExpressions.Regex.Replace(content, "<[^>]*>", "\n").Split('\n')
+                .Select(line => line.Trim()).Where(line => line.Length > 0).Take(20))
+            {
+                Add("  " + System.Net.WebUtility.HtmlDecode(line));
             }
         }
 
@@ -567,9 +624,14 @@ namespace Device
                 }
                 return;
             }
-            if (view is Android.Support.V4.View.ViewPager || view is ImageView)
+            if (view is Android.Support.V4.View.ViewPager || (view is ImageView && !(view is Android.Widget.ImageButton)))
             {
                 DrawPagerOrImage(view);
+                return;
+            }
+            if (view is VideoView)
+            {
+                DrawVideo((VideoView)view);
                 return;
             }
             if (view is EditText)
@@ -621,6 +683,16 @@ namespace Device
             var bitmap = ((ImageView)view).Drawable as Android.Graphics.Drawables.BitmapDrawable;
             Add(bitmap == null ? "image (empty)" : "image " + bitmap.Bitmap.Width + "x" + bitmap.Bitmap.Height,
                 view.OnClickListener == null ? null : Click(view), view.OnLongClickListener == null ? null : LongClick(view));
+        }
+
+        /// <summary>
+        /// A video view shows the address it plays from, whether it plays, and its position.
+        /// </summary>
+        private void DrawVideo(VideoView video)
+        {
+            Add("video " + (video.VideoUri == null ? "-" : video.VideoUri.ToString()) + (video.IsPlaying ? " (playing " : " (not playing ")
+                + TimeSpan.FromMilliseconds(video.CurrentPosition).ToString(@"m\:ss")
+                + (video.Duration < 0 ? "" : " / " + TimeSpan.FromMilliseconds(video.Duration).ToString(@"m\:ss")) + ")", Click(video), LongClick(video));
         }
 
         private static Action Click(AView view)

@@ -33,11 +33,12 @@ namespace Mobile.Android.Helper
         }
 
         /// <summary>
-        /// Always false, so no file is offered for display in a web view.
+        /// Text files, HTML among them, are shown in a web view; the MIME type is taken from the
+        /// text after the last dot.
         /// </summary>
         public bool CanBeShownInWebView(String filename)
         {
-            return false;
+            return SharedClasses.ToolsMimeTypes.GetMimeType(filename.Split('.').Last()).StartsWith("text/", StringComparison.Ordinal);
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using Mobile.Android.Renderer.PdfViewPager;
 [assembly: ExportRenderer(typeof(Mobile.Android.Controls.LongTextViewControl), typeof(LongTextViewRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Controls.PdfControl), typeof(PdfControlRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Views.PictureGridCell), typeof(PictureGridCellRenderer))]
+[assembly: ExportRenderer(typeof(Mobile.Views.VideoViewControl), typeof(Mobile.Android.Renderer.Video.VideoViewRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Controls.Entries.BaseEntry), typeof(BaseEntryRenderer))]
 [assembly: ExportRenderer(typeof(Mobile.Controls.BasePicker), typeof(BasePickerRenderer))]
 [assembly: ExportCell(typeof(Mobile.Controls.MultiSelectCell), typeof(MultiSelectCellRenderer))]

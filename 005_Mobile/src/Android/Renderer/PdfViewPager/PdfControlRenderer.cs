@@ -1,8 +1,8 @@
 /*
- * Replaces the Forms element's view with a native ViewPager and gives it a PdfControlAdapter
- * whenever FileName changes to a non-empty value. An orientation listener is enabled in the
- * constructor. On a portrait/landscape switch it rebuilds the adapter so pages are drawn again for
- * the new screen size, keeping the current page index. Touch and generic motion events go to a
+ * Replaces the Forms element's view with a native ViewPager and gives it a PdfControlAdapter for
+ * a non-empty FileName, when the element is attached and whenever FileName changes. An
+ * orientation listener is enabled in the constructor. On a portrait/landscape switch it rebuilds
+ * the adapter so pages are drawn again for the new screen size, keeping the current page index. Touch and generic motion events go to a
  * GestureDetector, and taps reach the element through the adapter's click listener. Disposal stops
  * the listener and unhooks the event handlers.
  */
@@ -138,9 +138,10 @@ namespace Mobile.Android.Renderer.PdfViewPager
                 GenericMotion += HandleGenericMotion;
                 Touch += HandleTouch;
                 
-                // No adapter is set here. The pager gets one only from SetAdapter or
-                // OnOrientationChanged, and both require a non-empty FileName.
+                // A file name set before the renderer existed gets its adapter here; later ones
+                // through OnElementPropertyChanged.
                 SetNativeControl(new global::Android.Support.V4.View.ViewPager(Context));
+                SetAdapter();
             }
         }
 

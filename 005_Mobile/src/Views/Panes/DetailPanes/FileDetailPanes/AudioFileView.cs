@@ -66,7 +66,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
             audioPlayer.PropertyChanged += OnAudioPlayerPropertiesChanged;
 
             var playables = allFiles.Where((n) => n.OpenInAudioView).ToArray();
-            await audioPlayer.InitAsync(Session, playables, curInd);
+            await audioPlayer.InitAsync(Session, playables, Array.IndexOf(playables, allFiles.ElementAt(curInd)));
 
 
             BuildToolbar(ToolbarControl.ToolbarButtonType.OpenButton);

@@ -20,11 +20,28 @@ namespace Android.Content.PM
         }
 
         /// <summary>
-        /// No other app is installed to take an intent.
+        /// The other apps of the device view what the setting ANDROID_VIEWER_TYPES lists: MIME
+        /// types such as "video/*" or "application/pdf", separated by commas; without it no other
+        /// app is installed to take an intent. One activity answers each type that a view intent's
+        /// type matches.
         /// </summary>
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
         {
-            return new List<ResolveInfo>();
+            var found = new List<ResolveInfo>();
+            string viewers = System.Environment.GetEnvironmentVariable("ANDROID_VIEWER_TYPES");
+            if (viewers == null || intent.Action != Intent.ActionView || intent.Type == null)
+            {
+                return found;
+            }
+            foreach (string viewer in viewers.Split(','))
+            {
+                string type = viewer.Trim();
+                if (type.Length > 0 && (type == intent.Type || (type.EndsWith("/*") && intent.Type.StartsWith(type.Substring(0, type.Length - 1)))))
+                {
+                    found.Add(new ResolveInfo());
+                }
+            }
+            return found;
         }
     }
 

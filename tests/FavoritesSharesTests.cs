@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The device program on a fresh data root holding Documents/notes.txt and
+    /// The device program on a fresh data root holding Documents/notes.dat and
     /// Documents/Work/report.txt, signed up as a new user and driven by a piped script.
     /// </summary>
     internal static class DeviceScript
@@ -33,7 +33,7 @@ namespace Tests
         {
             dataRoot = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dataRoot, "external", "Documents", "Work"));
-            File.WriteAllText(Path.Combine(dataRoot, "external", "Documents", "notes.txt"), "notes");
+            File.WriteAllText(Path.Combine(dataRoot, "external", "Documents", "notes.dat"), "notes");
             File.WriteAllText(Path.Combine(dataRoot, "external", "Documents", "Work", "report.txt"), "report");
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             foreach (string argument in new[] { Path.Combine(AppContext.BaseDirectory, "Device.dll"), "--data", dataRoot,
@@ -77,19 +77,19 @@ namespace Tests
         {
             string dataRoot;
             string[] screens = DeviceScript.Run(fixture, out dataRoot,
-                // 1-5: Work, its New favorite; back, notes.txt, its New favorite (detail pane).
+                // 1-5: Work, its New favorite; back, notes.dat (no previewer: the details), its New favorite.
                 "tap 3", "tap 5", "back", "tap 4", "tap 7",
                 // 6-13: back to the device, Favorites; open Work there, back; hold Work, Delete.
                 "back", "back", "back", "tap 4", "tap 3", "back", "hold 3", "tap 8");
 
             Assert.Contains("toast Work marked as favorite", screens[2]);
-            Assert.Contains("toast notes.txt marked as favorite", screens[5]);
+            Assert.Contains("toast notes.dat marked as favorite", screens[5]);
             Assert.Contains("  2 page Favorites", screens[9]);
             Assert.Contains("  3 row image list_folder.png | Work | Folder", screens[9]);
-            Assert.Contains("  4 row image list_file.png | notes.txt", screens[9]);
+            Assert.Contains("  4 row image list_file.png | notes.dat", screens[9]);
             Assert.Contains("  3 row image list_file.png | report.txt", screens[10]);
             Assert.Contains("  2 page Favorites", screens[13]);
-            Assert.Contains("  3 row image list_file.png | notes.txt", screens[13]);
+            Assert.Contains("  3 row image list_file.png | notes.dat", screens[13]);
             Assert.DoesNotContain("Work", screens[13]);
             Assert.True(File.Exists(Path.Combine(dataRoot, "external", "Documents", "Work", "report.txt")));
         }

@@ -83,8 +83,20 @@ namespace Tests
                 {
                     break;
                 }
-                var child = pane.SelectableCollectionView().Items.GetItemCopy<FolderFileNodeViewModel>().Single(item => item.Id.EndsWith("/" + segment));
+                // The rows reach the list through the app's GUI queue, which another list's update
+                // may be emptying at that moment.
+                FolderFileNodeViewModel child = null;
+                for (int i = 0; i < 50 && child == null; i++)
+                {
+                    child = pane.SelectableCollectionView().Items.GetItemCopy<FolderFileNodeViewModel>().SingleOrDefault(item => item.Id.EndsWith("/" + segment));
+                    await Task.Delay(child == null ? 100 : 0);
+                }
+                Assert.NotNull(child);
                 pane = MasterPaneFactory.GetMasterPane(session, child, null);
+            }
+            for (int i = 0; i < 50 && pane.SelectableCollectionView().Items.GetItemCopy<FolderFileNodeViewModel>().Length < 2; i++)
+            {
+                await Task.Delay(100);
             }
             return pane.SelectableCollectionView().Items;
         }

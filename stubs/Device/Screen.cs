@@ -57,6 +57,7 @@ namespace Device
         private Xamarin.Forms.ListView pullable;
         private Xamarin.Forms.ListView shownPullable;
         private int toastsBefore;
+        private int activitiesBefore;
 
         internal Screen(TextWriter output)
         {
@@ -136,6 +137,10 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
+            }
             string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             int number;
             if (parts[0] == "menu")
@@ -159,7 +164,7 @@ namespace Device
             if ((parts[0] != "tap" && parts[0] != "hold" && parts[0] != "type") || parts.Length < 2
                 || !int.TryParse(parts[1], out number) || (parts[0] == "type") != (parts.Length == 3))
             {
-                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, pull, quit");
+                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, pull, wait, quit");
                 return;
             }
             if (number < 1 || number > shown.Count)
@@ -196,6 +201,10 @@ namespace Device
             lock (Toast.Shown)
             {
                 toastsBefore = Toast.Shown.Count;
+            }
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
             }
             if (menuOpen || openPicker != null)
             {
@@ -264,7 +273,8 @@ namespace Device
 
         private Line Add(string text, Action tap = null, Action hold = null, Action<string> type = null)
         {
-            var line = new Line { Text = text, Tap = tap, Hold = hold, Type = type };
+            // A text of several lines is shown on one, its lines joined as a row's parts are.
+            var line = new Line { Text = text.Replace("\n", " | "), Tap = tap, Hold = hold, Type = type };
             lines.Add(line);
             return line;
         }
@@ -312,6 +322,22 @@ namespace Device
                 foreach (Toast toast in Toast.Shown.Skip(toastsBefore))
                 {
                     Add("toast " + toast.Text);
+                }
+            }
+            DrawStartedActivities();
+        }
+
+        /// <summary>
+        /// The activities the app has started since the last command, as the intents that start
+        /// them: an app of the device opens what they name.
+        /// </summary>
+        private void DrawStartedActivities()
+        {
+            lock (Context.StartedActivities)
+            {
+                foreach (Intent intent in Context.StartedActivities.Skip(activitiesBefore))
+                {
+                    Add(("activity " + intent.Action + " " + intent.Data + " " + intent.Type).TrimEnd());
                 }
             }
         }
@@ -487,6 +513,10 @@ namespace Device
             {
                 DrawTable((TableView)element);
             }
+            else if (native is AViewGroup && ((AViewGroup)native).ChildCount == 0 && element is Layout)
+            {
+                WalkHeld(element, tap, native);
+            }
             else if (native != null)
             {
                 DrawNative(native, element);
@@ -518,7 +548,7 @@ namespace Device
             var url = source == null ? null : source.GetType().GetProperty("Url");
             if (url == null)
             {
-                Add("web " + Source(source));
+                DrawWebSource(source);
                 return;
             }
             WebLoad load = webLoads.GetOrCreateValue(view);
@@ -560,6 +590,51 @@ namespace Device
                 }
                 busy |= load.Loading;
                 Add("web " + load.Address + (load.Loading ? " (loading)" : ""));
+            }
+        }
+
+        /// <summary>
+        /// Draws what a layout holds whose renderer has no native view of its own; a long press on
+        /// any of it goes to the renderer's view.
+        /// </summary>
+        private void WalkHeld(Element element, Action tap, AView native)
+        {
+            int first = lines.Count;
+            foreach (Element child in ((IElementController)element).LogicalChildren.ToArray())
+            {
+                Walk(child, tap);
+            }
+            foreach (Line line in lines.Skip(first).Where(line => line.Hold == null))
+            {
+                line.Hold = LongClick(native);
+            }
+        }
+
+        /// <summary>
+        /// A web view of the app's own kind that no renderer draws: the file, address or HTML it
+        /// is given, and for a file or HTML the text it shows (without the HTML's tags), up to 20
+        /// lines.
+        /// </summary>
+        private void DrawWebSource(object source)
+        {
+            string Property(string name)
+            {
+                var property = source == null ? null : source.GetType().GetProperty(name);
+                return property == null ? null : (string)property.GetValue(source);
+            }
+            string file = Property("Filename");
+            string url = Property("Url");
+            string html = Property("Html");
+            Add("web " + (file != null ? "file://" + file : url ?? (html != null ? "(html)" : "-")));
+            string content = file != null && File.Exists(file) ? File.ReadAllText(file) : html;
+            if (content == null)
+            {
+                return;
+            }
+            foreach (string line in System.Text.RegularExpressions.Regex.Replace(content, "<[^>]*>", "\n").Split('\n')
+                .Select(line => line.Trim()).Where(line => line.Length > 0).Take(20))
+            {
+                Add("  " + System.Net.WebUtility.HtmlDecode(line));
             }
         }
 
@@ -646,6 +721,16 @@ namespace Device
                 }
                 return;
             }
+            if (view is Android.Support.V4.View.ViewPager || (view is ImageView && !(view is Android.Widget.ImageButton)))
+            {
+                DrawPagerOrImage(view);
+                return;
+            }
+            if (view is VideoView)
+            {
+                DrawVideo((VideoView)view);
+                return;
+            }
             if (view is EditText)
             {
                 var edit = (EditText)view;
@@ -672,6 +757,39 @@ namespace Device
             {
                 DrawNative(group.GetChildAt(i), element);
             }
+        }
+
+        /// <summary>
+        /// A view pager shows its current page between two lines that swipe to the page before
+        /// and after it; an image view shows the size of its bitmap.
+        /// </summary>
+        private void DrawPagerOrImage(AView view)
+        {
+            var pager = view as Android.Support.V4.View.ViewPager;
+            if (pager != null)
+            {
+                Add("pager: swipe to previous", () => pager.SetCurrentItem(pager.CurrentItem - 1, true));
+                AView page = pager.ShownPage;
+                if (page != null)
+                {
+                    DrawNative(page, null);
+                }
+                Add("pager: swipe to next", () => pager.SetCurrentItem(pager.CurrentItem + 1, true));
+                return;
+            }
+            var bitmap = ((ImageView)view).Drawable as Android.Graphics.Drawables.BitmapDrawable;
+            Add(bitmap == null ? "image (empty)" : "image " + bitmap.Bitmap.Width + "x" + bitmap.Bitmap.Height,
+                view.OnClickListener == null ? null : Click(view), view.OnLongClickListener == null ? null : LongClick(view));
+        }
+
+        /// <summary>
+        /// A video view shows the address it plays from, whether it plays, and its position.
+        /// </summary>
+        private void DrawVideo(VideoView video)
+        {
+            Add("video " + (video.VideoUri == null ? "-" : video.VideoUri.ToString()) + (video.IsPlaying ? " (playing " : " (not playing ")
+                + TimeSpan.FromMilliseconds(video.CurrentPosition).ToString(@"m\:ss")
+                + (video.Duration < 0 ? "" : " / " + TimeSpan.FromMilliseconds(video.Duration).ToString(@"m\:ss")) + ")", Click(video), LongClick(video));
         }
 
         private static Action Click(AView view)

@@ -279,6 +279,11 @@ namespace Tests
             Assert.Equal("unshare " + (int)TLAPIResult.Success, sharing.Run("unshare OWNER " + second));
             Assert.Equal(new[] { first }, SharedFolders(receiver));
             Assert.Equal("unshare " + (int)TLAPIResult.Success, sharing.Run("unshare OWNER " + first));
+            // The device asks the root server to take the access away on a pool thread.
+            for (int i = 0; i < 50 && SharedFolders(receiver) != null; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
             Assert.Null(SharedFolders(receiver));
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the Android host: the activity that hosts a Xamarin.Forms application. As the
 // platform does when it displays a page, the page shown gets its Appearing, and the page it
 // replaces its Disappearing: for a new main page, for a page pushed on or popped off a
-// navigation page, and for the tab selected on a tabbed page.
+// navigation page, and for the tab selected on a tabbed page. A page it displays is enabled on the
+// platform, so that the alerts the page asks for are shown.
 namespace Xamarin.Forms.Platform.Android
 {
     using Activity = global::Android.App.Activity;
@@ -60,6 +61,7 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         private void Watch(Page page)
         {
+            page.IsPlatformEnabled = true;
             foreach (var child in page.LogicalChildren)
             {
                 if (child is Page childPage)

@@ -1,8 +1,8 @@
 // Stand-in for the Android device: its screen. It draws the app's current Xamarin.Forms page, with
 // the native views of the renderers the app exports for its custom views and cells, and the
-// dialogs, action sheets, toasts and notifications on top, as numbered text lines; a command names
-// a line by its number. The app's own web view (BaseUrlWebView) loads its address as the platform's
-// web view does.
+// dialogs, action sheets, toasts, notifications and the other apps' activities it starts on top, as
+// numbered text lines; a command names a line by its number. The app's own web view (BaseUrlWebView)
+// loads its address as the platform's web view does.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -55,6 +55,7 @@ namespace Device
         private bool menuOpen;
         private Picker openPicker;
         private int toastsBefore;
+        private int activitiesBefore;
 
         internal Screen(TextWriter output)
         {
@@ -133,6 +134,7 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
+            MarkStartedActivities();
             string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             int number;
             if (parts[0] == "menu")
@@ -181,6 +183,7 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
+            MarkStartedActivities();
             if (menuOpen || openPicker != null)
             {
                 menuOpen = false;
@@ -295,6 +298,31 @@ namespace Device
                 foreach (Toast toast in Toast.Shown.Skip(toastsBefore))
                 {
                     Add("toast " + toast.Text);
+                }
+            }
+            DrawStartedActivities();
+        }
+
+        private void MarkStartedActivities()
+        {
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
+            }
+        }
+
+        /// <summary>
+        /// The activities of other apps that the app started since the last command, such as the
+        /// e-mail app it hands a message to: their action, data, type and extras.
+        /// </summary>
+        private void DrawStartedActivities()
+        {
+            lock (Context.StartedActivities)
+            {
+                foreach (Intent intent in Context.StartedActivities.Skip(activitiesBefore))
+                {
+                    Add("activity " + string.Join(" | ", new object[] { intent.Action, intent.Data, intent.Type }.Concat(intent.Extras.Values)
+                        .Where(value => value != null).Select(value => value is string[] ? string.Join(", ", (string[])value) : value.ToString())));
                 }
             }
         }
@@ -616,6 +644,11 @@ namespace Device
                 }
                 return;
             }
+            if (view is AListView && ((AListView)view).Adapter != null)
+            {
+                DrawAdapterList((AListView)view, element);
+                return;
+            }
             if (view is EditText)
             {
                 var edit = (EditText)view;
@@ -641,6 +674,22 @@ namespace Device
             for (int i = 0; group != null && i < group.ChildCount; i++)
             {
                 DrawNative(group.GetChildAt(i), element);
+            }
+        }
+
+        /// <summary>
+        /// A list view of the app's own shows the views its adapter makes for its items.
+        /// </summary>
+        private void DrawAdapterList(AListView list, Element element)
+        {
+            IListAdapter adapter = list.Adapter;
+            for (int i = 0; i < adapter.Count; i++)
+            {
+                AView item = adapter.GetView(i, null, list);
+                if (item != null)
+                {
+                    DrawNative(item, element);
+                }
             }
         }
 

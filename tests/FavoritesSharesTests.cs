@@ -16,7 +16,7 @@ namespace Tests
     /// The device program on a fresh data root holding Documents/notes.dat and
     /// Documents/Work/report.txt, signed up as a new user and driven by a piped script.
     /// </summary>
-    internal static class DeviceScript
+    internal static partial class DeviceScript
     {
         private static readonly string[] SignUpAndOpenDocuments =
         {

@@ -108,7 +108,7 @@ namespace Tests
                 string url = "file://" + Path.Combine(device.Data, "external", "Media", "clip.mp4");
                 device.WaitFor("video " + url + " (playing ");
                 device.Tap("toolbar Open");
-                device.WaitFor("activity android.intent.action.VIEW " + url + " video/mp4");
+                device.WaitFor("activity android.intent.action.VIEW | " + url + " | video/mp4");
             }
         }
 

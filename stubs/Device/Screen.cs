@@ -1,8 +1,9 @@
 // Stand-in for the Android device: its screen. It draws the app's current Xamarin.Forms page, with
 // the native views of the renderers the app exports for its custom views and cells, and the
-// dialogs, action sheets, toasts and notifications on top, as numbered text lines; a command names
-// a line by its number. `pull` pulls down the list that refreshes so, as a finger does. The app's
-// own web view (BaseUrlWebView) loads its address as the platform's web view does.
+// dialogs, action sheets, toasts, notifications and the other apps' activities it starts on top, as
+// numbered text lines; a command names a line by its number. `pull` pulls down the list that
+// refreshes so, as a finger does. The app's own web view (BaseUrlWebView) loads its address as the
+// platform's web view does.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -137,10 +138,7 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
-            lock (Context.StartedActivities)
-            {
-                activitiesBefore = Context.StartedActivities.Count;
-            }
+            MarkStartedActivities();
             string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             int number;
             if (parts[0] == "menu")
@@ -202,10 +200,7 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
-            lock (Context.StartedActivities)
-            {
-                activitiesBefore = Context.StartedActivities.Count;
-            }
+            MarkStartedActivities();
             if (menuOpen || openPicker != null)
             {
                 menuOpen = false;
@@ -327,9 +322,17 @@ namespace Device
             DrawStartedActivities();
         }
 
+        private void MarkStartedActivities()
+        {
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
+            }
+        }
+
         /// <summary>
-        /// The activities the app has started since the last command, as the intents that start
-        /// them: an app of the device opens what they name.
+        /// The activities of other apps that the app started since the last command, such as the
+        /// e-mail app it hands a message to: their action, data, type and extras.
         /// </summary>
         private void DrawStartedActivities()
         {
@@ -337,7 +340,8 @@ namespace Device
             {
                 foreach (Intent intent in Context.StartedActivities.Skip(activitiesBefore))
                 {
-                    Add(("activity " + intent.Action + " " + intent.Data + " " + intent.Type).TrimEnd());
+                    Add("activity " + string.Join(" | ", new object[] { intent.Action, intent.Data, intent.Type }.Concat(intent.Extras.Values)
+                        .Where(value => value != null).Select(value => value is string[] ? string.Join(", ", (string[])value) : value.ToString())));
                 }
             }
         }
@@ -348,7 +352,6 @@ namespace Device
             var tabbedPages = new List<TabbedPage>();
             while (true)
             {
-                EnablePlatform(page);
                 toolbar.AddRange(page.ToolbarItems);
                 if (page.IsBusy)
                 {
@@ -404,18 +407,6 @@ namespace Device
                 {
                     Walk(child, null);
                 }
-            }
-        }
-
-        /// <summary>
-        /// A page on the screen has its renderer, as the platform gives it one: Xamarin.Forms then
-        /// sends the alerts and action sheets the page was asked for (it holds them back before).
-        /// </summary>
-        private static void EnablePlatform(Page page)
-        {
-            if (!page.IsPlatformEnabled)
-            {
-                page.IsPlatformEnabled = true;
             }
         }
 
@@ -731,6 +722,11 @@ namespace Device
                 DrawVideo((VideoView)view);
                 return;
             }
+            if (view is AListView && ((AListView)view).Adapter != null)
+            {
+                DrawAdapterList((AListView)view, element);
+                return;
+            }
             if (view is EditText)
             {
                 var edit = (EditText)view;
@@ -790,6 +786,22 @@ namespace Device
             Add("video " + (video.VideoUri == null ? "-" : video.VideoUri.ToString()) + (video.IsPlaying ? " (playing " : " (not playing ")
                 + TimeSpan.FromMilliseconds(video.CurrentPosition).ToString(@"m\:ss")
                 + (video.Duration < 0 ? "" : " / " + TimeSpan.FromMilliseconds(video.Duration).ToString(@"m\:ss")) + ")", Click(video), LongClick(video));
+        }
+
+        /// <summary>
+        /// A list view of the app's own shows the views its adapter makes for its items.
+        /// </summary>
+        private void DrawAdapterList(AListView list, Element element)
+        {
+            IListAdapter adapter = list.Adapter;
+            for (int i = 0; i < adapter.Count; i++)
+            {
+                AView item = adapter.GetView(i, null, list);
+                if (item != null)
+                {
+                    DrawNative(item, element);
+                }
+            }
         }
 
         private static Action Click(AView view)

@@ -389,12 +389,20 @@ namespace RootServer
             }
             string random = Store.Random(4);
             Guid sending = Id(r["OwnInstanceID"]);
-            var paths = r["DestinationPaths"]?.Type == JTokenType.Array ? r["DestinationPaths"].ToString(Formatting.None) : null;
+            // The token covers the destination paths and the target folder they go to, where a copy
+            // renamed on a name conflict lies too.
+            var destinations = r["DestinationPaths"] as JArray;
+            if (destinations != null && !string.IsNullOrEmpty((string)r["TargetPath"]))
+            {
+                destinations.Add(r["TargetPath"]);
+            }
+            var paths = destinations?.ToString(Formatting.None);
             store.Execute("INSERT INTO Tokens VALUES ('remote', @p0, @p1, @p2, @p3, @p4, NULL, @p5)", user, remote, random, sending, thirdParty, paths);
             var token = new RemoteInstanceAccessToken
             {
-                // A third party that is the target itself is none: the target verifies the token.
-                Type = thirdParty == Guid.Empty || thirdParty == remote ? TokenType.RemoteInstance : TokenType.ThirdParty,
+                // The token is for the target, which verifies it; for a third party the target
+                // makes the third-party form of it itself (GetRemoteThirdPartyAccessTokenForUser).
+                Type = TokenType.RemoteInstance,
                 UserID = user,
                 InstanceID = remote,
                 RandomValue = random,
@@ -433,7 +441,10 @@ namespace RootServer
             var token = r["ThirdPartyAccessTokenToVerify"];
             Guid instance = Id(r["OwnInstanceID"]);
             var issued = IssuedRemoteToken(token, "ThirdPartyInstanceID", instance);
-            if (issued == null || Id(r["SendingInstanceID"]) != Guid.Parse((string)issued["SendingInstanceID"]))
+            // The instance that sends the token on to the third party is the one it was issued for;
+            // most calls name no sender.
+            Guid sender = Id(r["SendingInstanceID"]);
+            if (issued == null || (sender != Guid.Empty && sender != Guid.Parse((string)issued["InstanceID"])))
             {
                 return Result(new RemoteThirdPartyTokenVerificationResponse(), TLAPIResult.InvalidToken, "The token was not issued for this instance.");
             }

@@ -17,10 +17,11 @@ namespace BaseServer.TransportObjects.Operations.Transfers
         CANCELLED = 3,
         Cancelled = CANCELLED,
         Canceled = CANCELLED,
+        // The state a cancel by the user sets, which a running copy or move checks to stop.
+        Deleting = CANCELLED,
         TIMEOUT = 4,
         Aborted = TIMEOUT,
         TimedOut = TIMEOUT,
-        Deleting = 5,
         Error = 6,
         Invalid = 7,
         RequestProcessed = 8,

@@ -1,7 +1,7 @@
 // Stand-in for the Android device: what Android does for the app. It takes the device's settings
 // as arguments, creates the application context, starts the launcher activity that the manifest
 // names and runs its lifecycle, and then reads the user's commands from standard input (tap N,
-// hold N, type N TEXT, back, menu, quit), printing the screen after each.
+// hold N, type N TEXT, wait TEXT, back, menu, quit), printing the screen after each.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,14 +15,15 @@ namespace Device
 {
     public static class Program
     {
-        private const string Usage = "usage: Device [--data DIR] [--ip ADDRESS] [--port TL_PORT] [--root ROOT_SERVER_URL] [--manifest FILE]";
+        private const string Usage = "usage: Device [--data DIR] [--ip ADDRESS] [--port TL_PORT] [--root ROOT_SERVER_URL] [--viewer MIME_TYPES] [--manifest FILE]";
 
         private static readonly Dictionary<string, string[]> Settings = new Dictionary<string, string[]>
         {
             { "--data", new[] { "ANDROID_DATA_ROOT" } },
             { "--ip", new[] { "ANDROID_LOCAL_IP", "TL_LISTEN_ADDRESS" } },
             { "--port", new[] { "TL_PORT" } },
-            { "--root", new[] { "ROOT_SERVER_URL" } }
+            { "--root", new[] { "ROOT_SERVER_URL" } },
+            { "--viewer", new[] { "ANDROID_VIEWER_TYPES" } }
         };
 
         public static int Main(string[] args)

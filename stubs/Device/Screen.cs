@@ -51,6 +51,7 @@ namespace Device
         private bool menuOpen;
         private Picker openPicker;
         private int toastsBefore;
+        private int activitiesBefore;
 
         internal Screen(TextWriter output)
         {
@@ -112,6 +113,30 @@ namespace Device
             }
         }
 
+        /// <summary>
+        /// wait TEXT: draws the screen until a line shows the text or the longest wait has passed,
+        /// printing it each time it changes, as a user watches a running operation.
+        /// </summary>
+        private void WaitFor(string text)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed < Longest)
+            {
+                string drawn = Draw();
+                if (drawn != printed)
+                {
+                    printed = drawn;
+                    shown = lines;
+                    Print();
+                }
+                if (drawn.Contains(text))
+                {
+                    break;
+                }
+                Thread.Sleep(100);
+            }
+        }
+
         private void Print()
         {
             output.WriteLine("--- screen");
@@ -129,6 +154,10 @@ namespace Device
             {
                 toastsBefore = Toast.Shown.Count;
             }
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
+            }
             string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             int number;
             if (parts[0] == "menu")
@@ -136,10 +165,15 @@ namespace Device
                 menuOpen = true;
                 return;
             }
+            if (parts[0] == "wait" && parts.Length > 1)
+            {
+                WaitFor(command.Substring(5).Trim());
+                return;
+            }
             if ((parts[0] != "tap" && parts[0] != "hold" && parts[0] != "type") || parts.Length < 2
                 || !int.TryParse(parts[1], out number) || (parts[0] == "type") != (parts.Length == 3))
             {
-                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, quit");
+                output.WriteLine("commands: tap N, hold N, type N TEXT, wait TEXT, back, menu, quit");
                 return;
             }
             if (number < 1 || number > shown.Count)
@@ -176,6 +210,10 @@ namespace Device
             lock (Toast.Shown)
             {
                 toastsBefore = Toast.Shown.Count;
+            }
+            lock (Context.StartedActivities)
+            {
+                activitiesBefore = Context.StartedActivities.Count;
             }
             if (menuOpen || openPicker != null)
             {
@@ -291,6 +329,23 @@ namespace Device
                 foreach (Toast toast in Toast.Shown.Skip(toastsBefore))
                 {
                     Add("toast " + toast.Text);
+                }
+            }
+
+            DrawStartedActivities();
+        }
+
+        /// <summary>
+        /// The activities the app started since the last command, for the other apps that take
+        /// them: the intent's action, data and type.
+        /// </summary>
+        private void DrawStartedActivities()
+        {
+            lock (Context.StartedActivities)
+            {
+                foreach (Intent intent in Context.StartedActivities.Skip(activitiesBefore))
+                {
+                    Add(("activity " + intent.Action + " " + intent.Data + " " + intent.Type).TrimEnd());
                 }
             }
         }
@@ -432,6 +487,11 @@ namespace Device
                 {
                     Add("image " + Source(image.Source), tap);
                 }
+            }
+            else if (element is ProgressBar)
+            {
+                double progress = ((ProgressBar)element).Progress;
+                Add("progress " + (double.IsNaN(progress) ? 0 : progress * 100).ToString("F0") + "%");
             }
             else if (element is ActivityIndicator)
             {

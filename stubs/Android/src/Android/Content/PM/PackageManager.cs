@@ -20,11 +20,26 @@ namespace Android.Content.PM
         }
 
         /// <summary>
-        /// No other app is installed to take an intent.
+        /// The device's other apps are viewers, one for each MIME type (or TYPE/*) in the setting
+        /// ANDROID_VIEWER_TYPES, separated by commas; without it no other app is installed.
         /// </summary>
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
         {
-            return new List<ResolveInfo>();
+            var found = new List<ResolveInfo>();
+            string viewers = System.Environment.GetEnvironmentVariable("ANDROID_VIEWER_TYPES");
+            if (intent.Action != Intent.ActionView || intent.Type == null || string.IsNullOrEmpty(viewers))
+            {
+                return found;
+            }
+            foreach (string type in viewers.Split(','))
+            {
+                string viewed = type.Trim();
+                if (viewed == "*/*" || viewed == intent.Type || (viewed.EndsWith("/*") && intent.Type.StartsWith(viewed.Substring(0, viewed.Length - 1))))
+                {
+                    found.Add(new ResolveInfo());
+                }
+            }
+            return found;
         }
     }
 

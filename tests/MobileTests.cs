@@ -37,6 +37,14 @@ namespace Tests
         public MobileTests(DeviceFixture fixture)
         {
             this.fixture = fixture;
+            session = LaunchedSession(fixture);
+        }
+
+        /// <summary>
+        /// The session of the app launched once for the test run.
+        /// </summary>
+        internal static Session LaunchedSession(DeviceFixture fixture)
+        {
             lock (typeof(MobileTests))
             {
                 if (app == null)
@@ -51,7 +59,7 @@ namespace Tests
                     instance.NetworkConnectionsManager.StartRouterConnections(instance.OnPushNotificationReceived, instance);
                 }
             }
-            session = (Session)app.Binder.GetService().GetSession();
+            return (Session)app.Binder.GetService().GetSession();
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the Android device: what Android does for the app. It takes the device's settings
 // as arguments, creates the application context, starts the launcher activity that the manifest
 // names and runs its lifecycle, and then reads the user's commands from standard input (tap N,
-// hold N, type N TEXT, wait TEXT, back, menu, quit), printing the screen after each.
+// hold N, type N TEXT, wait TEXT, intent ..., back, menu, quit), printing the screen after each. A
+// tapped notification, the intent command and --intent start the activity of the intent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +16,7 @@ namespace Device
 {
     public static class Program
     {
-        private const string Usage = "usage: Device [--data DIR] [--ip ADDRESS] [--port TL_PORT] [--root ROOT_SERVER_URL] [--viewer MIME_TYPES] [--manifest FILE]";
+        private const string Usage = "usage: Device [--data DIR] [--ip ADDRESS] [--port TL_PORT] [--root ROOT_SERVER_URL] [--viewer MIME_TYPES] [--manifest FILE] [--intent \"ACTION [DATA] [NAME=VALUE ...]\"]";
 
         private static readonly Dictionary<string, string[]> Settings = new Dictionary<string, string[]>
         {
@@ -29,9 +30,10 @@ namespace Device
         public static int Main(string[] args)
         {
             string manifest = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
+            Intent started = null;
             for (int i = 0; i < args.Length; i++)
             {
-                if (i + 1 >= args.Length || (!Settings.ContainsKey(args[i]) && args[i] != "--manifest"))
+                if (i + 1 >= args.Length || (!Settings.ContainsKey(args[i]) && args[i] != "--manifest" && args[i] != "--intent"))
                 {
                     Console.Error.WriteLine(Usage);
                     return 2;
@@ -39,6 +41,11 @@ namespace Device
                 if (args[i] == "--manifest")
                 {
                     manifest = args[++i];
+                    continue;
+                }
+                if (args[i] == "--intent")
+                {
+                    started = ParseIntent(args[++i]);
                     continue;
                 }
                 string value = args[++i];
@@ -54,10 +61,12 @@ namespace Device
 
             // The application context exists before any activity, with the settings in place.
             Context context = Android.App.Application.Context;
-            Activity activity = Activity.Launch(LauncherActivity(manifest), new Intent(Intent.ActionMain));
+            Activity activity = started == null ? Activity.Launch(LauncherActivity(manifest), new Intent(Intent.ActionMain))
+                : Activity.Launch(ActivityFor(manifest, started.Action), started);
             Xamarin.Forms.Internals.Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportCellAttribute) });
 
             var screen = new Screen(screenOutput);
+            screen.StartActivity = intent => Activity.Launch(ActivityFor(manifest, intent.Action), intent);
             screen.WaitAndPrint();
             string command;
             while ((command = Console.ReadLine()) != null)
@@ -77,7 +86,12 @@ namespace Device
                     // Nothing left to go back to: Android finishes the activity.
                     break;
                 }
-                if (command != "back")
+                if (command.StartsWith("intent ", StringComparison.Ordinal))
+                {
+                    // Another app starts the app's activity with an intent.
+                    screen.StartActivity(ParseIntent(command.Substring(7)));
+                }
+                else if (command != "back")
                 {
                     screen.Run(command);
                 }
@@ -89,6 +103,49 @@ namespace Device
             // The instance's threads end with the process, as when Android ends the app.
             Environment.Exit(0);
             return 0;
+        }
+
+        /// <summary>
+        /// An intent as another app or the system sends it, written "ACTION [DATA] [NAME=VALUE ...]":
+        /// the data is a URI, an extra's value a number or a text.
+        /// </summary>
+        private static Intent ParseIntent(string text)
+        {
+            string[] parts = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var intent = new Intent(parts[0]);
+            foreach (string part in parts.Skip(1))
+            {
+                int equals = part.IndexOf('=');
+                int number;
+                if (equals < 0)
+                {
+                    intent.Data = Android.Net.Uri.Parse(part);
+                }
+                else if (int.TryParse(part.Substring(equals + 1), out number))
+                {
+                    intent.PutExtra(part.Substring(0, equals), number);
+                }
+                else
+                {
+                    intent.PutExtra(part.Substring(0, equals), part.Substring(equals + 1));
+                }
+            }
+            return intent;
+        }
+
+        /// <summary>
+        /// The activity of the manifest with an intent filter for the action.
+        /// </summary>
+        private static Type ActivityFor(string manifest, string action)
+        {
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            XElement found = XDocument.Load(manifest).Descendants("activity").First(activity => activity.Elements("intent-filter")
+                .Any(filter => filter.Elements("action").Any(name => (string)name.Attribute(android + "name") == action)));
+            string name = (string)found.Attribute(android + "name");
+            return AppDomain.CurrentDomain.GetAssemblies().Concat(new[] { System.Reflection.Assembly.Load("Mobile") })
+                .SelectMany(assembly => assembly.GetTypes())
+                .First(type => string.Equals(type.FullName, name, StringComparison.OrdinalIgnoreCase)
+                    && type.Name == name.Substring(name.LastIndexOf('.') + 1));
         }
 
         /// <summary>

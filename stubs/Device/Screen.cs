@@ -279,6 +279,24 @@ namespace Device
             return string.Join(Environment.NewLine, lines.Select((line, index) => string.Format("{0,3} {1}", index + 1, line.Text)));
         }
 
+        /// <summary>
+        /// Starts the activity of the intent an activity is started with, as Android does.
+        /// </summary>
+        internal Action<Intent> StartActivity;
+
+        /// <summary>
+        /// A tap on a notification starts the activity its content intent names.
+        /// </summary>
+        private Action Open(Notification notification)
+        {
+            PendingIntent content = notification.ContentIntent;
+            if (content == null || !content.ForActivity || StartActivity == null)
+            {
+                return null;
+            }
+            return () => StartActivity(content.Intent);
+        }
+
         private Line Add(string text, Action tap = null, Action hold = null, Action<string> type = null)
         {
             var line = new Line { Text = text, Tap = tap, Hold = hold, Type = type };
@@ -292,7 +310,7 @@ namespace Device
             {
                 foreach (Notification notification in NotificationManagerCompat.Posted.Values)
                 {
-                    Add("notification " + notification.ContentTitle + (string.IsNullOrEmpty(notification.ContentText) ? "" : ": " + notification.ContentText));
+                    Add("notification " + notification.ContentTitle + (string.IsNullOrEmpty(notification.ContentText) ? "" : ": " + notification.ContentText), Open(notification));
                 }
             }
 

@@ -28,6 +28,11 @@ namespace Android.App
 
         public Content.Intent Intent { get; }
 
+        /// <summary>
+        /// True when the intent starts an activity, as a tapped notification's does.
+        /// </summary>
+        public bool ForActivity { get; private set; }
+
         public static PendingIntent GetBroadcast(Content.Context context, int requestCode, Content.Intent intent, PendingIntentFlags flags)
         {
             return new PendingIntent(intent);
@@ -35,7 +40,7 @@ namespace Android.App
 
         public static PendingIntent GetActivity(Content.Context context, int requestCode, Content.Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(intent);
+            return new PendingIntent(intent) { ForActivity = true };
         }
     }
 

@@ -1,5 +1,6 @@
 /*
- * The device's root folders: its shared storage, titled in the user's language.
+ * The device's root folders: its shared storage, the base documents root (labelled "basedocs",
+ * where files from other apps are put), titled in the user's language.
  */
 using System.Collections.Generic;
 using BaseServer.TransportObjects.FilesFolders;
@@ -19,9 +20,9 @@ namespace BaseServer.Core.SAL
                 {
                     StorageKey, new RootFolder
                     {
-                        Label = title,
+                        Label = "basedocs",
                         Title = title,
-                        Path = StorageKey,
+                        Path = global::Android.OS.Environment.ExternalStorageDirectory.Path,
                         RealPath = global::Android.OS.Environment.ExternalStorageDirectory.Path,
                         DocTypeName = TranslationGetter.Get("Folder", language),
                         Type = FolderFileNode.FolderFileNodeType.DIRECTORY_DOCUMENTS

@@ -1,7 +1,8 @@
 /*
- * Shows a file that another app handed over: the page names the file and the state of its
- * request, then, once the request found the file, shows it in its detail view (or opens it in
- * another app). Leaving the page closes the request.
+ * Copies a file that another app handed over to one of the user's devices: the page names the
+ * file and the state of its request, then, once the request found the file, puts it on the
+ * clipboard and offers the devices and their folders, where Paste copies it and shows the copy's
+ * progress page (or opens it in another app). Leaving the page closes the request.
  */
 using Mobile.Controls;
 using Mobile.Extensions;
@@ -75,9 +76,10 @@ namespace Mobile.Controls.Pages
 				return;
 			}
 
-			var pane = await DetailPaneFactory.GetDetailPaneAsync(Session, file, null, BackgroundColor, null);
-			if (pane != null)
-				await Navigation.PushAsync(new DetailPanePage(Session, pane));
+			Session.GuiSession.AddToCopiedItems(new[] { file });
+			var devices = new TwoPaneLayoutPage(Session);
+			devices.Init(null);
+			await Navigation.PushAsync(devices);
 		}
 
 		protected override bool OnBackButtonPressed()

@@ -121,6 +121,30 @@ namespace Device
             }
         }
 
+        /// <summary>
+        /// wait TEXT: draws the screen until a line shows the text or the longest wait has passed,
+        /// printing it each time it changes, as a user watches a running operation.
+        /// </summary>
+        private void WaitFor(string text)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed < Longest)
+            {
+                string drawn = Draw();
+                if (drawn != printed)
+                {
+                    printed = drawn;
+                    shown = lines;
+                    Print();
+                }
+                if (drawn.Contains(text))
+                {
+                    break;
+                }
+                Thread.Sleep(100);
+            }
+        }
+
         private void Print()
         {
             output.WriteLine("--- screen");
@@ -159,10 +183,15 @@ namespace Device
                 }
                 return;
             }
+            if (parts[0] == "wait" && parts.Length > 1)
+            {
+                WaitFor(command.Substring(5).Trim());
+                return;
+            }
             if ((parts[0] != "tap" && parts[0] != "hold" && parts[0] != "type") || parts.Length < 2
                 || !int.TryParse(parts[1], out number) || (parts[0] == "type") != (parts.Length == 3))
             {
-                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, pull, wait, quit");
+                output.WriteLine("commands: tap N, hold N, type N TEXT, back, menu, pull, wait, wait TEXT, quit");
                 return;
             }
             if (number < 1 || number > shown.Count)
@@ -266,6 +295,24 @@ namespace Device
             return string.Join(Environment.NewLine, lines.Select((line, index) => string.Format("{0,3} {1}", index + 1, line.Text)));
         }
 
+        /// <summary>
+        /// Starts the activity of the intent an activity is started with, as Android does.
+        /// </summary>
+        internal Action<Intent> StartActivity;
+
+        /// <summary>
+        /// A tap on a notification starts the activity its content intent names.
+        /// </summary>
+        private Action Open(Notification notification)
+        {
+            PendingIntent content = notification.ContentIntent;
+            if (content == null || !content.ForActivity || StartActivity == null)
+            {
+                return null;
+            }
+            return () => StartActivity(content.Intent);
+        }
+
         private Line Add(string text, Action tap = null, Action hold = null, Action<string> type = null)
         {
             // A text of several lines is shown on one, its lines joined as a row's parts are.
@@ -280,7 +327,7 @@ namespace Device
             {
                 foreach (Notification notification in NotificationManagerCompat.Posted.Values)
                 {
-                    Add("notification " + notification.ContentTitle + (string.IsNullOrEmpty(notification.ContentText) ? "" : ": " + notification.ContentText));
+                    Add("notification " + notification.ContentTitle + (string.IsNullOrEmpty(notification.ContentText) ? "" : ": " + notification.ContentText), Open(notification));
                 }
             }
 
@@ -487,6 +534,11 @@ namespace Device
                 {
                     Add("image " + Source(image.Source) + (image.Opacity < 1 ? " (dimmed)" : ""), tap);
                 }
+            }
+            else if (element is ProgressBar)
+            {
+                double progress = ((ProgressBar)element).Progress;
+                Add("progress " + (double.IsNaN(progress) ? 0 : progress * 100).ToString("F0") + "%");
             }
             else if (element is ActivityIndicator)
             {

@@ -40,10 +40,9 @@ namespace Tests
             // This device (4), Documents & Data (3); the menu's Settings (4): Clear cache (4),
             // Debug log (6), and back to Send log file (7).
             string[] screens = SignedIn(data, fixture.Email, DeviceFixture.Password, "tap 4", "tap 3", "menu", "tap 4", "tap 4", "tap 6", "back", "tap 7");
-            DeviceScript.InOrder(screens, "cached.jpg", "menu item Settings", "page Settings");
-            string settings = screens.First(screen => screen.Contains("page Settings"));
-            Assert.Contains("Ann | Your profile", settings);
-            Assert.DoesNotContain("Clear cache | 0 B", settings);
+            // The user's name comes from the root server after the page shows.
+            DeviceScript.InOrder(screens, "cached.jpg", "menu item Settings", "page Settings", "Ann | Your profile");
+            Assert.DoesNotContain("Clear cache | 0 B", screens.First(screen => screen.Contains("page Settings")));
             DeviceScript.InOrder(screens, "Clear cache | 0 B", "page Debug log", "INFO Signed in as " + fixture.Email,
                 "activity android.intent.action.SEND | message/rfc822 | support@appvendor.example");
             Assert.EndsWith("/log.txt", screens.Last().Split('\n').First(line => line.Contains(" activity ")).Trim());

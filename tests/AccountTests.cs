@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -91,6 +92,15 @@ namespace Tests
         /// </summary>
         internal static string[] Run(DeviceFixture fixture, string data, params string[] commands)
         {
+            return Output(fixture, data, TimeSpan.FromMinutes(3), commands).Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+        }
+
+        /// <summary>
+        /// Starts the device on the data root, runs the commands and quits within the longest
+        /// time; returns what it printed.
+        /// </summary>
+        internal static string Output(DeviceFixture fixture, string data, TimeSpan longest, IEnumerable<string> commands)
+        {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             foreach (string argument in new[] { Path.Combine(AppContext.BaseDirectory, "Device.dll"), "--data", data,
                 "--port", TestDevice.FreePort().ToString(), "--root", fixture.Root.Prefix.TrimEnd('/') })
@@ -101,18 +111,19 @@ namespace Tests
             start.Environment["GOOGLE_REDIRECT_PORT"] = TestDevice.FreePort().ToString();
             using (var process = Process.Start(start))
             {
+                // What the app writes goes to standard error; read it so that it never blocks.
                 process.ErrorDataReceived += (sender, e) => { };
                 process.BeginErrorReadLine();
                 process.StandardInput.Write(string.Join("\n", commands.Concat(new[] { "quit" })) + "\n");
                 process.StandardInput.Close();
                 var reading = process.StandardOutput.ReadToEndAsync();
-                if (!reading.Wait(TimeSpan.FromMinutes(3)))
+                if (!reading.Wait(longest))
                 {
                     process.Kill(true);
                     Assert.Fail("the device program did not end");
                 }
                 Assert.True(process.WaitForExit(10000));
-                return reading.Result.Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+                return reading.Result;
             }
         }
 

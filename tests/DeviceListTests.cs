@@ -13,8 +13,6 @@ using Mobile.Styles;
 using Mobile.UserSession;
 using Mobile.ViewModels;
 using Mobile.Views.Panes.MasterPanes;
-using SharedClasses.Cache;
-using SharedClasses.DependencyResolver;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 using Xunit;
@@ -32,15 +30,13 @@ namespace Tests
         private readonly Session session;
 
         /// <summary>
-        /// A second device on a loopback address of its own. The session's instance has no router
-        /// connection (see MobileTests), so it reaches the device directly only: the list of the
-        /// network's devices it keeps for 30 seconds is dropped, so that it asks again.
+        /// A second device on a loopback address of its own, new to the session's instance.
         /// </summary>
         private sealed class OtherDevice : SecondDevice
         {
             internal OtherDevice(DeviceFixture first, string address) : base(first, address, null)
             {
-                Resolver.Resolve<ICoreCache>().Remove(CacheObjects.LAN_INSTANCES, "LOCALIPS");
+                MobileTests.ForgetNetworkDevices();
             }
         }
 

@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -24,52 +22,21 @@ namespace Tests
         public void ScriptSignsUpAndReachesTheDeviceList()
         {
             string email = Guid.NewGuid().ToString("N") + "@example.com";
-            var start = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            };
-            foreach (string argument in new[]
-            {
-                Path.Combine(AppContext.BaseDirectory, "Device.dll"),
-                "--data", Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N")),
-                "--port", TestDevice.FreePort().ToString(),
-                "--root", fixture.Root.Prefix.TrimEnd('/')
-            })
-            {
-                start.ArgumentList.Add(argument);
-            }
-            using (var process = Process.Start(start))
-            {
-                // What the app writes goes to standard error; read it so that it never blocks.
-                process.ErrorDataReceived += (sender, e) => { };
-                process.BeginErrorReadLine();
-                // The sign-up screen: 8 name, 9 e-mail, 10 password, 11 the button; then the
-                // dialog that asks for the password again: 13 its field, 14 OK.
-                process.StandardInput.Write(string.Join("\n", "type 8 Ann Lee", "type 9 " + email, "type 10 secret", "tap 11",
-                    "type 13 secret", "tap 14", "quit") + "\n");
-                process.StandardInput.Close();
-                var reading = process.StandardOutput.ReadToEndAsync();
-                if (!reading.Wait(TimeSpan.FromMinutes(3)))
-                {
-                    process.Kill(true);
-                    Assert.Fail("the device program did not end");
-                }
-                Assert.True(process.WaitForExit(10000));
-                string output = reading.Result;
+            // The sign-up screen: 8 name, 9 e-mail, 10 password, 11 the button; then the dialog
+            // that asks for the password again: 13 its field, 14 OK.
+            string output = DeviceScript.Output(fixture, DeviceScript.NewData(), TimeSpan.FromMinutes(3), new[] { "type 8 Ann Lee", "type 9 " + email,
+                "type 10 secret", "tap 11", "type 13 secret", "tap 14" });
 
-                string[] screens = output.Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
-                Assert.Contains(screens, screen => screen.Contains("Generating encryption keypair..."));
-                int signUp = Array.FindIndex(screens, screen => screen.Contains("  2 page Sign up") && screen.Contains(" 8 entry (Full name)")
-                    && screen.Contains(" 11 button Sign up"));
-                Assert.True(signUp >= 0, output);
-                Assert.Contains(screens.Skip(signUp), screen => screen.Contains(" 12 dialog Repeat password") && screen.Contains(" 13 entry (empty)"));
-                string last = screens.Last();
-                Assert.Contains("page Raldelix", last);
-                Assert.Contains("This device", last.Split('\n').Single(line => line.Contains(" row ")));
-                Assert.EndsWith("destroyed", output.TrimEnd());
-            }
+            string[] screens = output.Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+            Assert.Contains(screens, screen => screen.Contains("Generating encryption keypair..."));
+            int signUp = Array.FindIndex(screens, screen => screen.Contains("  2 page Sign up") && screen.Contains(" 8 entry (Full name)")
+                && screen.Contains(" 11 button Sign up"));
+            Assert.True(signUp >= 0, output);
+            Assert.Contains(screens.Skip(signUp), screen => screen.Contains(" 12 dialog Repeat password") && screen.Contains(" 13 entry (empty)"));
+            string last = screens.Last();
+            Assert.Contains("page Raldelix", last);
+            Assert.Contains("This device", last.Split('\n').Single(line => line.Contains(" row ")));
+            Assert.EndsWith("destroyed", output.TrimEnd());
         }
     }
 }

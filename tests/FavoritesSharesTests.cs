@@ -35,30 +35,11 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(dataRoot, "external", "Documents", "Work"));
             File.WriteAllText(Path.Combine(dataRoot, "external", "Documents", "notes.dat"), "notes");
             File.WriteAllText(Path.Combine(dataRoot, "external", "Documents", "Work", "report.txt"), "report");
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (string argument in new[] { Path.Combine(AppContext.BaseDirectory, "Device.dll"), "--data", dataRoot,
-                "--port", TestDevice.FreePort().ToString(), "--root", fixture.Root.Prefix.TrimEnd('/') })
-            {
-                start.ArgumentList.Add(argument);
-            }
             string email = Guid.NewGuid().ToString("N") + "@example.com";
-            using (var process = Process.Start(start))
-            {
-                process.ErrorDataReceived += (sender, e) => { };
-                process.BeginErrorReadLine();
-                process.StandardInput.Write(string.Join("\n", SignUpAndOpenDocuments.Select(command => string.Format(command, email))
-                    .Concat(commands).Concat(new[] { "quit" })) + "\n");
-                process.StandardInput.Close();
-                var reading = process.StandardOutput.ReadToEndAsync();
-                if (!reading.Wait(TimeSpan.FromMinutes(4)))
-                {
-                    process.Kill(true);
-                    Assert.Fail("the device program did not end");
-                }
-                // Each command's echo "> COMMAND" is followed by the screens it printed.
-                return reading.Result.Replace("\r", "").Split("\n> ").Skip(SignUpAndOpenDocuments.Length).Take(commands.Length + 1)
-                    .Select(printed => printed.Substring(printed.LastIndexOf("--- screen", StringComparison.Ordinal))).ToArray();
-            }
+            string output = Output(fixture, dataRoot, TimeSpan.FromMinutes(4), SignUpAndOpenDocuments.Select(command => string.Format(command, email)).Concat(commands));
+            // Each command's echo "> COMMAND" is followed by the screens it printed.
+            return output.Replace("\r", "").Split("\n> ").Skip(SignUpAndOpenDocuments.Length).Take(commands.Length + 1)
+                .Select(printed => printed.Substring(printed.LastIndexOf("--- screen", StringComparison.Ordinal))).ToArray();
         }
     }
 

@@ -35,7 +35,7 @@ namespace Tests
             // it once the user's device list is refreshed, as pulling the list down does, and once
             // the devices of the network are asked for again (kept for 30 s).
             session.ClearInstancesInfoCacheForUser();
-            Resolver.Resolve<SharedClasses.Cache.ICoreCache>().Remove(SharedClasses.Cache.CacheObjects.LAN_INSTANCES, "LOCALIPS");
+            MobileTests.ForgetNetworkDevices();
         }
 
         private async Task<FolderFileNodeViewModel> NodeAsync(Guid instance, string path)

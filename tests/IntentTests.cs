@@ -37,7 +37,7 @@ namespace Tests
             session = MobileTests.AppSession(fixture);
             // See FileManagementTests: the other device is new to the session's instance.
             session.ClearInstancesInfoCacheForUser();
-            Resolver.Resolve<SharedClasses.Cache.ICoreCache>().Remove(SharedClasses.Cache.CacheObjects.LAN_INSTANCES, "LOCALIPS");
+            MobileTests.ForgetNetworkDevices();
         }
 
         private static async Task<T> WaitForAsync<T>(Func<T> found) where T : class

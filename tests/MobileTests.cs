@@ -41,6 +41,16 @@ namespace Tests
         }
 
         /// <summary>
+        /// The session's instance has no router connection, so it reaches a device that started
+        /// since directly only: the list of the network's devices it keeps for 30 seconds is
+        /// dropped, so that it asks again.
+        /// </summary>
+        internal static void ForgetNetworkDevices()
+        {
+            Resolver.Resolve<SharedClasses.Cache.ICoreCache>().Remove(SharedClasses.Cache.CacheObjects.LAN_INSTANCES, "LOCALIPS");
+        }
+
+        /// <summary>
         /// The session of the app started in this process, started on first use.
         /// </summary>
         internal static Session AppSession(DeviceFixture fixture)

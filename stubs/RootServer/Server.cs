@@ -104,6 +104,7 @@ namespace RootServer
                     context.Response.ContentType = "application/json";
                     context.Response.OutputStream.Write(body, 0, body.Length);
                 }
+                context.Response.Close();
             }
             catch (Exception e)
             {
@@ -113,9 +114,17 @@ namespace RootServer
                     return;
                 }
                 Console.Error.WriteLine(e);
-                context.Response.StatusCode = 500;
+                try
+                {
+                    context.Response.StatusCode = 500;
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // the answer can't be written (the client is gone): this request ends here
+                    context.Response.Abort();
+                }
             }
-            context.Response.Close();
         }
 
         /// <summary>

@@ -202,6 +202,10 @@ namespace Tests
                 }
                 var pane = Assert.IsType<AudioFileView>(Assert.IsType<DetailPanePage>(shown).DetailView);
                 Assert.Equal("song1.wav", pane.Title);
+
+                // The page's title follows the player to another track.
+                await player.PreviousAsync();
+                Assert.Equal("song0.wav", shown.Title);
             }
             finally
             {

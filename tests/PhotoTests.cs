@@ -20,7 +20,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// A device whose camera roll holds a photo of January 2025 and two of March 2026, the
+        /// A device whose camera roll holds two photos of January 2025 and one of March 2026, the
         /// later of them large, signed up by a new user.
         /// </summary>
         private DeviceDriver DeviceWithPhotos(out string email)
@@ -28,9 +28,9 @@ namespace Tests
             string data = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
             string dcim = Path.Combine(data, "external", "DCIM");
             Directory.CreateDirectory(dcim);
-            WritePhoto(Path.Combine(dcim, "winter.jpg"), new DateTime(2025, 1, 15), 40, 30);
-            WritePhoto(Path.Combine(dcim, "early.jpg"), new DateTime(2026, 3, 5), 40, 30);
-            WritePhoto(Path.Combine(dcim, "late.jpg"), new DateTime(2026, 3, 20), 3000, 2000);
+            WritePhoto(Path.Combine(dcim, "spring.jpg"), new DateTime(2026, 3, 15), 40, 30);
+            WritePhoto(Path.Combine(dcim, "early.jpg"), new DateTime(2025, 1, 5), 40, 30);
+            WritePhoto(Path.Combine(dcim, "late.jpg"), new DateTime(2025, 1, 20), 3000, 2000);
             var device = new DeviceDriver(fixture, data);
             email = Guid.NewGuid().ToString("N") + "@example.com";
             device.SignIn(email, "secret", true);
@@ -49,7 +49,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// From the device list to the grid of the camera roll's newest month.
+        /// From the device list to the grid of the camera roll's first month.
         /// </summary>
         private static string[] OpenPhotos(DeviceDriver device, bool otherDevice = false)
         {
@@ -60,19 +60,19 @@ namespace Tests
         }
 
         [Fact]
-        public void CameraRollShowsItsMonthsNewestFirstAndTheNewestMonthsThumbnails()
+        public void CameraRollShowsItsMonthsInTheServersOrderAndTheFirstMonthsThumbnails()
         {
             using (var device = DeviceWithPhotos(out _))
             {
                 string[] screen = OpenPhotos(device);
 
                 Assert.Contains("page Photos", screen[0] + screen[1]);
-                int march = Array.FindIndex(screen, line => line.EndsWith(" March 2026 | 2 Images"));
-                int january = Array.FindIndex(screen, line => line.EndsWith(" January 2025 | 1 Image"));
-                Assert.True(march >= 0 && march < january, string.Join("\n", screen));
+                int march = Array.FindIndex(screen, line => line.EndsWith(" March 2026 | 1 Image"));
+                int january = Array.FindIndex(screen, line => line.EndsWith(" January 2025 | 2 Images"));
+                Assert.True(january >= 0 && january < march, string.Join("\n", screen));
                 Assert.Equal(2, screen.Count(line => line.EndsWith(" image (StreamImageSource)")));
 
-                device.Tap("January 2025");
+                device.Tap("March 2026");
                 device.WaitFor(lines => lines.Count(line => line.EndsWith(" image (StreamImageSource)")) == 1, "one thumbnail");
             }
         }
@@ -112,7 +112,7 @@ namespace Tests
                 here.SignIn(email, "secret", false);
                 string[] screen = OpenPhotos(here, true);
 
-                Assert.Contains(screen, line => line.EndsWith(" March 2026 | 2 Images"));
+                Assert.Contains(screen, line => line.EndsWith(" January 2025 | 2 Images"));
                 here.Tap("image (StreamImageSource)");
                 here.WaitFor("page late.jpg");
                 here.WaitFor("image 1500x1000");

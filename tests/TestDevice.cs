@@ -18,6 +18,7 @@ namespace Tests
     {
         internal static void Prepare()
         {
+            Android.Content.PM.PackageManager.Install(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
             if (Environment.GetEnvironmentVariable("ANDROID_DATA_ROOT") == null)
             {
                 Environment.SetEnvironmentVariable("ANDROID_DATA_ROOT", Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N")));

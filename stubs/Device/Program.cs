@@ -59,7 +59,9 @@ namespace Device
             TextWriter screenOutput = Console.Out;
             Console.SetOut(Console.Error);
 
-            // The application context exists before any activity, with the settings in place.
+            // The app is installed, and the application context exists before any activity, with
+            // the settings in place.
+            Android.Content.PM.PackageManager.Install(manifest);
             Context context = Android.App.Application.Context;
             Activity activity = started == null ? Activity.Launch(LauncherActivity(manifest), new Intent(Intent.ActionMain))
                 : Activity.Launch(ActivityFor(manifest, started.Action), started);

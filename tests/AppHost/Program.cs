@@ -16,6 +16,7 @@ namespace Tests
     {
         public static int Main()
         {
+            Android.Content.PM.PackageManager.Install(System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
             var activity = Activity.Launch(Type.GetType("Mobile.Android.MainActivity, Mobile", true), new Intent(Intent.ActionMain));
             Page shown = null;
             var clock = Stopwatch.StartNew();

@@ -15,6 +15,7 @@ namespace Tests
     {
         public static int Main()
         {
+            Android.Content.PM.PackageManager.Install(System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
             Device.RegisterServices();
             var instance = Instance.LoadInstance();
             KeyPairGenerator.GenerateRSAKeypairIfNecessary(instance.InstanceID);

@@ -19,6 +19,7 @@ using SharedClasses.Properties;
 using static SharedClasses.Defines.StorageAccessPermissions;
 using static BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileNodeType;
 using FolderFileNodeType = BaseServer.TransportObjects.FilesFolders.FolderFileNode.FolderFileNodeType;
+using File = System.IO.File;
 using SharedClasses.RestTransportObjects.APIv1.User.Token;
 
 namespace Components.Cameraroll.Classes {

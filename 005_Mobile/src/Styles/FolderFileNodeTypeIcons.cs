@@ -8,25 +8,24 @@ namespace Mobile.Styles
     {
         internal static readonly Dictionary<FolderFileNode.FolderFileNodeType, string> FileIcons = new Dictionary<FolderFileNode.FolderFileNodeType, string>
         {
-            // Some names below share one value; set by index, the last one wins.
-            [FolderFileNode.FolderFileNodeType.DriveCD] = "list_cd.png",
-            [FolderFileNode.FolderFileNodeType.DriveFixed] = "list_harddisk.png",
-            [FolderFileNode.FolderFileNodeType.DriveRam] = "list_harddisk.png",
-            [FolderFileNode.FolderFileNodeType.DriveRemote] = "list_sdcard.png",
-            [FolderFileNode.FolderFileNodeType.DriveRemovable] = "list_driveremovable.png",
-            [FolderFileNode.FolderFileNodeType.DriveUnknown] = "list_networkdrive.png",
+            { FolderFileNode.FolderFileNodeType.DriveCD, "list_cd.png"},
+            { FolderFileNode.FolderFileNodeType.DriveFixed, "list_harddisk.png"},
+            { FolderFileNode.FolderFileNodeType.DriveRam, "list_harddisk.png"},
+            { FolderFileNode.FolderFileNodeType.DriveRemote, "list_sdcard.png"},
+            { FolderFileNode.FolderFileNodeType.DriveRemovable, "list_driveremovable.png"},
+            { FolderFileNode.FolderFileNodeType.DriveUnknown, "list_networkdrive.png"},
 
-            [FolderFileNode.FolderFileNodeType.DownloadsFolder] = "list_download.png",
-            [FolderFileNode.FolderFileNodeType.IosDownloadsFolder] = "list_download.png",
-            [FolderFileNode.FolderFileNodeType.MusicFolder] = "list_music.png",
-            [FolderFileNode.FolderFileNodeType.PictureFolder] = "list_cameraroll.png",
-            [FolderFileNode.FolderFileNodeType.IosPictureFolder] = "list_cameraroll.png",
-            [FolderFileNode.FolderFileNodeType.IosPicture] = "list_ios.png",
-            [FolderFileNode.FolderFileNodeType.Folder] = "list_folder.png",
-            [FolderFileNode.FolderFileNodeType.FILE] = "list_file.png",
-            [FolderFileNode.FolderFileNodeType.Shares] = "list_shares.png",
-            [FolderFileNode.FolderFileNodeType.MyFilesSystem] = "list_instance.png",
-            [FolderFileNode.FolderFileNodeType.IosFavouriteFolder] = "list_favorite.png",
+            { FolderFileNode.FolderFileNodeType.DownloadsFolder, "list_download.png"},
+            { FolderFileNode.FolderFileNodeType.IosDownloadsFolder, "list_download.png"},
+            { FolderFileNode.FolderFileNodeType.MusicFolder, "list_music.png"},
+            { FolderFileNode.FolderFileNodeType.PictureFolder, "list_cameraroll.png"},
+            { FolderFileNode.FolderFileNodeType.IosPictureFolder, "list_cameraroll.png"},
+            { FolderFileNode.FolderFileNodeType.IosPicture, "list_ios.png"},
+            { FolderFileNode.FolderFileNodeType.Folder, "list_folder.png"},
+            { FolderFileNode.FolderFileNodeType.File, "list_file.png"},
+            { FolderFileNode.FolderFileNodeType.Shares, "list_shares.png"},
+            { FolderFileNode.FolderFileNodeType.MyFilesSystem, "list_instance.png"},
+            { FolderFileNode.FolderFileNodeType.IosFavouriteFolder, "list_favorite.png"},
 
         };
 

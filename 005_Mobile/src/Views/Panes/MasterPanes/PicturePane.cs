@@ -355,9 +355,9 @@ namespace Mobile.Views.Panes.MasterPanes
                 MonthButton activeButton = null;
                 MonthButton latestButton = null;
 
-                foreach (var yearMonth in yearMonths.Keys.Reverse())
+                foreach (var yearMonth in yearMonths.Keys)
                 {
-                    foreach (var month in yearMonths[yearMonth].Keys.Reverse())
+                    foreach (var month in yearMonths[yearMonth].Keys)
                     {
                         var monthButton = new MonthButton(yearMonth, month, yearMonths[yearMonth][month], backgroundColor);
 

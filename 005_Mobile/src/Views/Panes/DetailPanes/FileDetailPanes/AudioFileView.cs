@@ -77,6 +77,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
         internal async Task InitAsync()
         {
             audioPlayer = await Task.Run(GetAPS);
+            audioPlayer.PropertyChanged += OnAudioPlayerPropertiesChanged;
             BuildToolbar(ToolbarControl.ToolbarButtonType.OpenButton);
             InitLayout();
         }

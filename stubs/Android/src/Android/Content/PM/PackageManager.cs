@@ -1,18 +1,32 @@
 // Stand-in for the Android host: the package manager of the one installed app.
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace Android.Content.PM
 {
     public class PackageManager : Java.Lang.Object
     {
         /// <summary>
-        /// The app's package name and version, as its manifest gives them; the device sets them.
+        /// The app's package name and version, as its manifest gives them; set by Install.
         /// </summary>
-        public static string AppPackageName { get; set; } = "com.app";
+        public static string AppPackageName { get; private set; }
 
-        public static string AppVersionName { get; set; } = "1.0";
+        public static string AppVersionName { get; private set; }
 
-        public static int AppVersionCode { get; set; } = 1;
+        public static int AppVersionCode { get; private set; }
+
+        /// <summary>
+        /// Installs the app of the manifest: its package name and version come from it, as Android
+        /// reads them from the installed package. The device does this before the app starts.
+        /// </summary>
+        public static void Install(string manifest)
+        {
+            XElement root = XDocument.Load(manifest).Root;
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            AppPackageName = (string)root.Attribute("package");
+            AppVersionName = (string)root.Attribute(android + "versionName");
+            AppVersionCode = (int)root.Attribute(android + "versionCode");
+        }
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {

@@ -46,8 +46,12 @@ namespace BaseServer.Core.TL
                         File.Delete(tempFilePath);
                     }
                 }
-                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                catch (Exception ex)
                 {
+                    if (!(ex is IOException || ex is UnauthorizedAccessException))
+                    {
+                        throw;
+                    }
                     Logging.LogError("Could not delete temporary upload file {0}: {1}", tempFilePath, ex.Message);
                 }
             }

@@ -119,8 +119,12 @@ namespace BaseServer.Core.TL
                     Logging.LogError("Stream {0} of {1}: could not send the last chunk.", id, command);
                 }
             }
-            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException || ex is NotSupportedException || ex is InvalidOperationException)
+            catch (Exception ex)
             {
+                if (!(ex is IOException || ex is ObjectDisposedException || ex is NotSupportedException || ex is InvalidOperationException))
+                {
+                    throw;
+                }
                 if (closed)
                 {
                     Logging.LogInfo("Stream {0} of {1} was closed.", id, command);

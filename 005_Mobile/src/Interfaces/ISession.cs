@@ -6,6 +6,7 @@
  * callers read them from the session rather than pass them around.
  */
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using BaseServer.Core;
 using Mobile.ImageLoader;
@@ -82,7 +83,7 @@ namespace Mobile.Interfaces
         /// root. TryGetRootFolder looks a root up by its key and gives false for an unknown or null
         /// key.
         /// </summary>
-        System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, string>> GetRegisteredRootSegments();
+        IEnumerable<KeyValuePair<string, string>> GetRegisteredRootSegments();
         bool TryGetRootFolder(string rootSegment, out RootFolder rootFolder);
         Task<TLAPIResponseBool> RenameNodeAsync(string srcPath, string newName);
         Task<TLAPIResponseBool> CreateFolderAsync(string path);

@@ -9,6 +9,7 @@
  * it.
  */
 using System;
+using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
@@ -247,11 +248,11 @@ namespace Mobile.UserSession
         /// The roots are those the instance offers at the top of its tree, titled in the device's
         /// language; a root's node path is this instance's id followed by the root's key.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, string>> GetRegisteredRootSegments()
+        public IEnumerable<KeyValuePair<string, string>> GetRegisteredRootSegments()
         {
             string instanceSegment = LocalInstanceId.ToString("N");
             return InstanceRootFolders.GetInstanceRootFolders(Resolver.Resolve<IDeviceProperties>().Language)
-                .Select(root => new System.Collections.Generic.KeyValuePair<string, string>(root.Key, instanceSegment + "/" + root.Key))
+                .Select(root => new KeyValuePair<string, string>(root.Key, instanceSegment + "/" + root.Key))
                 .ToArray();
         }
 

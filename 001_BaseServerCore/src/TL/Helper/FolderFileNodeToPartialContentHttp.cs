@@ -55,8 +55,12 @@ namespace BaseServer.Core.TL.Helper
                 {
                     socket = listener.AcceptSocket();
                 }
-                catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException)
+                catch (Exception ex)
                 {
+                    if (!(ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException))
+                    {
+                        throw;
+                    }
                     if (!disposed)
                     {
                         Logging.LogError("Partial content HTTP server for {0} stopped: {1}", Url, ex.Message);

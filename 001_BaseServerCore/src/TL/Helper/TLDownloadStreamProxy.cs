@@ -69,8 +69,12 @@ namespace BaseServer.Core.TL.Helper
                 }
                 return true;
             }
-            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+            catch (Exception ex)
             {
+                if (!(ex is IOException || ex is ObjectDisposedException))
+                {
+                    throw;
+                }
                 Logging.LogError("Download failed: {0}", ex.Message);
                 return false;
             }

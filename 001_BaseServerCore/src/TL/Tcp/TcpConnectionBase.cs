@@ -87,8 +87,12 @@ namespace BaseServer.Core.TL.Tcp
                 SendAll(data, offset, count);
                 return true;
             }
-            catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException)
+            catch (Exception ex)
             {
+                if (!(ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException))
+                {
+                    throw;
+                }
                 Logging.LogInfo("Sending {0} bytes failed: {1}.", count, ex.Message);
                 return false;
             }
@@ -129,8 +133,12 @@ namespace BaseServer.Core.TL.Tcp
                     }
                     read = socket.Receive(buffer, 0, buffer.Length, SocketFlags.None);
                 }
-                catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException)
+                catch (Exception ex)
                 {
+                    if (!(ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException))
+                    {
+                        throw;
+                    }
                     reason = ex.Message;
                     break;
                 }
@@ -187,8 +195,12 @@ namespace BaseServer.Core.TL.Tcp
                                 socket.Shutdown(SocketShutdown.Both);
                             }
                         }
-                        catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException)
+                        catch (Exception ex)
                         {
+                            if (!(ex is SocketException || ex is ObjectDisposedException))
+                            {
+                                throw;
+                            }
                             // already closed by the peer
                         }
                         socket.Close();

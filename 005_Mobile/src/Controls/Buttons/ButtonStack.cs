@@ -24,7 +24,7 @@ namespace Mobile.Controls.Buttons
             Content = stackLayout;
         }
 
-        internal async Task AddEntriesAsync(params IEnumerable<ButtonStackEntry> entries)
+        internal async Task AddEntriesAsync(params ButtonStackEntry[] entries)
         {
             foreach (ButtonStackEntry entry in entries)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace SharedClasses.RestTransportObjects.APIv1.Instance
 {
@@ -11,6 +12,6 @@ namespace SharedClasses.RestTransportObjects.APIv1.Instance
         }
 
         [System.Runtime.Serialization.DataMember]
-        public System.Collections.Generic.Dictionary<Guid, string> LocalIPByInstanceID { get; set; }
+        public Dictionary<Guid, string> LocalIPByInstanceID { get; set; }
     }
 }

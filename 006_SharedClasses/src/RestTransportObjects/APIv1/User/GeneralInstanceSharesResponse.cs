@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace SharedClasses.RestTransportObjects.APIv1.User
 {
@@ -11,6 +12,6 @@ namespace SharedClasses.RestTransportObjects.APIv1.User
         }
 
         [System.Runtime.Serialization.DataMember]
-        public System.Collections.Generic.List<GeneralInstanceSharesResponseInstance> Instances { get; set; }
+        public List<GeneralInstanceSharesResponseInstance> Instances { get; set; }
     }
 }

@@ -7,76 +7,60 @@
 using System;
 using System.IO;
 
-namespace BaseServer.Core.TL
-{
-    public class ConsumerStream : Stream
-    {
+namespace BaseServer.Core.TL {
+    public class ConsumerStream : Stream {
         private readonly ConsumerProducerStream parent;
         private bool closed;
 
-        public ConsumerStream(ConsumerProducerStream parent)
-        {
+        public ConsumerStream(ConsumerProducerStream parent) {
             this.parent = parent;
         }
 
-        public override bool CanRead
-        {
+        public override bool CanRead {
             get { return !closed; }
         }
 
-        public override bool CanSeek
-        {
+        public override bool CanSeek {
             get { return false; }
         }
 
-        public override bool CanWrite
-        {
+        public override bool CanWrite {
             get { return false; }
         }
 
-        public override long Length
-        {
+        public override long Length {
             get { throw new NotSupportedException(); }
         }
 
-        public override long Position
-        {
+        public override long Position {
             get { return parent.totalBytesRead; }
             set { throw new NotSupportedException(); }
         }
 
-        public override int Read(byte[] buffer, int offset, int count)
-        {
-            if (closed)
-            {
+        public override int Read(byte[] buffer, int offset, int count) {
+            if(closed) {
                 return 0;
             }
             return parent.Read(buffer, offset, count);
         }
 
-        public override void Write(byte[] buffer, int offset, int count)
-        {
+        public override void Write(byte[] buffer, int offset, int count) {
             throw new NotSupportedException();
         }
 
-        public override void Flush()
-        {
+        public override void Flush() {
         }
 
-        public override long Seek(long offset, SeekOrigin origin)
-        {
+        public override long Seek(long offset, SeekOrigin origin) {
             throw new NotSupportedException();
         }
 
-        public override void SetLength(long value)
-        {
+        public override void SetLength(long value) {
             throw new NotSupportedException();
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (!closed)
-            {
+        protected override void Dispose(bool disposing) {
+            if(!closed) {
                 closed = true;
                 parent.ConsumerClose();
             }

@@ -1,10 +1,10 @@
 namespace SharedClasses.Database
 {
-    public enum DatabaseList
-    {
-        DatabaseRaldelixCore = 0,
-        SQLite = DatabaseRaldelixCore,
-        DatabaseFavorites = 1,
-        Favorites = DatabaseFavorites
-    }
+	public enum DatabaseList
+	{
+		DatabaseRaldelixCore = 0,
+		SQLite = DatabaseRaldelixCore,
+		DatabaseFavorites = 1,
+		Favorites = DatabaseFavorites
+	}
 }

@@ -11,34 +11,34 @@ using SharedClasses.ServerCommunication;
 
 namespace BaseServer.Core.Android.Helper
 {
-    public class ServerCommunicator : IServerCommunicator
-    {
-        public string BaseUrl { get; set; }
+	public class ServerCommunicator : IServerCommunicator
+	{
+		public string BaseUrl { get; set; }
 
-        public T ExecuteGet<T>(IReturn<T> request)
-        {
-            return HttpRequestClient.Get(Url(request), request);
-        }
+		public T ExecuteGet<T>(IReturn<T> request)
+		{
+			return HttpRequestClient.Get(Url(request), request);
+		}
 
-        public T ExecutePost<T>(IReturn<T> request)
-        {
-            return HttpRequestClient.Post(Url(request), request);
-        }
+		public T ExecutePost<T>(IReturn<T> request)
+		{
+			return HttpRequestClient.Post(Url(request), request);
+		}
 
-        public T ExecutePut<T>(IReturn<T> request)
-        {
-            return HttpRequestClient.Put(Url(request), request);
-        }
+		public T ExecutePut<T>(IReturn<T> request)
+		{
+			return HttpRequestClient.Put(Url(request), request);
+		}
 
-        string Url(object request)
-        {
-            var route = (RouteAttribute)request.GetType().GetCustomAttributes(typeof(RouteAttribute), true).FirstOrDefault();
-            if (route == null)
-            {
-                Logging.LogError("Request {0} has no route.", request.GetType().Name);
-                return BaseUrl;
-            }
-            return BaseUrl.TrimEnd('/') + route.Path;
-        }
-    }
+		string Url(object request)
+		{
+			var route = (RouteAttribute)request.GetType().GetCustomAttributes(typeof(RouteAttribute), true).FirstOrDefault();
+			if (route == null)
+			{
+				Logging.LogError("Request {0} has no route.", request.GetType().Name);
+				return BaseUrl;
+			}
+			return BaseUrl.TrimEnd('/') + route.Path;
+		}
+	}
 }

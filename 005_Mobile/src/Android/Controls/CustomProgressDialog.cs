@@ -12,20 +12,20 @@ namespace Mobile.Android.Controls
 	{
 		readonly Action onCancel;
 
-		public CustomProgressDialog () : base (Forms.Context)
+		public CustomProgressDialog() : base(Forms.Context)
 		{
 		}
 
-		public CustomProgressDialog (Action onCancel) : this ()
+		public CustomProgressDialog(Action onCancel) : this()
 		{
 			this.onCancel = onCancel;
 		}
 
-		public void OnClick (IDialogInterface dialog, int which)
+		public void OnClick(IDialogInterface dialog, int which)
 		{
 			if (onCancel != null)
-				onCancel ();
-			Dismiss ();
+				onCancel();
+			Dismiss();
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -7,6 +8,7 @@ using Android.Content;
 using BaseServer.Core.DAL;
 using BaseServer.TransportObjects.FilesFolders;
 using Mobile.Android;
+using Mobile.Helper;
 using Mobile.MobileDependencyServices;
 using Mobile.UserSession;
 using Mobile.ViewModels;
@@ -14,6 +16,8 @@ using Mobile.Views.Panes.MasterPanes;
 using SharedClasses.Database;
 using SharedClasses.DependencyResolver;
 using SharedClasses.Defines;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Tests
@@ -139,6 +143,33 @@ namespace Tests
             items.ToggleSelectionMode();
             Assert.False(items.SelectionModeActive);
             Assert.Empty(items.SelectedItems<FolderFileNodeViewModel>());
+        }
+
+        [Fact]
+        public async Task RowsReadOnTheMainThreadWhileAnEntryIsInsertedShowEachEntryOnce()
+        {
+            var items = new SelectableCollection(null);
+            var list = new ListView { ItemsSource = items };
+            var rows = new TaskCompletionSource<string[]>();
+            // The list's count changes before its rows do: the screen is drawn meanwhile, on the
+            // main thread, as the device draws it.
+            ((INotifyPropertyChanged)items).PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "Count" && items.Count == 2)
+                {
+                    Task.Run(() => Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                    {
+                        var templated = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+                        rows.TrySetResult(Enumerable.Range(0, templated.Count).Select(i => ((BaseViewModel)templated[i].BindingContext).Title).ToArray());
+                    })).Wait(500);
+                }
+            };
+
+            // As the file system lists them: the second sorts before the first.
+            GuiThread.AddCollectionItems(items, new[] { "q1.txt", "budget.txt" }.Select(name =>
+                new FolderFileNodeViewModel(session, new FolderFileNode(session.LocalInstanceId.ToString("N") + "/Reports/" + name) { Title = name })));
+
+            Assert.Equal(new[] { "budget.txt", "q1.txt" }, await rows.Task.WaitAsync(TimeSpan.FromSeconds(10)));
         }
 
         [Fact]

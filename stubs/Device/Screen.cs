@@ -278,7 +278,8 @@ namespace Device
                 busy = false;
                 try
                 {
-                    DrawAll();
+                    // On the main thread, as Android draws: not while the app changes its views there.
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(DrawAll);
                     break;
                 }
                 catch (Exception e) when (attempt < 5)

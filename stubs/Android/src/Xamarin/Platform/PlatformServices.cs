@@ -1,6 +1,6 @@
 // Stand-in for the Android host: the device services Xamarin.Forms asks the platform for. There is
-// no UI thread: work meant for it runs at once on the calling thread, and timers tick on the
-// thread pool.
+// no UI thread: work meant for it runs at once on the calling thread, one piece at a time, and
+// timers tick on the thread pool.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,7 @@ namespace Xamarin.Forms.Platform.Android
     {
         private static readonly HttpClient Http = new HttpClient();
         private static readonly HashSet<Timer> Timers = new HashSet<Timer>();
+        private static readonly object MainThread = new object();
 
         public bool IsInvokeRequired
         {
@@ -41,7 +42,10 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            lock (MainThread)
+            {
+                action();
+            }
         }
 
         public Ticker CreateTicker()

@@ -12,10 +12,6 @@ namespace Java.Lang
 {
     public class Object : Android.Runtime.IJavaObject
     {
-        public Object()
-        {
-        }
-
         public void Dispose()
         {
             Dispose(true);
@@ -31,33 +27,11 @@ namespace Java.Lang
     {
     }
 
-    public class String : Object, ICharSequence
-    {
-        private readonly string value;
-
-        public String(string value)
-        {
-            this.value = value;
-        }
-
-        public override string ToString()
-        {
-            return value;
-        }
-    }
-
     public class Class : Object
     {
-        public Class(Type type)
-        {
-            Type = type;
-        }
-
-        public Type Type { get; }
-
         public static Class FromType(Type type)
         {
-            return new Class(type);
+            return new Class();
         }
     }
 
@@ -78,32 +52,14 @@ namespace Java.Lang
         public Throwable(string message) : base(message)
         {
         }
-
-        public Throwable(string message, Exception inner) : base(message, inner)
-        {
-        }
     }
 
     public class Error : Throwable
     {
-        public Error()
-        {
-        }
-
-        public Error(string message) : base(message)
-        {
-        }
     }
 
     public class OutOfMemoryError : Error
     {
-        public OutOfMemoryError()
-        {
-        }
-
-        public OutOfMemoryError(string message) : base(message)
-        {
-        }
     }
 }
 

@@ -10,9 +10,7 @@ namespace Java.Net
 {
     public enum HttpStatus
     {
-        OK = 200,
-        NotFound = 404,
-        InternalError = 500
+        OK = 200
     }
 
     public class UnknownHostException : IO.IOException

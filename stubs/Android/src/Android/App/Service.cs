@@ -57,25 +57,18 @@ namespace Android.App
 
     public enum StartCommandResult
     {
-        StickyCompatibility = 0,
         Sticky = 1,
-        NotSticky = 2,
-        RedeliverIntent = 3
+        NotSticky = 2
     }
 
     [Flags]
     public enum StartCommandFlags
     {
-        Redelivery = 1,
-        Retry = 2
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Label { get; set; }
-
-        public bool Exported { get; set; }
     }
 
     /// <summary>

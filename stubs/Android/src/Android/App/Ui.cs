@@ -42,8 +42,6 @@ namespace Android.App
         /// </summary>
         public View ContentView { get; private set; }
 
-        public int ContentLayoutId { get; private set; }
-
         /// <summary>
         /// Starts an activity as the system does: creates it, gives it the intent and runs
         /// OnCreate, OnPostCreate and OnPostResume.
@@ -97,7 +95,6 @@ namespace Android.App
 
         public virtual void SetContentView(int layoutResID)
         {
-            ContentLayoutId = layoutResID;
             ContentView = null;
         }
 
@@ -149,8 +146,6 @@ namespace Android.App
 
         public bool Cancelable { get; private set; } = true;
 
-        public bool IsShowing { get; private set; }
-
         public void SetCancelable(bool flag)
         {
             Cancelable = flag;
@@ -158,12 +153,10 @@ namespace Android.App
 
         public virtual void Show()
         {
-            IsShowing = true;
         }
 
         public virtual void Dismiss()
         {
-            IsShowing = false;
         }
     }
 
@@ -183,8 +176,6 @@ namespace Android.App
         public string Message { get; private set; }
 
         public View View { get; private set; }
-
-        public int Icon { get; private set; }
 
         public string PositiveButtonText { get; private set; }
 
@@ -285,7 +276,6 @@ namespace Android.App
             private string message;
             private View view;
             private bool cancelable = true;
-            private int icon;
             private string positiveText;
             private EventHandler<DialogClickEventArgs> positiveHandler;
             private string negativeText;
@@ -328,7 +318,6 @@ namespace Android.App
 
             public Builder SetIcon(int iconId)
             {
-                icon = iconId;
                 return this;
             }
 
@@ -360,7 +349,6 @@ namespace Android.App
                     Title = title,
                     Message = message,
                     View = view,
-                    Icon = icon,
                     PositiveButtonText = positiveText,
                     PositiveButtonHandler = positiveHandler,
                     NegativeButtonText = negativeText,
@@ -416,10 +404,7 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions)
         {
-            Actions = actions;
         }
-
-        public string[] Actions { get; }
 
         public string[] Categories { get; set; }
 

@@ -52,11 +52,6 @@ namespace Android.Content
             get { return PackageManager.AppPackageName; }
         }
 
-        public virtual Java.IO.File FilesDir
-        {
-            get { return Folder("files"); }
-        }
-
         public virtual Java.IO.File CacheDir
         {
             get { return Folder("cache"); }
@@ -141,31 +136,17 @@ namespace Android.Content
         {
             BroadcastReceiver.Unregister(receiver);
         }
-
-        public virtual void SendBroadcast(Intent intent)
-        {
-            BroadcastReceiver.Send(intent, false);
-        }
     }
 
     public class ContextWrapper : Context
     {
-        public ContextWrapper()
-        {
-        }
     }
 
     public class ComponentName : Java.Lang.Object
     {
         public ComponentName(string packageName, string className)
         {
-            PackageName = packageName;
-            ClassName = className;
         }
-
-        public string PackageName { get; }
-
-        public string ClassName { get; }
     }
 
     public interface IServiceConnection : Runtime.IJavaObject
@@ -189,8 +170,7 @@ namespace Android.Content
     public enum DialogButtonType
     {
         Positive = -1,
-        Negative = -2,
-        Neutral = -3
+        Negative = -2
     }
 
     public class DialogClickEventArgs : EventArgs

@@ -4,6 +4,5 @@ namespace Android.Provider
     public static class OpenableColumns
     {
         public const string DisplayName = "_display_name";
-        public const string Size = "_size";
     }
 }

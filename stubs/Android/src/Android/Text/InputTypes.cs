@@ -6,7 +6,6 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
         ClassText = 0x01,
         TextVariationPassword = 0x80
     }

@@ -16,17 +16,11 @@ namespace Android.Util
 
     public enum DisplayMetricsDensity
     {
-        Low = 120,
-        Medium = 160,
-        High = 240,
-        Xhigh = 320,
-        Xxhigh = 480
+        Xhigh = 320
     }
 
     public enum ComplexUnitType
     {
-        Px = 0,
-        Dip = 1,
-        Sp = 2
+        Dip = 1
     }
 }

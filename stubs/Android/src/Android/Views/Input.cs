@@ -12,10 +12,7 @@ namespace Android.Views
     {
         public GestureDetector(IOnGestureListener listener)
         {
-            Listener = listener;
         }
-
-        public IOnGestureListener Listener { get; }
 
         /// <summary>
         /// Recognises no gesture: the events carry no coordinates here.
@@ -47,16 +44,12 @@ namespace Android.Views
         {
         }
 
-        public bool Enabled { get; private set; }
-
         public void Enable()
         {
-            Enabled = true;
         }
 
         public void Disable()
         {
-            Enabled = false;
         }
 
         public abstract void OnOrientationChanged(int orientation);

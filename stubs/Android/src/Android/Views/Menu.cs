@@ -35,19 +35,14 @@ namespace Android.Views
 
     public enum ShowAsAction
     {
-        Never = 0,
-        IfRoom = 1,
-        Always = 2
+        IfRoom = 1
     }
 
     public class MenuInflater : Java.Lang.Object
     {
         public MenuInflater(Context context)
         {
-            Context = context;
         }
-
-        public Context Context { get; }
     }
 
     /// <summary>

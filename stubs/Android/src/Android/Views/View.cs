@@ -148,27 +148,11 @@ namespace Android.Views
 
         public class TouchEventArgs : EventArgs
         {
-            public TouchEventArgs(bool handled, MotionEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-
             public MotionEvent Event { get; }
         }
 
         public class GenericMotionEventArgs : EventArgs
         {
-            public GenericMotionEventArgs(bool handled, MotionEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-
             public MotionEvent Event { get; }
         }
     }
@@ -229,21 +213,12 @@ namespace Android.Views
 
             public LayoutParams(int width, int height)
             {
-                Width = width;
-                Height = height;
             }
-
-            public int Width { get; set; }
-
-            public int Height { get; set; }
         }
     }
 
     public class ContextThemeWrapper : ContextWrapper
     {
-        public ContextThemeWrapper()
-        {
-        }
     }
 
     /// <summary>
@@ -336,16 +311,12 @@ namespace Android.Views
 
     public enum DescendantFocusability
     {
-        BeforeDescendants = 0x20000,
-        AfterDescendants = 0x40000,
         BlockDescendants = 0x60000
     }
 
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
-        CenterHorizontal = 0x01,
         Right = 0x05,
         CenterVertical = 0x10,
         Center = 0x11

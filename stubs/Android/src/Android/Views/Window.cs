@@ -8,29 +8,19 @@ namespace Android.Views
     {
         public Window(Context context)
         {
-            Context = context;
         }
-
-        public Context Context { get; }
-
-        public int BackgroundDrawableResource { get; private set; }
-
-        public WindowManagerTypes Type { get; private set; }
 
         public virtual void SetBackgroundDrawableResource(int resId)
         {
-            BackgroundDrawableResource = resId;
         }
 
         public virtual void SetType(WindowManagerTypes type)
         {
-            Type = type;
         }
     }
 
     public enum WindowManagerTypes
     {
-        Application = 2,
         SystemAlert = 2003
     }
 

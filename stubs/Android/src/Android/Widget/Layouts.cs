@@ -66,8 +66,6 @@ namespace Android.Widget
         /// </summary>
         public Net.Uri VideoUri { get; private set; }
 
-        public MediaController MediaController { get; private set; }
-
         public bool IsPlaying
         {
             get { return player.IsPlaying; }
@@ -85,7 +83,6 @@ namespace Android.Widget
 
         public void SetMediaController(MediaController controller)
         {
-            MediaController = controller;
         }
 
         /// <summary>

@@ -13,29 +13,20 @@ namespace Android.Widget
         /// </summary>
         public static readonly List<Toast> Shown = new List<Toast>();
 
-        private Toast(Context context, string text, ToastLength duration)
+        private Toast(string text)
         {
-            Context = context;
             Text = text;
-            Duration = duration;
         }
-
-        public Context Context { get; }
 
         public string Text { get; }
 
-        public ToastLength Duration { get; }
-
-        public GravityFlags Gravity { get; private set; }
-
         public static Toast MakeText(Context context, string text, ToastLength duration)
         {
-            return new Toast(context, text, duration);
+            return new Toast(text);
         }
 
         public void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
         {
-            Gravity = gravity;
         }
 
         public void Show()

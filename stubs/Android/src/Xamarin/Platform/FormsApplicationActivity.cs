@@ -13,15 +13,9 @@ namespace Xamarin.Forms.Platform.Android
         private readonly System.Collections.Generic.HashSet<NavigationPage> watched = new System.Collections.Generic.HashSet<NavigationPage>();
         private readonly System.Collections.Generic.HashSet<TabbedPage> watchedTabs = new System.Collections.Generic.HashSet<TabbedPage>();
 
-        /// <summary>
-        /// The application loaded last.
-        /// </summary>
-        public Application LoadedApplication { get; private set; }
-
         protected void LoadApplication(Application application)
         {
             Application.SetCurrentApplication(application);
-            LoadedApplication = application;
             application.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(Application.MainPage))

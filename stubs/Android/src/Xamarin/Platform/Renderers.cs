@@ -68,13 +68,6 @@ namespace Xamarin.Forms.Platform.Android
         where TView : View
         where TNativeView : AView
     {
-        protected ViewRenderer()
-        {
-        }
-
-        protected ViewRenderer(Context context) : base(context)
-        {
-        }
 
         public TNativeView Control { get; private set; }
 
@@ -101,14 +94,6 @@ namespace Xamarin.Forms.Platform.Android
 
     public class EntryRenderer : ViewRenderer<Entry, FormsEditText>
     {
-        public EntryRenderer()
-        {
-        }
-
-        public EntryRenderer(Context context) : base(context)
-        {
-        }
-
         /// <summary>
         /// Creates the edit field on first use and shows the entry's text and placeholder in it.
         /// </summary>
@@ -129,14 +114,6 @@ namespace Xamarin.Forms.Platform.Android
 
     public class PickerRenderer : ViewRenderer<Picker, EditText>
     {
-        public PickerRenderer()
-        {
-        }
-
-        public PickerRenderer(Context context) : base(context)
-        {
-        }
-
         /// <summary>
         /// Creates the field on first use and shows the picker's title and selected item in it.
         /// </summary>

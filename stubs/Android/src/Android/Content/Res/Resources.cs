@@ -54,8 +54,6 @@ namespace Android.Content.Res
 
     public enum Orientation
     {
-        Undefined = 0,
-        Portrait = 1,
-        Landscape = 2
+        Portrait = 1
     }
 }

@@ -42,7 +42,7 @@ namespace Android.Graphics.Pdf
             {
                 throw new ArgumentOutOfRangeException(nameof(index));
             }
-            return new Page(index, width, height);
+            return new Page(width, height);
         }
 
         public void Close()
@@ -51,14 +51,11 @@ namespace Android.Graphics.Pdf
 
         public class Page : Java.Lang.Object
         {
-            internal Page(int index, int width, int height)
+            internal Page(int width, int height)
             {
-                Index = index;
                 Width = width;
                 Height = height;
             }
-
-            public int Index { get; }
 
             public int Width { get; }
 
@@ -76,7 +73,6 @@ namespace Android.Graphics.Pdf
 
     public enum PdfRenderMode
     {
-        ForDisplay = 1,
-        ForPrint = 2
+        ForDisplay = 1
     }
 }

@@ -121,18 +121,12 @@ namespace Android.Support.V4.View
             if (item != currentItem)
             {
                 currentItem = item;
-                PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
+                PageSelected?.Invoke(this, new PageSelectedEventArgs());
             }
         }
 
         public class PageSelectedEventArgs : EventArgs
         {
-            public PageSelectedEventArgs(int position)
-            {
-                Position = position;
-            }
-
-            public int Position { get; }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Android host: the v7 support library's app-compat delegate and action bar. The
-// delegate keeps the content, title and toolbar an activity hands it.
+// delegate keeps the content an activity hands it.
 using Android.Content.Res;
 using Android.OS;
 
@@ -27,12 +27,6 @@ namespace Android.Support.V7.App
         }
 
         public View ContentView { get; private set; }
-
-        public int ContentLayoutId { get; private set; }
-
-        public ICharSequence Title { get; private set; }
-
-        public Toolbar Toolbar { get; private set; }
 
         public ActionBar SupportActionBar { get; private set; }
 
@@ -72,7 +66,6 @@ namespace Android.Support.V7.App
 
         public void SetContentView(int resId)
         {
-            ContentLayoutId = resId;
             ContentView = null;
         }
 
@@ -103,21 +96,11 @@ namespace Android.Support.V7.App
 
         public void SetSupportActionBar(Toolbar toolbar)
         {
-            Toolbar = toolbar;
             SupportActionBar = toolbar == null ? null : new ActionBar();
         }
 
         public void SetTitle(ICharSequence title)
         {
-            Title = title;
-        }
-
-        /// <summary>
-        /// The action mode showing now, or null; a finished mode no longer shows.
-        /// </summary>
-        public Android.Support.V7.View.ActionMode SupportActionMode
-        {
-            get { return actionMode != null && !actionMode.Finished ? actionMode : null; }
         }
 
         private Android.Support.V7.View.ActionMode actionMode;

@@ -9,10 +9,6 @@ namespace Android.Support.V7.View
     {
         private readonly ICallback callback;
 
-        public ActionMode()
-        {
-        }
-
         /// <summary>
         /// A mode started by AppCompatDelegate.StartSupportActionMode: Finish reports its end to
         /// the callback once, as Android does.

@@ -10,12 +10,6 @@ namespace Android.Views.Animations
     {
         public AlphaAnimation(float fromAlpha, float toAlpha)
         {
-            FromAlpha = fromAlpha;
-            ToAlpha = toAlpha;
         }
-
-        public float FromAlpha { get; }
-
-        public float ToAlpha { get; }
     }
 }

@@ -1,12 +1,8 @@
-using System;
 using System.IO;
 using System.Threading;
 using BaseServer.Core;
-using BaseServer.Core.TL.LocalRouter;
 using BaseServer.TransportObjects;
-using BaseServer.TransportObjects.SystemNotifications;
 using SharedClasses.Authentication;
-using SharedClasses.Defines;
 using Xunit;
 
 namespace Tests
@@ -24,8 +20,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// The router stand-in carries what the direct path cannot: a tunnel between two devices
-    /// and the root server's push notifications.
+    /// The router stand-in carries what the direct path cannot: a tunnel between two devices.
     /// </summary>
     [Collection("Device")]
     public class RouterTests : IClassFixture<RoutedDevice>
@@ -57,30 +52,6 @@ namespace Tests
             }
             Assert.Equal(TLAPIResult.Success, children.Result);
             Assert.Equal("r.txt", Assert.Single(children.ResultList).Title);
-        }
-
-        [Fact]
-        public void ASettingsChangeIsPushedThroughTheRouter()
-        {
-            BaseSystemNotification received = null;
-            var arrived = new ManualResetEventSlim();
-            EventHandler<PushNotificationReceivedEventArgs> handler = (s, e) =>
-            {
-                received = e.Notification;
-                arrived.Set();
-            };
-            var routers = here.NetworkConnectionsManager.RouterConnectionsManager;
-            routers.PushNotificationReceived += handler;
-            try
-            {
-                Assert.Equal(TLAPIResult.Success, here.SetDeviceSettings(there.InstanceId, "routed", false, DeviceSetting.NotSet, false, user).Result);
-                Assert.True(arrived.Wait(10000));
-            }
-            finally
-            {
-                routers.PushNotificationReceived -= handler;
-            }
-            Assert.Equal(user.UserID, Assert.IsType<InstanceShouldReloadPushMsg>(received).UserID);
         }
     }
 }

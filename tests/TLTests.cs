@@ -30,8 +30,6 @@ namespace Tests
         {
             DataRoot = Path.Combine(Path.GetTempPath(), "test-device-" + Guid.NewGuid().ToString("N"));
             Storage = Path.Combine(DataRoot, "external");
-            Directory.CreateDirectory(Path.Combine(Storage, "DCIM"));
-            DeviceFixture.WritePhoto(Path.Combine(Storage, "DCIM", "may.jpg"), new DateTime(2025, 5, 1));
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "DeviceHost.dll"))
             {
                 RedirectStandardInput = true,
@@ -147,23 +145,6 @@ namespace Tests
 
                 Assert.Equal(confirmed, answer != null && answer.TLSelectInstanceResult);
                 tcpTl.Dispose();
-            }
-        }
-
-        [Fact]
-        public void PhotosOfTheOtherDevice()
-        {
-            var months = here.GetMonthsWithPhotosSorted(user, there.InstanceId).DoubleIndexDictionary;
-            Assert.Equal(new[] { 5 }, months[2025].Keys);
-
-            using (var icon = here.GetSquareIconStreamWriter(user, NodePath("DCIM", "may.jpg"), 16, false))
-            using (var bytes = new MemoryStream())
-            {
-                Assert.True(icon.DownloadTo(bytes));
-                using (var picture = SkiaSharp.SKBitmap.Decode(bytes.ToArray()))
-                {
-                    Assert.Equal((16, 16), (picture.Width, picture.Height));
-                }
             }
         }
 

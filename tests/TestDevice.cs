@@ -58,12 +58,7 @@ namespace Tests
             Environment.SetEnvironmentVariable("TL_PORT", TestDevice.FreePort().ToString());
             Device.RegisterServices();
 
-            // The camera roll is read once, when it is first used, so the photos are there
-            // before the instance starts.
             Storage = Android.OS.Environment.ExternalStorageDirectory.Path;
-            Directory.CreateDirectory(Path.Combine(Storage, "DCIM"));
-            WritePhoto(Path.Combine(Storage, "DCIM", "march.jpg"), new DateTime(2026, 3, 5));
-            WritePhoto(Path.Combine(Storage, "DCIM", "july.jpg"), new DateTime(2026, 7, 9));
 
             Instance = Instance.LoadInstance();
             KeyPairGenerator.GenerateRSAKeypairIfNecessary(Instance.InstanceID);

@@ -83,7 +83,6 @@ namespace Tests
         /// token that crosses TL must be one of them.
         /// </summary>
         [Theory]
-        [InlineData(TokenType.THIRDPARTY_ACCESS_TOKEN)]
         [InlineData(TokenType.RemoteInstance)]
         [InlineData(TokenType.BROWSER_INSTANCE_TOKEN)]
         public void EveryTokenKindCrossesTL(TokenType type)

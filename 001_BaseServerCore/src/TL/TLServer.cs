@@ -32,20 +32,7 @@ namespace BaseServer.Core.TL
         /// </summary>
         internal static IPAddress ListenAddress
         {
-            get
-            {
-                string setting = Environment.GetEnvironmentVariable("TL_LISTEN_ADDRESS");
-                IPAddress address;
-                if (!string.IsNullOrWhiteSpace(setting))
-                {
-                    if (IPAddress.TryParse(setting.Trim(), out address))
-                    {
-                        return address;
-                    }
-                    Logging.LogError("TL_LISTEN_ADDRESS <{0}> is not an IP address, listening on any address.", setting);
-                }
-                return IPAddress.Any;
-            }
+            get { return IPAddress.Parse(Environment.GetEnvironmentVariable("TL_LISTEN_ADDRESS") ?? IPAddress.Any.ToString()); }
         }
 
         /// <summary>
@@ -53,20 +40,7 @@ namespace BaseServer.Core.TL
         /// </summary>
         internal static int ListenPort
         {
-            get
-            {
-                string setting = Environment.GetEnvironmentVariable("TL_PORT");
-                int port;
-                if (!string.IsNullOrWhiteSpace(setting))
-                {
-                    if (int.TryParse(setting.Trim(), out port) && port > 0 && port <= IPEndPoint.MaxPort)
-                    {
-                        return port;
-                    }
-                    Logging.LogError("TL_PORT <{0}> is not a port number, using {1}.", setting, DefaultPort);
-                }
-                return DefaultPort;
-            }
+            get { return int.Parse(Environment.GetEnvironmentVariable("TL_PORT") ?? DefaultPort.ToString()); }
         }
 
         public void Start()
@@ -87,7 +61,6 @@ namespace BaseServer.Core.TL
                 listener = null;
                 return;
             }
-            Logging.LogInfo("TLServer listening on {0}.", endPoint);
 
             var acceptThread = new Thread(AcceptLoop);
             acceptThread.IsBackground = true;

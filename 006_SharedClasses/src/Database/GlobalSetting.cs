@@ -6,10 +6,8 @@ namespace SharedClasses.Database
     public enum GlobalSetting
     {
         DB_MIGRATION_VERSION,
-        EMAIL_BACKUP,
         FIRST_LOAD,
         GOOGLE_SIGN_IN,
-        KEEP_ME_LOGGED_IN,
         SessionBrowserInstanceToken,
         SessionLogOffAfterRestart,
         SessionUserName

@@ -13,8 +13,6 @@ namespace BaseServer.Core.SAL.Helper
 {
     public static class ImageCache
     {
-        private static readonly object cacheLock = new object();
-
         private static string CacheFolder
         {
             get { return Resolver.Resolve<IDeviceProperties>().ImageCachePath; }
@@ -44,17 +42,9 @@ namespace BaseServer.Core.SAL.Helper
             }
         }
 
-        /// <summary>
-        /// Written to a temporary file first, so a reader never sees half an image.
-        /// </summary>
         public static void SetCachedImage(string cachedImgId, byte[] image)
         {
-            string path = Path.Combine(CacheFolder, cachedImgId);
-            lock (cacheLock)
-            {
-                File.WriteAllBytes(path + ".tmp", image);
-                File.Move(path + ".tmp", path, true);
-            }
+            File.WriteAllBytes(Path.Combine(CacheFolder, cachedImgId), image);
         }
 
         public static long GetCacheSize()
@@ -69,14 +59,11 @@ namespace BaseServer.Core.SAL.Helper
 
         public static void ClearImageCache()
         {
-            lock (cacheLock)
+            foreach (var file in new DirectoryInfo(CacheFolder).GetFiles())
             {
-                foreach (var file in new DirectoryInfo(CacheFolder).GetFiles())
+                if (!file.Name.StartsWith(".", StringComparison.Ordinal))
                 {
-                    if (!file.Name.StartsWith(".", StringComparison.Ordinal))
-                    {
-                        file.Delete();
-                    }
+                    file.Delete();
                 }
             }
         }

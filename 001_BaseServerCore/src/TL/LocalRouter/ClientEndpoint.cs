@@ -33,12 +33,10 @@ namespace BaseServer.Core.TL.LocalRouter
         private const byte IncomingTunnelMsg = 7;
 
         private const int FrameHeaderLength = 9;
-        private const int MaxPayloadLength = 16 * 1024 * 1024;
         private const int ConnectTimeout = 10000;
         private const int LocalConnectTimeout = 5000;
 
         private readonly Action<BaseSystemNotification> pushNotificationHandler;
-        private readonly Action<ClientEndpoint, string> disconnectedHandler;
         private readonly ConcurrentDictionary<uint, RouterTunnel> tunnels = new ConcurrentDictionary<uint, RouterTunnel>();
         private readonly object receiveLock = new object();
         private MemoryStream receiveBuffer = new MemoryStream();
@@ -46,11 +44,10 @@ namespace BaseServer.Core.TL.LocalRouter
         private int lastTunnelConnectionId;
         private volatile bool disposed;
 
-        private ClientEndpoint(string routerHost, Action<BaseSystemNotification> pushNotificationHandler, Action<ClientEndpoint, string> disconnectedHandler)
+        private ClientEndpoint(string routerHost, Action<BaseSystemNotification> pushNotificationHandler)
         {
             RouterHost = routerHost;
             this.pushNotificationHandler = pushNotificationHandler;
-            this.disconnectedHandler = disconnectedHandler;
         }
 
         internal string RouterHost { get; private set; }
@@ -65,7 +62,7 @@ namespace BaseServer.Core.TL.LocalRouter
         /// is used) and logs in. Throws when the router cannot be reached.
         /// </summary>
         internal static ClientEndpoint Connect(string routerHost, Guid instanceId, string instanceSecret,
-            Action<BaseSystemNotification> pushNotificationHandler, Action<ClientEndpoint, string> disconnectedHandler)
+            Action<BaseSystemNotification> pushNotificationHandler)
         {
             Uri uri;
             if (!Uri.TryCreate("tcp://" + routerHost, UriKind.Absolute, out uri))
@@ -79,7 +76,7 @@ namespace BaseServer.Core.TL.LocalRouter
                 throw new SocketException((int)SocketError.HostNotFound);
             }
 
-            var endpoint = new ClientEndpoint(routerHost, pushNotificationHandler, disconnectedHandler);
+            var endpoint = new ClientEndpoint(routerHost, pushNotificationHandler);
             var outgoing = new OutgoingTcpConnection(address, port, endpoint);
             if (!outgoing.ConnectToPeer(ConnectTimeout))
             {
@@ -178,13 +175,6 @@ namespace BaseServer.Core.TL.LocalRouter
                     byte type = reader.ReadByte();
                     uint tunnelConnectionId = reader.ReadUInt32();
                     int payloadLength = reader.ReadInt32();
-                    if (payloadLength < 0 || payloadLength > MaxPayloadLength)
-                    {
-                        Logging.LogError("Router {0} sent a frame of {1} bytes, closing the connection.", RouterHost, payloadLength);
-                        ThreadPool.QueueUserWorkItem(_ => Dispose());
-                        receiveBuffer.SetLength(0);
-                        return;
-                    }
                     if (receiveBuffer.Length - receiveBuffer.Position < payloadLength)
                     {
                         receiveBuffer.Position = frameStart;
@@ -206,10 +196,6 @@ namespace BaseServer.Core.TL.LocalRouter
         {
             Logging.LogWarning("Connection to router {0} lost: {1}.", RouterHost, reason);
             CloseTunnels("router connection lost");
-            if (!disposed && disconnectedHandler != null)
-            {
-                disconnectedHandler(this, reason);
-            }
         }
 
         #endregion

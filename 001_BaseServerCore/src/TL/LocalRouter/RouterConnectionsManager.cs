@@ -2,10 +2,9 @@
  * Keeps this instance's router connections (ClientEndpoint). In the background it asks the root
  * server once for the instance's primary router host; when there is none, it holds no router
  * connection at all and GetRouterToInstance returns null. Otherwise it connects to that router,
- * forwards the notifications routers push (PushNotificationReceived) and checks every minute that
- * the primary connection is still up. GetRouterToInstance returns a connection to the router the
- * root server names for the remote instance (the primary one when it names none), connecting on
- * demand. A router that cannot be reached or drops the connection is reported to the root server.
+ * through which peers reach this instance and routers push notifications
+ * (PushNotificationReceived). GetRouterToInstance returns a connection to the router the root
+ * server names for the remote instance (the primary one when it names none), connecting on demand.
  */
 using System;
 using System.Collections.Generic;
@@ -19,14 +18,11 @@ namespace BaseServer.Core.TL.LocalRouter
 {
     internal class RouterConnectionsManager : IDisposable
     {
-        private const int PrimaryRouterCheckInterval = 60000;
-
         private readonly Guid instanceId;
         private readonly string instanceSecret;
         private readonly Lazy<string> primaryRouterHost;
         private readonly Dictionary<string, ClientEndpoint> endpoints = new Dictionary<string, ClientEndpoint>(StringComparer.OrdinalIgnoreCase);
         private readonly object endpointsLock = new object();
-        private Timer primaryRouterTimer;
         private volatile bool disposed;
 
         public event EventHandler<PushNotificationReceivedEventArgs> PushNotificationReceived;
@@ -36,8 +32,7 @@ namespace BaseServer.Core.TL.LocalRouter
             this.instanceId = instanceId;
             this.instanceSecret = instanceSecret;
             primaryRouterHost = new Lazy<string>(RequestPrimaryRouterHost, LazyThreadSafetyMode.ExecutionAndPublication);
-            primaryRouterTimer = new Timer(CheckPrimaryRouterConnection, null, Timeout.Infinite, Timeout.Infinite);
-            primaryRouterTimer.Change(0, Timeout.Infinite);
+            ThreadPool.QueueUserWorkItem(_ => ConnectPrimaryRouter());
         }
 
         /// <summary>
@@ -80,25 +75,11 @@ namespace BaseServer.Core.TL.LocalRouter
             }
         }
 
-        private void CheckPrimaryRouterConnection(object state)
+        private void ConnectPrimaryRouter()
         {
-            if (disposed)
+            if (!string.IsNullOrEmpty(primaryRouterHost.Value))
             {
-                return;
-            }
-            string host = primaryRouterHost.Value;
-            if (string.IsNullOrEmpty(host))
-            {
-                // no router: nothing to keep up
-                return;
-            }
-            GetEndpoint(host);
-            lock (endpointsLock)
-            {
-                if (!disposed && primaryRouterTimer != null)
-                {
-                    primaryRouterTimer.Change(PrimaryRouterCheckInterval, Timeout.Infinite);
-                }
+                GetEndpoint(primaryRouterHost.Value);
             }
         }
 
@@ -122,49 +103,16 @@ namespace BaseServer.Core.TL.LocalRouter
                 }
                 try
                 {
-                    endpoint = ClientEndpoint.Connect(host, instanceId, instanceSecret, OnPushNotification, OnEndpointDisconnected);
+                    endpoint = ClientEndpoint.Connect(host, instanceId, instanceSecret, OnPushNotification);
                     endpoints[host] = endpoint;
                     return endpoint;
                 }
                 catch (Exception ex)
                 {
                     Logging.LogError("Could not connect to router {0}: {1}", host, ex.Message);
-                    ReportRouterOffline(host, ex.Message);
                     return null;
                 }
             }
-        }
-
-        private void OnEndpointDisconnected(ClientEndpoint endpoint, string reason)
-        {
-            lock (endpointsLock)
-            {
-                ClientEndpoint known;
-                if (endpoints.TryGetValue(endpoint.RouterHost, out known) && known == endpoint)
-                {
-                    endpoints.Remove(endpoint.RouterHost);
-                }
-            }
-            endpoint.Dispose();
-            if (!disposed)
-            {
-                ReportRouterOffline(endpoint.RouterHost, reason);
-            }
-        }
-
-        private void ReportRouterOffline(string host, string message)
-        {
-            ThreadPool.QueueUserWorkItem(_ =>
-            {
-                try
-                {
-                    RootServerCommunicator.RouterSeemsToBeOffline(instanceId, host, message);
-                }
-                catch (Exception ex)
-                {
-                    Logging.LogError("Could not report router {0} as offline: {1}", host, ex.Message);
-                }
-            });
         }
 
         private void OnPushNotification(BaseSystemNotification notification)
@@ -186,11 +134,6 @@ namespace BaseServer.Core.TL.LocalRouter
                     return;
                 }
                 disposed = true;
-                if (primaryRouterTimer != null)
-                {
-                    primaryRouterTimer.Dispose();
-                    primaryRouterTimer = null;
-                }
                 toClose = endpoints.Values.ToArray();
                 endpoints.Clear();
             }

@@ -3,6 +3,7 @@ using System.Threading;
 using BaseServer.Core;
 using BaseServer.TransportObjects;
 using SharedClasses.Authentication;
+using SharedClasses.Defines;
 using Xunit;
 
 namespace Tests

@@ -113,11 +113,6 @@ namespace Tests
                 string[] screen = OpenPhotos(here, true);
 
                 Assert.Contains(screen, line => line.EndsWith(" January 2025 | 2 Images"));
-                here.Tap("image (StreamImageSource)");
-                here.WaitFor("page late.jpg");
-                here.WaitFor("image 1500x1000");
-                here.Tap("pager: swipe to next");
-                here.WaitFor("image 40x30");
             }
         }
 

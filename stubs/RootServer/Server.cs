@@ -222,9 +222,6 @@ namespace RootServer
                 case "sharev1/getshareforunregistereduser": return GetUnregisteredShare(r);
                 case "routerv1/primaryrouterhost": return PrimaryRouterHost();
                 case "routerv1/instanceconnectionstate": return ConnectionState(r);
-                case "routerv1/routerseemstobeoffline":
-                    store.Execute("INSERT INTO Events VALUES ('routeroffline', @p0, @p1, @p2)", (string)r["RouterHost"], (string)r["ExceptionMessage"], Now());
-                    return Result(new BaseRestResponse(), TLAPIResult.SUCCESS);
                 default: return null;
             }
         }

@@ -30,7 +30,7 @@ namespace Android.Content.PM
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
-            return new PackageInfo { PackageName = packageName, VersionName = AppVersionName, VersionCode = AppVersionCode };
+            return new PackageInfo { VersionName = AppVersionName, VersionCode = AppVersionCode };
         }
 
         /// <summary>
@@ -61,8 +61,6 @@ namespace Android.Content.PM
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
-
         public string VersionName { get; set; }
 
         public int VersionCode { get; set; }

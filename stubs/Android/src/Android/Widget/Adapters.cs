@@ -35,9 +35,22 @@ namespace Android.Widget
     {
         public abstract T this[int position] { get; }
 
+        /// <summary>
+        /// The item at that position, wrapped; the wrapper's Instance property holds it.
+        /// </summary>
         public override Java.Lang.Object GetItem(int position)
         {
-            return new Java.Lang.Object();
+            return new Wrapper(this[position]);
+        }
+
+        private sealed class Wrapper : Java.Lang.Object
+        {
+            internal Wrapper(T instance)
+            {
+                Instance = instance;
+            }
+
+            public T Instance { get; }
         }
     }
 

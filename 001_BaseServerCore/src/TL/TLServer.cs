@@ -78,8 +78,12 @@ namespace BaseServer.Core.TL
                 {
                     socket = tcpListener.AcceptSocket();
                 }
-                catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException)
+                catch (Exception ex)
                 {
+                    if (!(ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException))
+                    {
+                        throw;
+                    }
                     if (!disposed)
                     {
                         Logging.LogError("TLServer stopped accepting connections: {0}", ex.Message);

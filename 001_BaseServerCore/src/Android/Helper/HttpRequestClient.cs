@@ -27,8 +27,8 @@ namespace BaseServer.Core.Android.Helper
 			{
 				using (global::Android.Net.Uri.Builder uriBuilder = global::Android.Net.Uri.Parse (urlString).BuildUpon ()) {
 					// Every public property becomes one query parameter named after the property,
-					// in reflection order. A property whose value is null makes ToString throw,
-					// and the outer catch then returns default.
+					// in reflection order. A property whose value is null is left out of the
+					// query.
 					foreach (var prop in requestPayload.GetType().GetProperties())
 					{
 						if (prop.PropertyType == typeof(SharedClasses.RestTransportObjects.APIv1.User.Token.VerifiedAuthenticationToken))
@@ -38,7 +38,9 @@ namespace BaseServer.Core.Android.Helper
 							// which Uri.Builder then percent-encodes.
 							uriBuilder.AppendQueryParameter (prop.Name, JsonConvert.SerializeObject (prop.GetValue (requestPayload)).Replace("\"", string.Empty));
 						} else {
-							uriBuilder.AppendQueryParameter(prop.Name, prop.GetValue(requestPayload).ToString());
+							var value = prop.GetValue(requestPayload);
+							if (value != null)
+								uriBuilder.AppendQueryParameter(prop.Name, value.ToString());
 						}
 					}
 

@@ -9,6 +9,9 @@ namespace BaseServer.Core.Android.Helper
 {
     public class ImageFileReader : IImageFileReader, SharedClasses.DependencyResolver.IDependencyService
     {
+        [ThreadStatic]
+        private static bool retryingAfterOutOfMemory;
+
         public ImageFileReader()
         {
         }
@@ -221,7 +224,15 @@ namespace BaseServer.Core.Android.Helper
                     filename, oome);
 
                 GC.Collect();
-                return ImageCroppedSquare(filename, squareWidth);
+                if (retryingAfterOutOfMemory) {
+                    return null;
+                }
+                retryingAfterOutOfMemory = true;
+                try {
+                    return ImageCroppedSquare(filename, squareWidth);
+                } finally {
+                    retryingAfterOutOfMemory = false;
+                }
             } catch (System.Exception e) {
                 Logging.LogError("Unable to create cropped square image version of {0}: {1}.",
                     filename, e);
@@ -302,7 +313,7 @@ namespace BaseServer.Core.Android.Helper
                     // swap height and width
                     int rotationDegrees = GetOrientationDegrees(filepath);
 
-                    if (rotationDegrees == 90 || rotationDegrees == 180) {
+                    if (rotationDegrees == 90 || rotationDegrees == 270) {
                         int tmp = appliedHeight;
                         appliedHeight = appliedWidth;
                         appliedWidth = tmp;
@@ -341,7 +352,15 @@ namespace BaseServer.Core.Android.Helper
                     filepath, oome);
 
                 GC.Collect();
-                return ImageScaledKeepAspectRatio(filepath, maxWidth, maxHeight);
+                if (retryingAfterOutOfMemory) {
+                    return null;
+                }
+                retryingAfterOutOfMemory = true;
+                try {
+                    return ImageScaledKeepAspectRatio(filepath, maxWidth, maxHeight);
+                } finally {
+                    retryingAfterOutOfMemory = false;
+                }
             } catch (System.Exception e) {
                 Logging.LogError("Unable to create scaled image version of {0}: {1}.",
                     filepath, e);

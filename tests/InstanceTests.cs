@@ -58,5 +58,14 @@ namespace Tests
 
             Assert.Equal(TLAPIResult.CapabilityOperationFolderAlreadyExisting, instance.CreateFolder(user, NodePath(folder, "copies")).Result);
         }
+
+        [Fact]
+        public void ReadingAFileThatIsNotThereAnswersNotFound()
+        {
+            string folder = "work" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Directory.CreateDirectory(Path.Combine(storage, folder));
+
+            Assert.Equal(TLAPIResult.NodeNotFound, instance.ReadFile(user, NodePath(folder, "gone.txt"), 0, -1, false).Result);
+        }
     }
 }

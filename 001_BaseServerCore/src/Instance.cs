@@ -620,6 +620,8 @@ namespace BaseServer.Core
             var shareId = helper.GuidFromSegment(1);
             var da = GetDataAccess(verifiedUserToken);
             var share = da.GetShare(shareId);
+            if (share == null)
+                return path;
             var helperShare = new PathHelper(share.RootPath);
             helperShare.AddSegmentFront(helper.FirstSegment());
             helper.RemoveFirstSegmentOfPath();
@@ -1021,6 +1023,8 @@ namespace BaseServer.Core
 
             if (InstanceID.Equals(targetInstanceId))
             {
+                if (verifiedUserToken == null)
+                    return new TLAPIResponse(TLAPIResult.InvalidToken);
                 nodePath = TryResolveSharePath(nodePath, verifiedUserToken);
 
                 if (ServerSingleton.Instance.Components.Favorites != null)
@@ -1131,6 +1135,8 @@ namespace BaseServer.Core
 
             if (InstanceID.Equals(targetInstanceId))
             {
+                if (verifiedUserToken == null)
+                    return new TLAPIResponseStringList(TLAPIResult.InvalidToken);
                 if (ServerSingleton.Instance.Components.Cameraroll != null)
                     return ServerSingleton.Instance.Components.Cameraroll.GetPhotoIndexerPaths();
                 return new TLAPIResponseStringList(TLAPIResult.ComponentNotLoaded);
@@ -1326,9 +1332,14 @@ namespace BaseServer.Core
                     {
                         var nodes = new List<FolderFileNode>();
 
-                        string nodePath = InstanceID.ToString("N") + "/" +
-                                          ServerSingleton.Instance.Components.Cameraroll.GetPhotoRealpath(
+                        string realPath = ServerSingleton.Instance.Components.Cameraroll.GetPhotoRealpath(
                                                         verifiedUserToken, photoID);
+                        if (realPath == null)
+                        {
+                            return new TLAPIResponseFolderFileNode(TLAPIResult.InternalError, nodes);
+                        }
+
+                        string nodePath = InstanceID.ToString("N") + "/" + realPath;
 
                         var da = GetDataAccess(verifiedUserToken);
                         var sharePathHelper = new SharePathHelper(da, nodePath, false);
@@ -1455,6 +1466,7 @@ namespace BaseServer.Core
                                 return new TLDownloadStreamProxy(stream, node.Title, length);
                             }
                         }
+                        return new TLDownloadToErrorResponse(TLAPIResult.NodeNotFound);
                     }
                     else
                     {
@@ -2548,9 +2560,9 @@ namespace BaseServer.Core
                 {
                     if (ServerSingleton.Instance.Components.Cameraroll != null)
                     {
-                        if (ServerSingleton.Instance.Components.Cameraroll.SetIndexerSetting(photoIndexer, InstanceID))
+                        if (verifiedUserToken.UserID == this.OwnerID || this.GetDataAccess(verifiedUserToken).InstanceShareExists())
                         {
-                            if (verifiedUserToken.UserID == this.OwnerID || this.GetDataAccess(verifiedUserToken).InstanceShareExists())
+                            if (ServerSingleton.Instance.Components.Cameraroll.SetIndexerSetting(photoIndexer, InstanceID))
                             {
                                 return new TLAPIResponse(TLAPIResult.Success);
                             }

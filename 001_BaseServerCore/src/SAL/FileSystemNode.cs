@@ -26,7 +26,7 @@ namespace BaseServer.Core.SAL
         private DirectoryInfo directoryInfo;
         private FileInfo fileInfo;
         private static readonly object _specialOSFoldersLock = new object();
-        private static Dictionary<string, FolderFileNode.FolderFileNodeType> _specialOSFolders;
+        private static volatile Dictionary<string, FolderFileNode.FolderFileNodeType> _specialOSFolders;
         private static Dictionary<string, FolderFileNode.FolderFileNodeType> GetSpecialOSFolders()
         {
             //already loaded
@@ -42,7 +42,7 @@ namespace BaseServer.Core.SAL
                     return _specialOSFolders;
                 }
                 //load
-                _specialOSFolders = new Dictionary<string, FolderFileNode.FolderFileNodeType>();
+                var specialOSFolders = new Dictionary<string, FolderFileNode.FolderFileNodeType>();
                 Dictionary<Environment.SpecialFolder, FolderFileNode.FolderFileNodeType> specialFolders =
                     new Dictionary<Environment.SpecialFolder, FolderFileNode.FolderFileNodeType>
                     {
@@ -66,9 +66,10 @@ namespace BaseServer.Core.SAL
                     string specialFolderPath = FileSystemHelper.GetKnownFolderPath(specialFolder.Key);
                     if (!string.IsNullOrEmpty(specialFolderPath))
                     {
-                        _specialOSFolders[specialFolderPath] = specialFolder.Value;
+                        specialOSFolders[specialFolderPath] = specialFolder.Value;
                     }
                 }
+                _specialOSFolders = specialOSFolders;
                 return _specialOSFolders;
             }
         }
@@ -249,6 +250,7 @@ namespace BaseServer.Core.SAL
                 {
                     throw;
                 }
+                throw;
             }
         }
 
@@ -336,6 +338,7 @@ namespace BaseServer.Core.SAL
 
             var invalidChars = Path.GetInvalidFileNameChars();
             var helper = new PathHelper(Id);
+            var realPath = _realPath;
             if (helper.LastSegment().IndexOfAny(invalidChars) != -1)
             {
                 return new TLAPIResponseBool(TLAPIResult.CapabilityOperationDirectoryFileNameNotAcceptable, false);
@@ -346,11 +349,13 @@ namespace BaseServer.Core.SAL
                 var dirName = helper.LastSegment();
                 if (helper.RemoveLastSegmentOfPath())
                     helper.AddSegment(dirName.Trim());
+                if (dirName.Trim() != dirName && _realPath.EndsWith(dirName, StringComparison.Ordinal))
+                    realPath = _realPath.Substring(0, _realPath.Length - dirName.Length) + dirName.Trim();
             }
 
-            if (File.Exists(_realPath))
+            if (File.Exists(realPath))
                 return new TLAPIResponseBool(TLAPIResult.CapabilityOperationFileOVERWRITE_COLLIDES_QUERY_CALLER, false, "FileSystemNode: Tried to create directory with same path as file");
-            if (Directory.Exists(_realPath))
+            if (Directory.Exists(realPath))
                 return new TLAPIResponseBool(TLAPIResult.CapabilityOperationFolderAlreadyExisting, true, "FileSystemNode: Tried to create directory with same path as existing one");
 
             var response = TLAPIResult.HTTPResultSuccess;
@@ -365,7 +370,7 @@ namespace BaseServer.Core.SAL
                 }
                 else
                 {
-                    Directory.CreateDirectory(_realPath);
+                    Directory.CreateDirectory(realPath);
                     response = TLAPIResult.HTTPResultSuccess;
                 }
             }
@@ -375,12 +380,12 @@ namespace BaseServer.Core.SAL
             }
             catch (Exception ex)
             {
-                Logging.LogError("Error creating directory {0}: {1}", _realPath, ex.Message);
+                Logging.LogError("Error creating directory {0}: {1}", realPath, ex.Message);
                 response = TLAPIResult.HTTPResultServerError;
                 return new TLAPIResponseBool(response, false, ex.Message);
             }
 
-            isValid = Directory.Exists(_realPath);
+            isValid = Directory.Exists(realPath);
 
             return new TLAPIResponseBool(response, isValid);
         }
@@ -609,7 +614,8 @@ namespace BaseServer.Core.SAL
                     }
                     catch (IOException ex)
                     {
-                        Logging.LogError("GetChildren failed: IOException {0}. {0}", ex.Message, ex.StackTrace);
+                        Logging.LogError("GetChildren failed: IOException {0}. {1}", ex.Message, ex.StackTrace);
+                        return new TLAPIResponseFolderFileNode(TLAPIResult.HTTPResultServerError, string.Format("Unable to read children of {0}: {1}", Id, ex.Message));
                     }
                     catch (UnauthorizedAccessException)
                     {
@@ -798,6 +804,17 @@ namespace BaseServer.Core.SAL
                 var pathCreationResult = CreateRealPathIfNotExists(destinationFileNode.RealParentDirectory);
                 if (pathCreationResult != TLAPIResult.HTTPResultSuccess)
                 {
+                    if (isTargetFileValid)
+                    {
+                        try
+                        {
+                            File.Move(tempfilename, destinationFileNode.RealPath);
+                        }
+                        catch (Exception)
+                        {
+                            Logging.LogDebug("Unable to revert temporary file '" + tempfilename + "' to target file!");
+                        }
+                    }
                     return pathCreationResult;
                 }
 
@@ -842,6 +859,17 @@ namespace BaseServer.Core.SAL
                         return TLAPIResult.HTTPResultServerError;
                     }
                     return TLAPIResult.HTTPResultServerError;
+                }
+                if (isTargetFileValid)
+                {
+                    try
+                    {
+                        File.Delete(tempfilename);
+                    }
+                    catch (Exception)
+                    {
+                        Logging.LogDebug("Unable to delete temporary file '" + tempfilename + "'!");
+                    }
                 }
                 return TLAPIResult.HTTPResultSuccess;
             }

@@ -137,5 +137,27 @@ namespace Tests
                 device.WaitFor("toolbar Paste");
             }
         }
+
+        private class Albums : BaseServer.Core.SAL.Helper.FolderNameIndexer
+        {
+            protected override System.Collections.Generic.List<Tuple<string, long>> GetData()
+            {
+                return new System.Collections.Generic.List<Tuple<string, long>>
+                {
+                    Tuple.Create("/Pictures/2024/trip.jpg", 1L),
+                    Tuple.Create("/Pictures2/024/scan.jpg", 2L)
+                };
+            }
+        }
+
+        [Fact]
+        public void AlbumsOfFoldersWhoseNamesJoinToTheSameTextKeepTheirOwnPhotos()
+        {
+            var albums = new Albums();
+
+            Assert.Equal(2, albums.GetNumberOfFolders());
+            Assert.Equal(new[] { 1L }, albums.GetFilesInFolder("2024"));
+            Assert.Equal(new[] { 2L }, albums.GetFilesInFolder("024"));
+        }
     }
 }

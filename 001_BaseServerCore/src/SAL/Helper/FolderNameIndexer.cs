@@ -62,7 +62,11 @@ namespace BaseServer.Core.SAL.Helper
 
             /// We got a name collision, rename both now!
             folderNameIndex.Remove(currentPath);
-            return (InsertRecursivelyIntoNameMap(colliding.Item1, colliding.Item2, currentPath) && InsertRecursivelyIntoNameMap(pathSegments, currentFolderID, currentPath));
+            if (!InsertRecursivelyIntoNameMap(colliding.Item1, colliding.Item2, currentPath))
+            {
+                folderNameIndex.Add(currentPath, colliding);
+            }
+            return InsertRecursivelyIntoNameMap(pathSegments, currentFolderID, currentPath);
         }
 
         private bool AddNewPathToNameMap(string[] pathSegments)
@@ -97,7 +101,7 @@ namespace BaseServer.Core.SAL.Helper
                 string newCurrentPath = string.Empty;
                 for (int i = 0; i < sampleSegments.Length - 1; i++)
                 {
-                    newCurrentPath = newCurrentPath + sampleSegments[i];
+                    newCurrentPath = newCurrentPath + sampleSegments[i] + "/";
                 }
                 Array.Resize(ref sampleSegments, sampleSegments.Length - 1);
                 if (lastPath != newCurrentPath)

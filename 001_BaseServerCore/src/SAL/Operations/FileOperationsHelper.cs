@@ -45,12 +45,17 @@ namespace BaseServer.Core.SAL.Operations
                 return new TLAPIResponseFileOpState(TLAPIResult.INVALID_REQUEST);
             }
             var operationTargetInstanceId = parts[0];
-            var OpTargetInstanceGuid = new Guid(operationTargetInstanceId);
+            Guid OpTargetInstanceGuid;
+            if (!Guid.TryParse(operationTargetInstanceId, out OpTargetInstanceGuid))
+            {
+                Logging.LogError("FileOperationState requested for non valid FileOperationID {0}", fileOperationId);
+                return new TLAPIResponseFileOpState(TLAPIResult.INVALID_REQUEST);
+            }
             if (OpTargetInstanceGuid == LocalInstance.InstanceID)
             {
                 //Same Instance
-                SALFileOperationStateInternal state;
-                if (fileOperationStates.TryGetValue(fileOperationId, out state))
+                SALFileOperationStateInternal state = GetInternalFileOperationState(fileOperationId);
+                if (state != null)
                 {
                     var newState = new TLAPIResponseFileOpState(state.Result, state.CurrentItem);
                     if (state.State == FileOpState.InProgress)
@@ -102,8 +107,12 @@ namespace BaseServer.Core.SAL.Operations
                 Logging.LogError("FileOperationState requested for non valid FileOperationID {0}", fileOperationID);
                 return;
             }
-            var oldState = GetInternalFileOperationState(fileOperationID);
-            fileOperationStates[fileOperationID] = state;
+            SALFileOperationStateInternal oldState;
+            lock (fileOperationStates)
+            {
+                oldState = GetInternalFileOperationState(fileOperationID);
+                fileOperationStates[fileOperationID] = state;
+            }
             if (oldState != null)
                 state.Command = oldState.Command;
         }
@@ -122,12 +131,17 @@ namespace BaseServer.Core.SAL.Operations
                 return new TLAPIResponse(TLAPIResult.INVALID_REQUEST);
             }
             var operationTargetInstanceId = parts[0];
-            var OpTargetInstanceGuid = new Guid(operationTargetInstanceId);
+            Guid OpTargetInstanceGuid;
+            if (!Guid.TryParse(operationTargetInstanceId, out OpTargetInstanceGuid))
+            {
+                Logging.LogError("FileOperationState requested for non valid FileOperationID {0}", fileOperationId);
+                return new TLAPIResponse(TLAPIResult.INVALID_REQUEST);
+            }
             if (OpTargetInstanceGuid == LocalInstance.InstanceID)
             {
                 //Same Instance
-                SALFileOperationStateInternal state;
-                if (fileOperationStates.TryGetValue(fileOperationId, out state))
+                SALFileOperationStateInternal state = GetInternalFileOperationState(fileOperationId);
+                if (state != null)
                 {
                     state.Command = command;
                     return new TLAPIResponse(TLAPIResult.SUCCESS);
@@ -148,8 +162,11 @@ namespace BaseServer.Core.SAL.Operations
         internal SALFileOperationStateInternal GetInternalFileOperationState(string fileOperationID)
         {
             SALFileOperationStateInternal state;
-            if (fileOperationStates.TryGetValue(fileOperationID, out state))
-                return state;
+            lock (fileOperationStates)
+            {
+                if (fileOperationStates.TryGetValue(fileOperationID, out state))
+                    return state;
+            }
             return null;
         }
     }

@@ -48,7 +48,7 @@ namespace BaseServer.Core.SAL.Operations
             set
             {
                 currentReceivedBytes = value;
-                CurrentProgress = (double)CurrentReceivedBytes / OverallFileSize;
+                CurrentProgress = OverallFileSize > 0 ? (double)CurrentReceivedBytes / OverallFileSize : 0d;
             }
         }
 

@@ -33,6 +33,11 @@ namespace BaseServer.Core.SAL
             {
                 // access a "normal" instance shared with a email adress not tied to a user account 
                 RemoteInstanceAccessToken = storageAccessProvider.GetRemoteInstanceAccessTokenForUser(requestAuthToken, requestAuthToken.InstanceID);
+                if (RemoteInstanceAccessToken == null)
+                {
+                    Logging.LogInfo("Failed to verify token for node " + nodePath);
+                    throw new UnauthorizedAccessException();
+                }
                 RemoteInstanceAccessToken.UserLanguage = requestAuthToken.UserLanguage;
 
                 string[] idParts = requestAuthToken.StringRepresentation.Split('_');

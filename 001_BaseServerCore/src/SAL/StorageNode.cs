@@ -211,6 +211,7 @@ namespace BaseServer.Core.SAL
                 {
                     string basePath = null;
                     var entriesDone = new List<string>();
+                    bool zipFailed = false;
                     IZip zip = Resolver.Resolve<IZip>().CreateZip(inOutStream.ProducerStream);
                     try
                     {
@@ -367,12 +368,13 @@ namespace BaseServer.Core.SAL
                     catch (Exception ex)
                     {
                         Logging.LogError("Unable to create zip file: {0}.", ex.Message);
+                        zipFailed = true;
                     }
                     if(zip != null)
                     {
                         try
                         {
-                            if (!inOutStream.IsClosedByConsumer)
+                            if (!inOutStream.IsClosedByConsumer && !zipFailed)
                             {
                                 zip.Flush();
                                 zip.Close();
@@ -1137,6 +1139,7 @@ namespace BaseServer.Core.SAL
                             {
                                 return TLAPIResult.API_E_FILEOPERATION_ABORTED;
                             }
+                            nodeAlreadyExistsBefore = true;
                             break;
                     }
                 }
@@ -1317,6 +1320,9 @@ namespace BaseServer.Core.SAL
                     catch(Exception ex)
                     {
                         Logging.LogError(ex.StackTrace);
+                        fileOperationState.Result = TLAPIResult.API_E_FILEOPERATION_FAILED;
+                        fileOperationState.SetDone();
+                        localInstance.UpdateFileOperationState(fileOperationId, fileOperationState);
                     }
                 });
             if (isMoveOperation)

@@ -160,7 +160,7 @@ namespace BaseServer.Core.SAL
                 if (childResponse.Result != TLAPIResult.SUCCESS)
                 {
                     //Deliver error
-                    return new StorageNodeTreeResponse(childResponse.Result, null);
+                    return new StorageNodeTreeResponse(childResponse.Result, new StorageNodeTree());
                 }
 
                 //If there are more to this path then the one file and no error occured

@@ -179,4 +179,17 @@ namespace Tests
             }
         }
     }
+
+    public class ConsumerProducerStreamTests
+    {
+        [Fact]
+        public void ReadAfterDisposeReturnsZero()
+        {
+            var stream = new BaseServer.Core.TL.ConsumerProducerStream();
+            stream.Write(new byte[] { 1, 2, 3 }, 0, 3);
+            stream.Dispose();
+
+            Assert.Equal(0, stream.Read(new byte[3], 0, 3));
+        }
+    }
 }

@@ -184,7 +184,7 @@ namespace BaseServer.Core.TL {
                 }
                 // IsCompleted is true only after ProducerClose and once the queue is empty, so
                 // bytes queued before the producer closed are still delivered.
-                if(this.internalDataBlocks.IsCompleted) {
+                if(this.IsCompletedOrDisposed()) {
                     return 0;
                 }
                 int counter = 0;
@@ -193,7 +193,7 @@ namespace BaseServer.Core.TL {
                 // it sleeps 5 ms and retries until a byte arrives or a stop condition holds.
                 while(counter < count) {
                     byte data;
-                    if(this.internalDataBlocks.TryTake(out data)) {
+                    if(this.TryTakeByte(out data)) {
                         buffer[offset + counter] = data;
                         counter++;
                     } else {
@@ -202,7 +202,7 @@ namespace BaseServer.Core.TL {
                             this.ReportDataRead();
                             return counter;
                         } else {
-                            if(disposed || this.internalDataBlocks.IsCompleted || this.closedByConsumer) {
+                            if(this.IsCompletedOrDisposed() || this.closedByConsumer) {
                                 return 0;
                             } else {
                                 Thread.Sleep(5);
@@ -215,6 +215,25 @@ namespace BaseServer.Core.TL {
                 this.ReportDataRead();
                 return counter; 
             } 
+        }
+
+        private bool TryTakeByte(out byte data) {
+            BlockingCollection<byte> blocks = this.internalDataBlocks;
+            data = 0;
+            try {
+                return blocks != null && blocks.TryTake(out data);
+            } catch(ObjectDisposedException) {
+                return false;
+            }
+        }
+
+        private bool IsCompletedOrDisposed() {
+            BlockingCollection<byte> blocks = this.internalDataBlocks;
+            try {
+                return this.disposed || blocks == null || blocks.IsCompleted;
+            } catch(ObjectDisposedException) {
+                return true;
+            }
         }
 
         private void ReportDataRead() {

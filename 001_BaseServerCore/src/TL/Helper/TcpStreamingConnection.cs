@@ -190,7 +190,7 @@ namespace BaseServer.Core.TL.Helper
             }
             customHeaders.Add(string.Empty, headers["httpversion"] + " " + string.Format("{0} {1}", (int)statusCode, statusCode));
             customHeaders.Add("Content-Type", (SharedClasses.ToolsMimeTypes.GetMimeType(Path.GetExtension(CurrentModel.Title))).Split('/').First() + "/*");
-            customHeaders.Add("Content-Length", ((int)(chunkSize)) + String.Empty);
+            customHeaders.Add("Content-Length", chunkSize + String.Empty);
             if (!string.IsNullOrWhiteSpace(CurrentModel.Title))
             {
                 customHeaders.Add("Content-disposition", string.Format("attachment; filename={0}", WebUtility.UrlEncode(CurrentModel.Title)));
@@ -207,16 +207,25 @@ namespace BaseServer.Core.TL.Helper
                 {
                     try
                     {
-                        downloadStreamWriter.DownloadTo(this);
+                        if (!downloadStreamWriter.DownloadTo(this))
+                        {
+                            Dispose(true);
+                        }
                     }
                     catch (Exception ex)
                     {
                         Console.Write(ex);
+                        Dispose(true);
                     }
                 }
                 else if (downloadStreamWriter.Result == TLAPIResult.RANGE_UNAVAILABLE)
                 {
+                    Dispose(true);
                     return;
+                }
+                else
+                {
+                    Dispose(true);
                 }
             }
         }

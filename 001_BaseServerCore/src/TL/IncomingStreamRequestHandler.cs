@@ -82,6 +82,10 @@ namespace BaseServer.Core.TL
                     tcpTransportLayer.SendResponse<BaseTransportObject>(header, null);
                 }
             }
+            else
+            {
+                tcpTransportLayer.SendMessage(header.Command, header.Id, false, false);
+            }
         }
 
         private void HandleGetSquareIconStreamWriterRequest(TLCommandHeader header, byte[] msgData)
@@ -103,6 +107,10 @@ namespace BaseServer.Core.TL
                     Logging.LogError("Stream for SquareIcon is null");
                     tcpTransportLayer.SendResponse<BaseTransportObject>(header, null);
                 }
+            }
+            else
+            {
+                tcpTransportLayer.SendMessage(header.Command, header.Id, false, false);
             }
         }
 
@@ -238,6 +246,12 @@ namespace BaseServer.Core.TL
 
                     StorageNode node = handlingInstance.GetStorageAccessProvider(request.NodePath, request.InstanceAccessToken);
                     IPhysicalFileNode pFileNode = node as IPhysicalFileNode;
+                    if (pFileNode == null || Path.GetFileName(request.FileName) != request.FileName || request.FileName == "." || request.FileName == "..")
+                    {
+                        TLAPIResponse responseMsg = new TLAPIResponse(TLAPIResult.Failed, "Invalid upload target");
+                        tcpTransportLayer.SendResponse<TLAPIResponse>(header, responseMsg);
+                        return;
+                    }
 
                     string tempTargetFilePath = pFileNode.RealPath + "/" + request.FileName + "." + Guid.NewGuid().ToString("N");
                     try
@@ -278,9 +292,12 @@ namespace BaseServer.Core.TL
                             catch (Exception ex)
                             {
                                 Logging.LogError("Error writing received chunk into the target stream: " + ex);
+                                string tempFileName = state.TempFileStream.Name;
                                 state.TempFileStream.Close();
                                 incomingUploadRequests.Remove(header.Id);
                                 tcpTransportLayer.SendMessage(TLCommandType.TLCloseStream, header.Id, false, false);
+                                File.Delete(tempFileName);
+                                state.Dispose();
                             }
                         }
                         else if (header.StreamType == TLStreamType.LastChunk)
@@ -297,6 +314,7 @@ namespace BaseServer.Core.TL
                                 responseMsg = new TLAPIResponse(TLAPIResult.Failed, "Data corruption");
                                 tcpTransportLayer.SendResponse<TLAPIResponse>(header, responseMsg);
                                 Logging.LogError("Upload failed: Checksums do not match");
+                                File.Delete(fileToBeMoved);
                             }
                             else
                             {

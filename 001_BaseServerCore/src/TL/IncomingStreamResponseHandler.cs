@@ -37,8 +37,6 @@ namespace BaseServer.Core.TL
                         downloadFileResponse.Filename = streamResponse.Filename;
                         downloadFileResponse.Filesize = streamResponse.Filesize;
 
-                        tcpTransportLayer.ReceivedResponseObjects.TryAdd(msg.Header.Id, downloadFileResponse);
-
                         if (!ReceivedStreams.TryAdd(msg.Header.Id, downloadFileResponse.ChunkedStreamWriter))
                         {
                             downloadFileResponse.Dispose();
@@ -50,6 +48,8 @@ namespace BaseServer.Core.TL
                             {
                                 downloadFileResponse.ChunkedStreamWriter.ChunkWritten += tcpTransportLayer.ChunkedStreamWriterOutputStream_ChunkWritten;
                             }
+
+                            tcpTransportLayer.ReceivedResponseObjects.TryAdd(msg.Header.Id, downloadFileResponse);
                         }
                     }
                     catch (Exception ex)
@@ -81,6 +81,13 @@ namespace BaseServer.Core.TL
                             {
                                 chunkStreamWriter.OutputStream.Close();
                             }
+                        }
+
+                        if (result == TCPTL.StreamMsgHandlerResponse.StreamDataFailure || result == TCPTL.StreamMsgHandlerResponse.StreamComplete)
+                        {
+                            ChunkedStreamWriter removedWriter;
+                            ReceivedStreams.TryRemove(msg.Header.Id, out removedWriter);
+                            chunkStreamWriter.ChunkWritten -= tcpTransportLayer.ChunkedStreamWriterOutputStream_ChunkWritten;
                         }
                     }
                     else if (msg.Header.StreamType == TLStreamType.LastChunk)

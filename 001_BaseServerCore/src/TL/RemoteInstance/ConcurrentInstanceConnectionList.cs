@@ -299,7 +299,6 @@ namespace BaseServer.Core.TL.RemoteInstance
                     }
                 }
 
-                listLock = null;
                 localInstance = null;
             }
         }

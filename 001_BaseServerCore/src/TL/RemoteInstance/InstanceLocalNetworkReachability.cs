@@ -16,6 +16,7 @@ namespace BaseServer.Core.TL.RemoteInstance
         private OutgoingTcpConnection result = null;
         ManualResetEventSlim connectedHandle = new ManualResetEventSlim(false);
         private object setResultLock = new object();
+        private bool resultTaken;
 
 
         #region IDisposable
@@ -68,6 +69,8 @@ namespace BaseServer.Core.TL.RemoteInstance
                     // Note: This is a timeout - don't do anything after this regardless of what happens above
                     // (if we detect network availability, we'll won't wait for the entire time and continue)
                     connectedHandle.Wait(2500);
+                    lock (setResultLock)
+                        resultTaken = true;
 
                     // Note: If there is are multiple network interfaces through which the remote instance can be
                     // reached, there may still be several parallel connection attempts running. The one that won't
@@ -82,6 +85,7 @@ namespace BaseServer.Core.TL.RemoteInstance
 
         private void TryConnect(object state)
         {
+            OutgoingTcpConnection localNetInstanceSocket = null;
             try
             {
                 // convert to string
@@ -90,7 +94,7 @@ namespace BaseServer.Core.TL.RemoteInstance
                 string ip = (string)state;
 
                 // over TCP
-                OutgoingTcpConnection localNetInstanceSocket =
+                localNetInstanceSocket =
                     new OutgoingTcpConnection(IPAddress.Parse(ip), 4142, null);
                 if (localNetInstanceSocket.ConnectToPeer(2500))
                 {
@@ -99,7 +103,7 @@ namespace BaseServer.Core.TL.RemoteInstance
                         // Note: It might be possible that two connections were being
                         // established at the same time causing two connections to be in this section.
                         // Check if result is null before setting.
-                        if (result == null)
+                        if (result == null && !resultTaken)
                         {
                             Logging.LogInfo("Connected to {0}.", ip);
                             result = localNetInstanceSocket;
@@ -127,6 +131,8 @@ namespace BaseServer.Core.TL.RemoteInstance
             catch (Exception ex)
             {
                 Logging.LogError("TryConnect: " + ex);
+                if (localNetInstanceSocket != null && localNetInstanceSocket != result)
+                    localNetInstanceSocket.Dispose();
             }
         }
     }

@@ -79,10 +79,10 @@ namespace BaseServer.Core.TL.RemoteInstance
             if (!connections.TryGetValue(tLSelectInstanceRequestHandler.RemoteInstanceId, out connectionList))
             {
                 var newList = new ConcurrentInstanceConnectionList(tLSelectInstanceRequestHandler.RemoteInstanceId, tLSelectInstanceRequestHandler.HandlingInstance);
-                if (!connections.TryAdd(tLSelectInstanceRequestHandler.RemoteInstanceId, newList))
+                connectionList = connections.GetOrAdd(tLSelectInstanceRequestHandler.RemoteInstanceId, newList);
+                if (connectionList != newList)
                     // => Another thread added it before this current thread could => dispose
                     newList.Dispose();
-                connections.TryGetValue(tLSelectInstanceRequestHandler.RemoteInstanceId, out connectionList);
             }
 
             connectionList.AddIncoming(tLSelectInstanceRequestHandler);
@@ -114,10 +114,10 @@ namespace BaseServer.Core.TL.RemoteInstance
             if (!connections.TryGetValue(remoteInstanceId, out connectionList))
             {
                 var newList = new ConcurrentInstanceConnectionList(remoteInstanceId, localInstance);
-                if (!connections.TryAdd(remoteInstanceId, newList))
+                connectionList = connections.GetOrAdd(remoteInstanceId, newList);
+                if (connectionList != newList)
                     // => Another thread added it before this current thread could => dispose
                     newList.Dispose();
-                connections.TryGetValue(remoteInstanceId, out connectionList);
             }
             var tcpTl = connectionList.GetConnectedTlApi(RouterConnectionsManager);
             if (tcpTl != null)

@@ -161,12 +161,18 @@ namespace BaseServer.Core.TL
                             {
                                 state.WaitForChunkConfirmation = true;
 
-                                tcpTransportLayer.SentStreams[header.Id] = state;
+                                lock (tcpTransportLayer.SentStreams)
+                                {
+                                    tcpTransportLayer.SentStreams[header.Id] = state;
+                                }
 
                                 state.Send(null);
 
                                 // no chunk is confirmed --> state will not be removed by the chunk confirmations, so do it manually
-                                tcpTransportLayer.SentStreams.Remove(header.Id);
+                                lock (tcpTransportLayer.SentStreams)
+                                {
+                                    tcpTransportLayer.SentStreams.Remove(header.Id);
+                                }
                             }
                         }
                     }

@@ -98,6 +98,8 @@ namespace BaseServer.Core.TL
                     if (!succ)
                     {
                         SC.Logging.LogError("Could not send request.");
+                        ManualResetEventSlim unsentSignal;
+                        WaitForResponseSignals.TryRemove(requestId, out unsentSignal);
                         return default(RESPONSETYPE);
                     }
                     waitForResponseSignal.Wait(timeOut);
@@ -170,7 +172,10 @@ namespace BaseServer.Core.TL
                 else if (tlMsg.Header.Command == TLCommandType.TLCloseStream)
                 {
                     // The peer indicates that the stream processing should be cancelled.
-                    streamRequestHandler.HandleCancelStreamRequest(tlMsg.Header, tlMsg.MsgData, SentStreams);
+                    lock (SentStreams)
+                    {
+                        streamRequestHandler.HandleCancelStreamRequest(tlMsg.Header, tlMsg.MsgData, SentStreams);
+                    }
                 }
                 else if (tlMsg.Header.Request)
                 {
@@ -203,7 +208,7 @@ namespace BaseServer.Core.TL
                     }
 
                 }
-                if (tlMsg.Header.Command != TLCommandType.TLConfirmStreamChunk && tlMsg.Header.StreamType != TLStreamType.StreamInfo)
+                if (!tlMsg.Header.Request && tlMsg.Header.Command != TLCommandType.TLConfirmStreamChunk && tlMsg.Header.StreamType != TLStreamType.StreamInfo)
                 {
                     // Stream chunk confirms are... special =)
                     ManualResetEventSlim setSignal;
@@ -282,7 +287,7 @@ namespace BaseServer.Core.TL
 
         private void TlMsgQueueWorker()
         {
-            if (Monitor.TryEnter(this.tlMsgQueueWorkerLock))
+            while (!this.msgQueue.IsEmpty && Monitor.TryEnter(this.tlMsgQueueWorkerLock))
             {
                 TLMessage nextMsg;
                 while (this.msgQueue.TryDequeue(out nextMsg))
@@ -471,9 +476,15 @@ namespace BaseServer.Core.TL
             using (StreamState sendState = new StreamState(header, this, stream, request, contentHash))
             {
                 sendState.WaitForChunkConfirmation = waitForChunkConfirmation;
-                SentStreams[header.Id] = sendState;
+                lock (SentStreams)
+                {
+                    SentStreams[header.Id] = sendState;
+                }
                 sendState.Send(null);
-                SentStreams.Remove(header.Id);
+                lock (SentStreams)
+                {
+                    SentStreams.Remove(header.Id);
+                }
             }
         }
         internal void ChunkedStreamWriterOutputStream_ChunkWritten(object sender, ConfirmChunkWrittenEventArgs e)
@@ -493,8 +504,16 @@ namespace BaseServer.Core.TL
         }
         private void OutStreamChunkConfirmedByPeer(TLCommandHeader header)
         {
-            StreamState inStream;
-            if (header != null && SentStreams.TryGetValue(header.Id, out inStream))
+            StreamState inStream = null;
+            bool found = false;
+            if (header != null)
+            {
+                lock (SentStreams)
+                {
+                    found = SentStreams.TryGetValue(header.Id, out inStream);
+                }
+            }
+            if (found)
             {
                 if (inStream != null)
                 {

@@ -32,7 +32,7 @@ namespace BaseServer.TransportObjects.Cameraroll
             {
                 try
                 {
-                    return (DeviceSetting)_setting;
+                    return Enum.IsDefined(typeof(DeviceSetting), (DeviceSetting)_setting) ? (DeviceSetting)_setting : DeviceSetting.SETTING_NOT_SET;
                 }
                 catch (InvalidCastException)
                 {

@@ -95,5 +95,17 @@ namespace Tests
             Assert.Equal(type, read.InstanceAccessToken.Type);
             Assert.Equal(token.UserID, read.InstanceAccessToken.UserID);
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DeleteRequestKeepsWhetherToUseTheRecyclingBin(bool moveToRecyclingBin)
+        {
+            var request = new DeleteFilesFoldersRequest(new RemoteInstanceAccessToken(), new[] { "/a/b.txt" }, moveToRecyclingBin);
+
+            var read = Assert.IsType<DeleteFilesFoldersRequest>(RoundTrip<BaseAuthenticatedRequest>(request));
+
+            Assert.Equal(moveToRecyclingBin, read.MoveToRecyclingBin);
+        }
     }
 }

@@ -21,11 +21,8 @@ public sealed partial class TransportObjectsSerializer : TypeModel
                 }
             }
         bool moveToRecyclingBin = value.MoveToRecyclingBin;
-        if (moveToRecyclingBin)
-        {
-            ProtoBuf.ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-            ProtoBuf.ProtoWriter.WriteBoolean(moveToRecyclingBin, writer);
-        }
+        ProtoBuf.ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+        ProtoBuf.ProtoWriter.WriteBoolean(moveToRecyclingBin, writer);
     }
 
     private static BaseServer.TransportObjects.FilesFolders.DeleteFilesFoldersRequest Read(BaseServer.TransportObjects.FilesFolders.DeleteFilesFoldersRequest value, ProtoBuf.ProtoReader reader)

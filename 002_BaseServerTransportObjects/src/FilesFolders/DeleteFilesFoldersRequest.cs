@@ -23,7 +23,7 @@ namespace BaseServer.TransportObjects.FilesFolders
         [ProtoMember(2)]
         public string[] NodePaths { get; set; }
 
-        [ProtoMember(3)]
+        [ProtoMember(3, IsRequired = true)]
         public bool MoveToRecyclingBin { get; set; }
 
         #endregion

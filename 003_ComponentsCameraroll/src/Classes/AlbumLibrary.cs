@@ -187,7 +187,7 @@ namespace Components.Cameraroll.Classes
             string sharePath, string title, Guid userID)
         {
             string fileNodeId = instanceID.ToString("N") + "/";
-            if (!string.IsNullOrEmpty(sharePath)) fileNodeId += sharePath + "/";
+            if (!string.IsNullOrEmpty(sharePath)) fileNodeId += sharePath.TrimEnd('/') + "/";
             else fileNodeId += "cameraroll/";
             fileNodeId += "albums/";
 

@@ -308,7 +308,7 @@ namespace Components.Cameraroll.Classes
             string nodeID = instanceID.ToString ("N") + "/";
 
             if (!String.IsNullOrEmpty (sharePath)) {
-                nodeID += sharePath + "/" + photo.ID;
+                nodeID += sharePath.TrimEnd('/') + "/" + photo.ID;
             } else {
                 nodeID += "cameraroll/" + photo.ID;
             }

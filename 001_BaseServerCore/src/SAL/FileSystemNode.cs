@@ -306,7 +306,7 @@ namespace BaseServer.Core.SAL
             {
                 if (useDiskCache)
                 {
-                    var cachedImgId = ImageCache.GetCachedImgId(Id, width, height, false, UpdatedAt);
+                    var cachedImgId = ImageCache.GetCachedImgId(Id, width, height, !keepAspectRatio, UpdatedAt);
                     var cachedFilePath = ImageCache.GetCachedImageFilename(cachedImgId);
                     if (string.IsNullOrEmpty(cachedFilePath))
                     {

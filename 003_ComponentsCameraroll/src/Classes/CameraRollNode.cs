@@ -136,7 +136,7 @@ namespace Components.Cameraroll.Classes {
                         FileSize = AlbumIndexer.GetNumFilesInFolder(pathItems.Last());
                     }
                     IsDirectory = true;
-                    HasSubFolders = true;
+                    HasSubFolders = Type != MonthFolder && Type != AlbumFolderFile;
                 }
             } 
             // Photo
@@ -146,7 +146,8 @@ namespace Components.Cameraroll.Classes {
                                         new char[]{'/'},
                                         StringSplitOptions.RemoveEmptyEntries);
                 Guid.TryParse (idElements[1], out id);
-                FolderFileNode model = PhotoLib.FolderFileNodeFromPhotoId (long.Parse(idElements[idElements.Length - 1]), id, storageAccessProvider);
+                long photoId;
+                FolderFileNode model = long.TryParse(idElements[idElements.Length - 1], out photoId) ? PhotoLib.FolderFileNodeFromPhotoId (photoId, id, storageAccessProvider) : null;
                 
                 if (model != null) {
                     Type = FolderFileNodeType.Photo;
@@ -179,6 +180,7 @@ namespace Components.Cameraroll.Classes {
                                           new char[] { '/' },
                                           StringSplitOptions.RemoveEmptyEntries);
             string key = nodeIDElements [0] + "_" + ownerID.ToString ("N");
+            lock (CamerarollFolderPermissions) {
             // Has read permissions if this node is a share
             if (IsShare) {
                 
@@ -218,6 +220,7 @@ namespace Components.Cameraroll.Classes {
                     }
                     return share.Permissions;
                 }
+            }
             }
             return None;
         }
@@ -270,7 +273,7 @@ namespace Components.Cameraroll.Classes {
                 return null;
 
             if (useDiskCache) {
-                string imageId = ImageCache.GetCachedImgId(Id, width, height, false, UpdatedAt);
+                string imageId = ImageCache.GetCachedImgId(Id, width, height, !keepAspectRatio, UpdatedAt);
                 string filename = ImageCache.GetCachedImageFilename (imageId);
 
                 // Add image to cache if it's not already in the cache
@@ -445,14 +448,21 @@ namespace Components.Cameraroll.Classes {
             case AlbumFolder:
                 return LoadAlbumFolderChildren ();
             case AlbumFolderFile:
-                return new TLAPIResponseFolderFileNode (TLAPIResult.Success, string.Empty, LoadAlbumChildren());
+                return ChildrenResponse (LoadAlbumChildren());
             case YearFolder:
                 return new TLAPIResponseFolderFileNode (TLAPIResult.Success, string.Empty, LoadYearChildren());
             case MonthFolder:
-                return new TLAPIResponseFolderFileNode (TLAPIResult.Success, string.Empty, LoadMonthChildren());
+                return ChildrenResponse (LoadMonthChildren());
             default:
                 return new TLAPIResponseFolderFileNode (TLAPIResult.BadRequest);
             }
+        }
+
+        private static TLAPIResponseFolderFileNode ChildrenResponse(List<FolderFileNode> children) {
+            if (children == null) {
+                return new TLAPIResponseFolderFileNode (TLAPIResult.BadRequest);
+            }
+            return new TLAPIResponseFolderFileNode (TLAPIResult.Success, string.Empty, children);
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace Components.Cameraroll.Classes
                     // Prevent going into array bounds
                     limitTo = limitTo == -1 ? photoList.Count - index : Math.Min(limitTo, photoList.Count - index);
 
-                    photoList = photoList.GetRange(index, limitTo);
+                    photoList = index < photoList.Count ? photoList.GetRange(index, limitTo) : new List<Photo>();
                 }
                 else if (limitTo != -1)
                 {
@@ -237,6 +237,11 @@ namespace Components.Cameraroll.Classes
                     }
 
                     photoIndex++;
+                }
+
+                if (photoIndex == photos.Count)
+                {
+                    return new TLAPIResponseFolderFileNode(TLAPIResult.UNKNOWN_ERROR, "Photo not found");
                 }
 
                 int lowerBound = GetLowerBound(photoIndex, numBefore, numAfter);

@@ -20,7 +20,7 @@ namespace Components.Cameraroll.Classes.Platforms.Database
 {
     internal class CameraRollDatabase : ICameraRollDatabase
     {
-        private static bool initDone;
+        private static volatile bool initDone;
         private static readonly object initLock = new object();
 
         private static readonly Dictionary<long, FolderFileNode> children = new Dictionary<long, FolderFileNode>();
@@ -66,8 +66,6 @@ namespace Components.Cameraroll.Classes.Platforms.Database
                 {
                     if (!initDone)
                     {
-                        initDone = true;
-
                         Context context = Android.App.Application.Context;
                         ContentResolver resolver = context.ContentResolver;
 
@@ -114,6 +112,8 @@ namespace Components.Cameraroll.Classes.Platforms.Database
 
                             cursor?.Close();
                         }
+
+                        initDone = true;
                     }
                 }
             }

@@ -55,8 +55,9 @@ namespace Components.Cameraroll
 			{
 				return null;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Logging.LogError ("GetMonthsWithPhotosSorted failed: " + ex);
 				return null;
 			}
 			return res;
@@ -117,9 +118,14 @@ namespace Components.Cameraroll
 			{
 				return AlbumLibrary.GetAlbumFolders(photoAlbumIndexer, verifiedUserToken, targetInstanceID, index, count, shareID);
 			}
-			catch (Exception)
+			catch (UnauthorizedAccessException)
 			{
 				return new TLAPIResponseFolderFileNode (TLAPIResult.InvalidToken);
+			}
+			catch (Exception ex)
+			{
+				Logging.LogError ("GetAlbumFolders failed: " + ex);
+				throw;
 			}
 		}
 		public TLAPIResponseFolderFileNode GetPhotosInAlbum(VerifiedAuthenticationToken verifiedUserToken, Guid targetInstanceID, int index, int count, Guid shareID, string albumTitle)

@@ -245,7 +245,7 @@ namespace Device
             {
                 if (dialog.Cancelable)
                 {
-                    dialog.Dismiss();
+                    dialog.Cancel();
                 }
                 return true;
             }

@@ -3,8 +3,8 @@
  * without blocking its own thread. ShowDialog builds the dialog, keeps the EditText and queues
  * creation and display on the GUI thread. It returns the same instance so WaitForInputAsync can be
  * chained. WaitForInputAsync blocks a thread-pool thread on closeEvent until an OK or Cancel click
- * stores result and signals the event. ShowDialog must run before waiting, because only its button
- * handlers set the event.
+ * stores result and signals the event, or the dialog is cancelled (back key, tap outside). ShowDialog
+ * must run before waiting, because only its handlers set the event.
  */
 using System;
 using System.Threading.Tasks;
@@ -27,8 +27,8 @@ namespace Mobile.Android.Controls
 	{
 		bool disposed;
 		/// <summary>
-		/// Starts unsignaled and is set by either button handler; being manual-reset, it stays set
-		/// after the first click.
+		/// Starts unsignaled and is set by either button handler or a cancel; being manual-reset, it
+		/// stays set after the first click.
 		/// </summary>
 		System.Threading.ManualResetEvent closeEvent = new System.Threading.ManualResetEvent(false);
 		EditText input;
@@ -99,6 +99,11 @@ namespace Mobile.Android.Controls
 			GuiThread.ExecuteCustomAction(() =>
 				{
 					var dlg = builder.Create();
+					dlg.CancelEvent += (s, e) =>
+					{
+						result = null;
+						closeEvent.Set();
+					};
 					dlg.Window.SetBackgroundDrawableResource(global::Android.Resource.Color.Transparent);
 					dlg.Show();
 				});

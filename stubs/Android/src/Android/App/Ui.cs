@@ -151,6 +151,17 @@ namespace Android.App
             Cancelable = flag;
         }
 
+        public event EventHandler CancelEvent;
+
+        /// <summary>
+        /// What the back key does to a cancelable dialog: the cancel listeners run, then it closes.
+        /// </summary>
+        public void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
+
         public virtual void Show()
         {
         }

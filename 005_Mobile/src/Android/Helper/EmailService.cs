@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
@@ -35,6 +36,7 @@ namespace Mobile.Android.Helper
 
                 if (filesToAttach != null)
                 {
+                    var uris = new List<IParcelable>();
                     foreach (string fileToAttach in filesToAttach)
                     {
                         string cacheFileName =
@@ -47,6 +49,13 @@ namespace Mobile.Android.Helper
                         global::Android.Net.Uri uri = global::Android.Net.Uri.FromFile(file);
                         Logging.LogInfo(uri.ToString());
                         emailIntent.PutExtra(Intent.ExtraStream, uri);
+                        uris.Add(uri);
+                    }
+
+                    if (uris.Count > 1)
+                    {
+                        emailIntent.SetAction(Intent.ActionSendMultiple);
+                        emailIntent.PutParcelableArrayListExtra(Intent.ExtraStream, uris);
                     }
                 }
 

@@ -8,6 +8,7 @@ namespace Android.Content
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionOpenDocument = "android.intent.action.OPEN_DOCUMENT";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
@@ -88,6 +89,18 @@ namespace Android.Content
         public Intent PutExtra(string name, OS.IParcelable value)
         {
             Extras[name] = value;
+            return this;
+        }
+
+        public Intent PutParcelableArrayListExtra(string name, IList<OS.IParcelable> value)
+        {
+            Extras[name] = value;
+            return this;
+        }
+
+        public Intent SetAction(string action)
+        {
+            Action = action;
             return this;
         }
 

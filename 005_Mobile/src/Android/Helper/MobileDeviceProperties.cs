@@ -121,7 +121,7 @@ namespace Mobile.Android.Helper
 		public double ScreenDensityFactor {
 			get {
 				var displayMetrics = Application.Context.Resources.DisplayMetrics; 
-				return displayMetrics.ScaledDensity;
+				return displayMetrics.Density;
 			}
 		}
 

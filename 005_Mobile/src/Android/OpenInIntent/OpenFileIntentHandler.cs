@@ -79,10 +79,10 @@ namespace Mobile.Android.OpenInIntent
             {
                 // Fallback: Set default root to tempfolder and send it
                 openWithRoot = Core.TempDirectory;
-                relativePath = null;
+                relativePath = string.Empty;
             }
 
-            fullPath = Path.Combine(openWithSegementRootFolder.Path, Core.TempDirectory, "Cache_o_" + filename);
+            fullPath = Path.Combine(openWithSegementRootFolder != null ? openWithSegementRootFolder.Path : Core.Instance.GetBaseDocumentsPath(), Core.TempDirectory, "Cache_o_" + filename);
 
             FileItem item = new FileItem(
                                 Path.Combine(relativePath, Core.TempDirectory, "Cache_o_" + filename),

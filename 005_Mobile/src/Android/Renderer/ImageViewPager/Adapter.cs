@@ -76,7 +76,18 @@ namespace Mobile.Android.Renderer.ImageViewPager
                 if (bitmap != null)
                 {
                     DependencyResolver.Resolver.Resolve<IUIThread>()
-                        .Invoke(imageView.SetImageBitmap, bitmap);
+                        .Invoke((Bitmap b) =>
+                        {
+                            if (imageView.Parent == null)
+                            {
+                                b.Recycle();
+                                b.Dispose();
+                            }
+                            else
+                            {
+                                imageView.SetImageBitmap(b);
+                            }
+                        }, bitmap);
                 }
             }
         }
@@ -89,12 +100,12 @@ namespace Mobile.Android.Renderer.ImageViewPager
 
             var currentNode = element.Nodes[position%element.Nodes.Length];
 
-            // Screen size in dp times ScaledDensity gives pixels, so 360 dp at 3.0 asks for an
+            // Screen size in dp times Density gives pixels, so 360 dp at 3.0 asks for an
             // image 1080 pixels wide.
             var width = (int)(DependencyResolver.Resolver.Resolve<IMobileDeviceProperties>().ScreenWidthInDensityIndependentPixels *
-                                  Application.Context.Resources.DisplayMetrics.ScaledDensity);
+                                  Application.Context.Resources.DisplayMetrics.Density);
             var height = (int)(DependencyResolver.Resolver.Resolve<IMobileDeviceProperties>().ScreenHeightInDensityIndependentPixels *
-                                   Application.Context.Resources.DisplayMetrics.ScaledDensity);
+                                   Application.Context.Resources.DisplayMetrics.Density);
 
             currentNode.Session.FolderFileNodeIconLoader.GetScaledImageFileRawData(currentNode.Id, 
                 width, 

@@ -41,7 +41,15 @@ namespace Mobile.Android.Renderer.PdfViewPager
             file = new Java.IO.File(element.FileName);
             // Opening throws when the file can't be read, so the constructor doesn't complete.
             fileDescriptor = ParcelFileDescriptor.Open(file, ParcelFileMode.ReadOnly);
-            pdfRenderer = new PdfRenderer(fileDescriptor);
+            try
+            {
+                pdfRenderer = new PdfRenderer(fileDescriptor);
+            }
+            catch
+            {
+                fileDescriptor.Close();
+                throw;
+            }
 
             Logging.LogDebug("Creating PdfControlRenderer adapter for " + element.FileName, new object[0]);
         }
@@ -134,8 +142,8 @@ namespace Mobile.Android.Renderer.PdfViewPager
             // returns and the next OpenPage can succeed.
             using (var currentPage = pdfRenderer.OpenPage(position))
             {
-                double width = SharedClasses.DependencyResolver.Resolver.Resolve<BaseServer.Core.Helper.IMobileDeviceProperties>().ScreenWidthInDensityIndependentPixels * global::Android.App.Application.Context.Resources.DisplayMetrics.ScaledDensity;
-                double height = SharedClasses.DependencyResolver.Resolver.Resolve<BaseServer.Core.Helper.IMobileDeviceProperties>().ScreenHeightInDensityIndependentPixels * global::Android.App.Application.Context.Resources.DisplayMetrics.ScaledDensity;
+                double width = SharedClasses.DependencyResolver.Resolver.Resolve<BaseServer.Core.Helper.IMobileDeviceProperties>().ScreenWidthInDensityIndependentPixels * global::Android.App.Application.Context.Resources.DisplayMetrics.Density;
+                double height = SharedClasses.DependencyResolver.Resolver.Resolve<BaseServer.Core.Helper.IMobileDeviceProperties>().ScreenHeightInDensityIndependentPixels * global::Android.App.Application.Context.Resources.DisplayMetrics.Density;
 
                 // The page is fitted by width first and, if it is too tall, by height. On a 1080 x
                 // 1920 px screen, a 612 x 792 page gets height 1080 * 1.294 = 1397, which fits,

@@ -68,6 +68,7 @@ namespace Mobile.Android.Renderer
 		{
 			// Setup runs only when an element is attached; the buttons are snapshotted here, so
 			// buttons added later get no menu item.
+			RemoveButtonHandlers ();
 			if (Element != null) {
 				base.OnElementChanged (e);
 
@@ -102,6 +103,22 @@ namespace Mobile.Android.Renderer
 				button.PropertyChanged += OnButtonPropertyChanged;
 				item.SetVisible (button.IsVisible);
 			}
+		}
+
+		void RemoveButtonHandlers ()
+		{
+			if (buttons == null)
+				return;
+			foreach (var b in buttons)
+				b.PropertyChanged -= OnButtonPropertyChanged;
+			buttons = null;
+		}
+
+		protected override void Dispose (bool disposing)
+		{
+			if (disposing)
+				RemoveButtonHandlers ();
+			base.Dispose (disposing);
 		}
 
 		void OnButtonPropertyChanged (object sender, PropertyChangedEventArgs e)

@@ -144,6 +144,8 @@ namespace Mobile.Controls.Entries
                 IsEnabled = value;
                 if (!value)
                     TextColor = Color.White.DetailTextColorForThisBackground();
+                else
+                    TextColor = Color.White.TitleTextColorForThisBackground();
             }
         }
     }

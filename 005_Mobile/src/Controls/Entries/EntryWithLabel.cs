@@ -152,6 +152,6 @@ namespace Mobile.Controls.Entries
 
 		Color IEntry.BackgroundColor { get { return BackgroundColor; } set {BackgroundColor = value;} }
 		bool IEntry.IsEnabled { set { IsEnabled = value; } }
-		bool IEntry.Focus(){ return Focus(); }
+		bool IEntry.Focus(){ return entry.Focus(); }
 	}
 }

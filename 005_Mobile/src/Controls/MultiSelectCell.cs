@@ -29,7 +29,7 @@ namespace Mobile.Controls
 
         protected override void OnAppearing()
         {
-            base.OnBindingContextChanged();
+            base.OnAppearing();
             BaseViewModel item = BindingContext as BaseViewModel;
             if (item != null)
                 layout.OnSelectionModeChangedAsync(item.Collection.SelectionModeActive,0);

@@ -146,6 +146,39 @@ namespace Tests
         }
 
         [Fact]
+        public async Task GuiWorkQueuedAfterAFailedActionStillRuns()
+        {
+            // The main thread runs the queue on the caller's thread and hands an action's
+            // exception back. The app's own GUI work may be running the queue meanwhile, so the
+            // action fails only when run here, and is queued again until it has.
+            bool failed = false;
+            for (int i = 0; i < 50 && !failed; i++)
+            {
+                int thread = Environment.CurrentManagedThreadId;
+                try
+                {
+                    GuiThread.ExecuteCustomAction(() =>
+                    {
+                        if (Environment.CurrentManagedThreadId == thread)
+                        {
+                            throw new InvalidOperationException("failed action");
+                        }
+                    });
+                }
+                catch (InvalidOperationException)
+                {
+                    failed = true;
+                }
+                await Task.Delay(failed ? 0 : 100);
+            }
+            Assert.True(failed);
+
+            var ran = new TaskCompletionSource<bool>();
+            GuiThread.ExecuteCustomAction(() => ran.TrySetResult(true));
+            Assert.True(await ran.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
         public async Task RowsReadOnTheMainThreadWhileAnEntryIsInsertedShowEachEntryOnce()
         {
             var items = new SelectableCollection(null);

@@ -214,6 +214,7 @@ namespace Mobile.Helper
 				return;
 			locker.Wait ();
 			ActionOption action;
+			try {
 			while (queuedActions.TryDequeue(out action)) {
 				if (action.GetType () == typeof(AddViewChildAction)) {
 					var setAction = (AddViewChildAction)action;
@@ -252,7 +253,12 @@ namespace Mobile.Helper
 					throw new InvalidOperationException ($"Action type {action.GetType ()} is not handled.");
 				}
 			}
-			locker.Release ();
+			} finally {
+				locker.Release ();
+			}
+			if (!queuedActions.IsEmpty) {
+				uiThread.Invoke (CheckActions);
+			}
 		}
 	}
 }

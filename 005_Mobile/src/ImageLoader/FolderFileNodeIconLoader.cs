@@ -84,6 +84,8 @@ namespace Mobile.ImageLoader
                 }
 
                 //process request
+                try
+                {
                 if (req.SquareIcon)
                 {
                     var iconData = LoadSquareIcon(req.NodePath, req.MTime, req.Width, req.CancellationToken);
@@ -103,9 +105,17 @@ namespace Mobile.ImageLoader
                     }
                 }
 
-                lock (requestsRunning)
+                }
+                catch (Exception ex)
                 {
-                    requestsRunning[instanceId]--;
+                    Logging.LogError($"Loading icon for {req.NodePath} failed: {ex}");
+                }
+                finally
+                {
+                    lock (requestsRunning)
+                    {
+                        requestsRunning[instanceId]--;
+                    }
                 }
             }
         }

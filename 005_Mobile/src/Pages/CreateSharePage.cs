@@ -86,7 +86,7 @@ namespace Mobile.Pages
                 {                    
                     if (response.UserResults[i] == TLAPIResult.TL_RESULT_ITEM_ALREADY_EXISTS)
                         DependencyResolver.Resolver.Resolve<IToast>().ShowCenteredToast(string.Format(TranslationGetter.Get("Share for {0} exists"), emails[i]));
-                    else
+                    else if (response.UserResults[i] != TLAPIResult.TL_RESULT_OK)
                         DependencyResolver.Resolver.Resolve<IMessageDialog>().Display(TranslationGetter.Get("Error"), string.Format(TranslationGetter.Get("Could not share with {0}"), emails[i]));
                 }
 

@@ -11,9 +11,9 @@ namespace Mobile.Styles
             { FolderFileNode.FolderFileNodeType.DriveCD, "list_cd.png"},
             { FolderFileNode.FolderFileNodeType.DriveFixed, "list_harddisk.png"},
             { FolderFileNode.FolderFileNodeType.DriveRam, "list_harddisk.png"},
-            { FolderFileNode.FolderFileNodeType.DriveRemote, "list_sdcard.png"},
+            { FolderFileNode.FolderFileNodeType.DriveRemote, "list_networkdrive.png"},
             { FolderFileNode.FolderFileNodeType.DriveRemovable, "list_driveremovable.png"},
-            { FolderFileNode.FolderFileNodeType.DriveUnknown, "list_networkdrive.png"},
+            { FolderFileNode.FolderFileNodeType.DriveUnknown, "list_sdcard.png"},
 
             { FolderFileNode.FolderFileNodeType.DownloadsFolder, "list_download.png"},
             { FolderFileNode.FolderFileNodeType.IosDownloadsFolder, "list_download.png"},

@@ -275,7 +275,7 @@ namespace Mobile.UserSession
         }
 
         /// <summary>
-        /// Any non-null response counts as canceled, whatever its Result. Exceptions during the
+        /// Any non-null response counts as canceled unless its Result is UnknownError. Exceptions during the
         /// send come back here as an UnknownError response, not as null. It sends fileOperationId
         /// as it stands, so it relies on Wait having started the job first.
         /// </summary>
@@ -283,7 +283,7 @@ namespace Mobile.UserSession
         {
             Logging.LogInfo("CancelFileOperationAsync for operation {0}.", fileOperationId);
             var response = await FileOperationUserCommandAsync(FileOpUserCommand.Cancel);
-            if (response != null)
+            if (response != null && response.Result != TLAPIResult.UnknownError)
             {
                 Logging.LogInfo("Operation {0} was canceled: {1}",
                     fileOperationId, response.Result);
@@ -343,7 +343,20 @@ namespace Mobile.UserSession
                 // Waits one second before every poll, and Wait waits another second after each
                 // poll that does not end the loop.
                 await Task.Delay(1000);
-                TLAPIResponseFileOpState response = await GetFileOperationStateAsync();
+                TLAPIResponseFileOpState response;
+                try
+                {
+                    response = await GetFileOperationStateAsync();
+                }
+                catch (Exception e)
+                {
+                    Logging.LogError("Error getting file operation state: " + e);
+                    DependencyResolver.Resolver.Resolve<IMessageDialog>()
+                        .Display(Properties.TranslationGetter.Get("Error"), e.Message);
+                    HasErrorOccured = true;
+                    abortLoop = true;
+                    continue;
+                }
                 // A null state is skipped and polled again after the next delay.
                 if (response == null)
                     continue;

@@ -223,9 +223,9 @@ namespace Mobile.UserSession
 
                 TLAPIResponse apiResult = await session.DeleteFilesFoldersAsync(todeleteIds);
 
-                if (apiResult.Result != TLAPIResult.SUCCESS)
+                if (apiResult == null || apiResult.Result != TLAPIResult.SUCCESS)
                     {
-                    DependencyResolver.Resolver.Resolve<IMessageDialog>().Display(TranslationGetter.Get("Error"), apiResult.Message);
+                    DependencyResolver.Resolver.Resolve<IMessageDialog>().Display(TranslationGetter.Get("Error"), apiResult != null ? apiResult.Message : TranslationGetter.Get("Error"));
                     }
                 else
                     {

@@ -550,10 +550,11 @@ namespace Mobile.UserSession
                     DataAccessSystem.SetGlobalSetting(GlobalSetting.SessionBrowserInstanceToken, SessionBrowserInstanceToken);
                     // A takeover happens only when the instance owner differs from the user in the
                     // new token. Signing in again as the owner skips it.
-                    if (localInstance.OwnerID != BrowserInstanceToken.UserID)
+                    BrowserInstanceToken token = BrowserInstanceToken;
+                    if (token != null && localInstance.OwnerID != token.UserID)
                     {
                         // Take over this instance, stop threads using old browser instance token.
-                        localInstance.TakeOverInstance(BrowserInstanceToken);
+                        localInstance.TakeOverInstance(token);
                     }
                 }
             });

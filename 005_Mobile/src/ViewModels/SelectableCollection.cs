@@ -75,7 +75,10 @@ namespace Mobile.ViewModels
                     }
 
                     _focusedItem = value;
-                    _focusedItem.Focused = true;
+                    if (_focusedItem != null)
+                    {
+                        _focusedItem.Focused = true;
+                    }
 
                 }
 
@@ -232,7 +235,7 @@ namespace Mobile.ViewModels
 
             if (selectedList.Length > 1)
             {
-                return TranslationGetter.Get("%1 elements".Replace("%1", selectedList.Length.ToString()));
+                return TranslationGetter.Get("%1 elements").Replace("%1", selectedList.Length.ToString());
             }
 
             return TranslationGetter.Get("Nothing Selected");
@@ -293,7 +296,11 @@ namespace Mobile.ViewModels
 
                 if (Xamarin.Forms.Device.OS != Xamarin.Forms.TargetPlatform.iOS)
                 {
-                    actionMode.Stop();
+                    if (actionMode != null)
+                    {
+                        actionMode.Stop();
+                        actionMode = null;
+                    }
                     View.Toolbar.ActionMode = false;
                 }
 			}

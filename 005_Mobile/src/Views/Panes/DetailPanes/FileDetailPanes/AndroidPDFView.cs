@@ -81,7 +81,17 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
             ThreadPool.QueueUserWorkItem(async delegate
             {
-                await LoadFile();
+                try
+                {
+                    await LoadFile();
+                }
+                catch (Exception)
+                {
+                    Mobile.Helper.GuiThread.ChangeVisibility(activityIndicator, false, null);
+                    DependencyResolver.Resolver.Resolve<MobileDependencyServices.IMessageDialog>()
+                                   .Display(SharedClasses.Properties.TranslationGetter.Get("Error"),
+                                            SharedClasses.Properties.TranslationGetter.Get("Could not open the file"));
+                }
             });
         }
         

@@ -128,9 +128,16 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
         protected override void OpenClicked()
         {
-            ThreadPool.QueueUserWorkItem(async delegate
+            Device.BeginInvokeOnMainThread(async () =>
             {
-                await UserSession.GuiSession.OpenAsync(this.CurrentFile, Toolbar.OpenButton);
+                try
+                {
+                    await UserSession.GuiSession.OpenAsync(this.CurrentFile, Toolbar.OpenButton);
+                }
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                }
             });
         }
     }

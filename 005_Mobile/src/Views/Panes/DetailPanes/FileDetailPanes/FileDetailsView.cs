@@ -39,9 +39,16 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
 		protected override void OpenClicked()
 		{
-            ThreadPool.QueueUserWorkItem(async state => 
+            Device.BeginInvokeOnMainThread(async () => 
             {
-                await UserSession.GuiSession.OpenAsync(CurrentFile, Toolbar.OpenButton);
+                try
+                {
+                    await UserSession.GuiSession.OpenAsync(CurrentFile, Toolbar.OpenButton);
+                }
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                }
             });
 
 		}

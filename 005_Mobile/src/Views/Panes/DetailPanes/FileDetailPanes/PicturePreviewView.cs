@@ -74,9 +74,15 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
 		protected override void OpenClicked()
 		{
-			ThreadPool.QueueUserWorkItem(async state => 
+			Device.BeginInvokeOnMainThread(async () => 
             {
-                await UserSession.GuiSession.OpenAsync(CurrentFile, Toolbar.OpenButton);
+                try
+                {
+                    await UserSession.GuiSession.OpenAsync(CurrentFile, Toolbar.OpenButton);
+                }
+                catch (Exception)
+                {
+                }
             });
 
 		}

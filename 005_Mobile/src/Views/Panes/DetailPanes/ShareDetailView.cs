@@ -46,6 +46,7 @@ namespace Mobile.Views.Panes.DetailPanes
             else
             {
                 DependencyResolver.Resolver.Resolve<IMessageDialog>().Display(TranslationGetter.Get("Error"), TranslationGetter.Get("Changing the shares permissions failed"));
+                permissionsPicker.SelectedPermissions = share.Permissions;
             }
         }
 

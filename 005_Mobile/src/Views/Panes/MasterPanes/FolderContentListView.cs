@@ -304,9 +304,10 @@ namespace Mobile.Views.Panes.MasterPanes
                 // with name "New" gives "a/docs/New".
                 TLAPIResponseBool response = await Session.CreateFolderAsync(ParentItem.Id + "/" + newFolderName);
                 progress.HideDialog();
-                if (response.Result != TLAPIResult.API_OK)
+                if (response == null || response.Result != TLAPIResult.API_OK)
                 {
-                    DependencyResolver.Resolver.Resolve<IMessageDialog>().Display(TranslationGetter.Get("Error"), response.Message);
+                    string message = response != null ? response.Message : await GetDeviceOfflineMessageAsync();
+                    DependencyResolver.Resolver.Resolve<IMessageDialog>().Display(TranslationGetter.Get("Error"), message);
                     // On failure the list is not reloaded.
                     return;
                 }

@@ -171,7 +171,7 @@ namespace Mobile.Views.Panes.MasterPanes
 			 		//only override true with false
 					allDeletedSuccessfully = allDeletedSuccessfully && response != null && response.Result == TLAPIResult.SUCCESS;
 
-					if (!allDeletedSuccessfully && response != null && !string.IsNullOrEmpty (response.Message)) {
+					if (response != null && response.Result != TLAPIResult.SUCCESS && !string.IsNullOrEmpty (response.Message)) {
 						DependencyResolver.Resolver.Resolve<IMessageDialog> ().Display (TranslationGetter.Get ("Error"), TranslationGetter.Get ("Deleting the share failed"));
 					}						
 				}

@@ -87,7 +87,7 @@ namespace SharedClasses.Database
 			// SQL.
 			IDbCommand cmd = CreateCommand ("SELECT count(*) FROM sqlite_master WHERE type='table' AND name=@tablename");
 			AddParam (cmd, "@tablename", name);
-			return Int32.Parse (ExecuteScalar (cmd).ToString ()) > 0;
+			return Convert.ToInt32 (ExecuteScalar (cmd), CultureInfo.InvariantCulture) > 0;
 		}
 
 		/// <summary>
@@ -269,27 +269,27 @@ namespace SharedClasses.Database
 
 		static void FillDatatable (IDbCommand command, DataTable dt)
 		{
-			IDataReader r = command.ExecuteReader ();
-			int count = r.FieldCount;
-			for (int i = 0; i < count; i++) {
-				// Column names and types come from the reader's schema, so the table's columns
-				// match the SELECT list.
-				dt.Columns.Add (r.GetName (i), r.GetFieldType (i));
-			}
-			dt.BeginLoadData ();
-			object[] f = new object[count];
-			// The same buffer is reused for each row. Rows.Add copies the values into a new row,
-			// so the rows already added are not overwritten.
-			while (r.Read ()) {
+			using (IDataReader r = command.ExecuteReader ()) {
+				int count = r.FieldCount;
 				for (int i = 0; i < count; i++) {
-					f [i] = r [i];
+					// Column names and types come from the reader's schema, so the table's columns
+					// match the SELECT list.
+					dt.Columns.Add (r.GetName (i), r.GetFieldType (i));
 				}
-				dt.Rows.Add (f);
-			}
-			dt.EndLoadData ();
+				dt.BeginLoadData ();
+				object[] f = new object[count];
+				// The same buffer is reused for each row. Rows.Add copies the values into a new row,
+				// so the rows already added are not overwritten.
+				while (r.Read ()) {
+					for (int i = 0; i < count; i++) {
+						f [i] = r [i];
+					}
+					dt.Rows.Add (f);
+				}
+				dt.EndLoadData ();
 
-			r.Close ();
-			r.Dispose ();
+				r.Close ();
+			}
 		}
 	}
 }

@@ -207,7 +207,7 @@ namespace SharedClasses.Helper
 
         public bool isParentPath(PathHelper childPath)
         {
-            if (childPath.ContainsPath(this) && childPath.SegmentCount() > SegmentCount())
+            if ((SegmentCount() == 0 || childPath.ContainsPath(this)) && childPath.SegmentCount() > SegmentCount())
                 return true;
 
             return false;

@@ -855,7 +855,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Reload", "Aktualisieren");
             dictionary5.Add("Sign out", "Abmelden");
             dictionary5.Add("Upload files", "Dateien hochladen");
-            dictionary5.Add("Cannot create folder", "Der Ordner \'{0}\' konnte nicht erstellt werden");
+            dictionary5.Add("Cannot create folder", "Ordner kann nicht erstellt werden");
             dictionary5.Add("Create", "Erstellen");
             dictionary5.Add("Create folder", "Verzeichnis erstellen");
             dictionary5.Add("The following files will be deleted:", "Folgende Dateien werden gelöscht");
@@ -1005,7 +1005,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Signed in as {0}", "Angemeldet als {0}");
             dictionary5.Add("Unable to change the profile. Please check your Internet connection or try again later.", "Das Profil konnte nicht geändert werden. Bitte überprüfen Sie Ihre Internetverbindung oder versuchen Sie es später noch einmal");
             dictionary5.Add("Profile was updated", "Profil wurde aktualisiert");
-            dictionary5.Add("Not signed in to Raldelix with the owner account of this device.", "Automatischer Zugriff für lokale Geräte");
+            dictionary5.Add("Not signed in to Raldelix with the owner account of this device.", "Nicht mit dem Besitzerkonto dieses Geräts bei Raldelix angemeldet");
             dictionary5.Add("If you want to access the files on this device remotely, you need to create a share for your current account.", "Um Remotezugriff für dieses Gerät zu erhalten, erstellen Sie einen Share für sich selbst");
             dictionary5.Add("Sign in with Google", "Google Login");
             dictionary5.Add("The sign-in failed.", "Die Anmeldung ist fehlgeschlagen");
@@ -1089,7 +1089,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Start Raldelix service", "Raldelix Dienst starten");
             dictionary5.Add("Raldelix Service Not Found", "Raldelix-Dienst nicht gefunden");
             dictionary5.Add("Favorites on {0}", "Favoriten auf {0}");
-            dictionary5.Add("Shares on {0}", "Hilfe");
+            dictionary5.Add("Shares on {0}", "Freigaben auf {0}");
             dictionary5.Add("Upgrade your Raldelix account", "Raldelix-Konto upgraden");
             dictionary5.Add("Layout", "Layout");
             dictionary5.Add("Dependent on device size", "Abhängig von Gerätegröße");
@@ -1119,7 +1119,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Cannot change user name in Root Server database.", "Fehler beim Ändern des Benutzernamens: Serverfehler");
             dictionary5.Add("Cannot reach Root Server, unable to change your user name.", "Fehler beim Ändern des Benutzernamens: Der Server ist nicht erreichbar");
             dictionary5.Add("You need to be signed in to change your user name.", "Sie müssen angemeldet sein,  um Ihren Benutzernamen zu ändern");
-            dictionary5.Add("Your user name was succesfully changed to \'{0}\'.", "Ihr Benutzername wurde erfolgreich in {first} {last} geändert");
+            dictionary5.Add("Your user name was succesfully changed to \'{0}\'.", "Ihr Benutzername wurde erfolgreich in \'{0}\' geändert");
             dictionary5.Add("Change password", "Kennwort ändern");
             dictionary5.Add("Cannot reach Root Server, unable to change password.", "Kennwort konnte nicht geändert werden: Der Server ist nicht erreichbar");
             dictionary5.Add("Wrong password entered.", "Falsches Kennwort");
@@ -1153,7 +1153,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Error in storage access: Empty path or invalid node.", "Zugriffsfehler");
             dictionary5.Add("Read Path to Image", "Bildpfad anzeigen");
             dictionary5.Add("You need to be signed in for this operation.", "Sie müssen angemeldet sein,  um diese Aktion auszuführen");
-            dictionary5.Add("You don\'t have access to this folder.", "Fehler: Kann auf Bildinformationen nicht zugreifen");
+            dictionary5.Add("You don\'t have access to this folder.", "Sie haben keinen Zugriff auf diesen Ordner");
             dictionary5.Add("Cannot delete source file", "Quelldatei kann nicht gelöscht werden");
             dictionary5.Add("Copy Files", "Dateien kopieren");
             dictionary5.Add("Copy operation failed", "Kopiervorgang fehlgeschlagen");
@@ -1203,7 +1203,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Could not open the file", "Datei konnte nicht geöffnet werden");
             dictionary5.Add("No app that can show this content type is installed", "Keine App, die diesen Inhalt darstellen kann, ist installiert");
             dictionary5.Add("Please contact us any time with your feedback, problems, suggestions & ideas:", "Bitte kontaktieren Sie uns jederzeit mit Ihrem Feedback, Problemen, Anregungen und Ideen");
-            dictionary5.Add("The folder \'{0}\' already exists and is write-protected.", "Übersetzen");
+            dictionary5.Add("The folder \'{0}\' already exists and is write-protected.", "Der Ordner \'{0}\' existiert bereits und ist schreibgeschützt");
             dictionary5.Add("Merge", "Zusammenführen");
             dictionary5.Add("Move or copy contents of folder into existing folder.", "Füge die Inhalte dem bestehenden Ordner zu");
             dictionary5.Add("Overwrite the file.", "Datei überschreiben");
@@ -1483,7 +1483,7 @@ namespace SharedClasses.Properties {
             dictionary5.Add("Erase the existing photo index and thumbnails?", "Löschen Sie das vorhandene Foto Index und Miniaturansichten?");
             dictionary5.Add("\'{0}\' exists", "\'{0}\' existiert");
             dictionary5.Add("Could not share with {0}", "Fehler beim Freigeben für {0}");
-            dictionary5.Add("Could not change device settings", "Fehler beim Lesen der Geräteeinstellungen");
+            dictionary5.Add("Could not change device settings", "Fehler beim Ändern der Geräteeinstellungen");
             dictionary5.Add("Generating encryption keypair...", "Generiere Schlüssel");
             dictionary5.Add("Creating share...", "Freigabe wird erstellt");
             dictionary5.Add("Shared folder", "Freigegebener Ordner");

@@ -93,13 +93,18 @@ namespace SharedClasses.Router
         public byte[] CFBDecrypt(byte[] iv, byte[] cipher, int cipherIndex = 0)
         {
             // decrypt
-            var transform = rijndaelCFB.CreateDecryptor(CFBKey(), iv);
+            using (var transform = rijndaelCFB.CreateDecryptor(CFBKey(), iv))
             using (var stream = new MemoryStream(cipher, cipherIndex, cipher.Length - cipherIndex))
+            using (var encryptStream = new CryptoStream(stream, transform, CryptoStreamMode.Read))
             {
-                var encryptStream = new CryptoStream(stream, transform, CryptoStreamMode.Read);
                 var dataLength = cipher.Length - cipherIndex;
                 var response = new Byte[dataLength];
-                encryptStream.Read(response, 0, dataLength);
+                var total = 0;
+                int read;
+                while (total < dataLength && (read = encryptStream.Read(response, total, dataLength - total)) > 0)
+                    total += read;
+                if (total < dataLength)
+                    Array.Resize(ref response, total);
                 return response;
             }
         }
@@ -157,6 +162,7 @@ namespace SharedClasses.Router
                     {
                         var encryptStream = new CryptoStream(encryptedTextStream, transform, CryptoStreamMode.Write);
                         encryptStream.Write(plainTextStream.ToArray(), 0, (int)plainTextStream.Length);
+                        encryptStream.FlushFinalBlock();
 
                         var encryptedData = encryptedTextStream.ToArray();
                         return encryptedData;

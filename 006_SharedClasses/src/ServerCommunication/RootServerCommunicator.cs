@@ -503,7 +503,7 @@ namespace SharedClasses.ServerCommunication
                 {
                     if (response.DestinationPaths != null)
                     {
-                        if (response.DestinationPaths.Any(path => path != null && IsSameOrBelow(targetPath, path)) || response.DestinationPaths.Any(path => path != null && IsSameOrBelow(path, targetPath)))
+                        if (response.DestinationPaths.Any(path => path != null && IsSameOrBelow(targetPath, path)))
                         {
                             cache.Set(CacheObjects.TOKEN_THIRD_PARTY_ACCESS, cacheKey, response.VerifiedAuthenticationToken, 60 * 60);
                             return response.VerifiedAuthenticationToken;

@@ -10,7 +10,13 @@ namespace BaseServer.TransportObjects.Operations
     /// <summary>
     /// Gets and sets String or comment.
     /// </summary>
+    public IEnumerable<String> StringList
+    {
+      get { return _stringList; }
+      set { _stringList = value == null ? null : new List<String>(value); }
+    }
+
     [ProtoMember(1, IsRequired = false)]
-    public IEnumerable<String> StringList { get; set; }
+    private List<String> _stringList;
   }
 }

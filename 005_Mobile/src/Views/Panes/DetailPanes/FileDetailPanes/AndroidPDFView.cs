@@ -81,7 +81,17 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
             ThreadPool.QueueUserWorkItem(async delegate
             {
-                await LoadFile();
+                try
+                {
+                    await LoadFile();
+                }
+                catch (Exception)
+                {
+                    Mobile.Helper.GuiThread.ChangeVisibility(activityIndicator, false, null);
+                    DependencyResolver.Resolver.Resolve<MobileDependencyServices.IMessageDialog>()
+                                   .Display(SharedClasses.Properties.TranslationGetter.Get("Error"),
+                                            SharedClasses.Properties.TranslationGetter.Get("Could not open the file"));
+                }
             });
         }
         
@@ -118,9 +128,16 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
         protected override void OpenClicked()
         {
-            ThreadPool.QueueUserWorkItem(async delegate
+            Device.BeginInvokeOnMainThread(async () =>
             {
-                await UserSession.GuiSession.OpenAsync(this.CurrentFile, Toolbar.OpenButton);
+                try
+                {
+                    await UserSession.GuiSession.OpenAsync(this.CurrentFile, Toolbar.OpenButton);
+                }
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                }
             });
         }
     }

@@ -95,7 +95,7 @@ namespace BaseServer.Core.TL.RemoteInstance
 
                 // over TCP
                 localNetInstanceSocket =
-                    new OutgoingTcpConnection(IPAddress.Parse(ip), 4142, null);
+                    new OutgoingTcpConnection(IPAddress.Parse(ip), TLServer.DefaultPort, null);
                 if (localNetInstanceSocket.ConnectToPeer(2500))
                 {
                     if (Monitor.TryEnter(setResultLock))

@@ -78,7 +78,7 @@ namespace Mobile.Android.Controls
 
 		public IInputDialog ShowDialog(string title, string okText, string cancelText, string placeholder, bool secure)
 		{
-			var builder = new global::Android.App.AlertDialog.Builder(Forms.Context, 2131427524);
+			var builder = new global::Android.App.AlertDialog.Builder(Forms.Context, Resource.Style.DialogTheme);
 			builder.SetTitle(title);
 			input = new EditText(Forms.Context);
 			input.InputType = InputTypes.ClassText;

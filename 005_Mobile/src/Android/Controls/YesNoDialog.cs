@@ -19,13 +19,13 @@ namespace Mobile.Android.Controls
     {
       var tcs = new TaskCompletionSource<bool>();
 
-      var builder = new AlertDialog.Builder(global::Android.App.Application.Context, 2131427524);
+      var builder = new AlertDialog.Builder(global::Android.App.Application.Context, Resource.Style.DialogTheme);
       builder.SetTitle(title);
       builder.SetMessage(msg);
       builder.SetCancelable(false);
       builder.SetPositiveButton(yesBn, (s, e) => tcs.SetResult(true));
       builder.SetNegativeButton(noBn, (s, e) => tcs.SetResult(false));
-      builder.SetIcon(2130837569);
+      builder.SetIcon(Resource.Drawable.dialog_icon);
 
       Resolver.Resolve<IUIThread>().Invoke(() =>
       {

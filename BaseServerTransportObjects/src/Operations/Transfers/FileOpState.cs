@@ -2,7 +2,7 @@ using System;
 
 namespace BaseServer.TransportObjects.Operations.Transfers
 {
-    // The app (005) reads the server's states under its own names, added below as aliases: the four
+    // The app reads the server's states under its own names, added below as aliases: the four
     // conflicts of a kind all get the same prompt there, so pairing within a kind changes nothing.
     [Flags]
     public enum FileOpState

@@ -263,7 +263,7 @@ namespace BaseServer.TransportObjects.FilesFolders
             IN_BASKET                 = INBOX_FOLDER,
             SymbolicLink              = LINK,
             SYMLINK                   = LINK,
-            // The names the app (005) uses for the same kinds; the app's icons tell DriveRam, the
+            // The names the app uses for the same kinds; the app's icons tell DriveRam, the
             // iOS folders and IosPicture apart, which nothing on the server side produces.
             DriveCD                   = DRIVE_OPTICAL,
             DriveFixed                = DRIVE_HARDDISK,

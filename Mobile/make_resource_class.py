@@ -4,7 +4,7 @@
 Debian's aapt (packages aapt and android-framework-res) compiles AndroidManifest.xml and
 Resources/ against the Android framework's resources and writes R.java; this script turns R.java
 into C#: class Mobile.Android.Resource with one nested class of const ints per resource type.
-Run it after changing a resource: python3 005_Mobile/make_resource_class.py
+Run it after changing a resource: python3 Mobile/make_resource_class.py
 (.ci/run runs it and fails when the file it writes differs from the committed one.)
 """
 import os

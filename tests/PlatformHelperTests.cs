@@ -126,7 +126,7 @@ namespace Tests
             byte[] cipher = sender.Encrypt(message);
 
             var restarted = new RSACryptor();
-            restarted.InitForDecryprion(storedPrivateKey);
+            restarted.InitForDecryption(storedPrivateKey);
             Assert.Equal(message, restarted.Decrypt(cipher));
         }
 

@@ -87,7 +87,7 @@ namespace BaseServer.Core
             {
                 byte[] privateKey = instanceDataAccessSystem.GetInstanceRSAPrivateKey();
                 _rsaCryptor = SharedClasses.DependencyResolver.Resolver.Resolve<IRSACryptor>();
-                _rsaCryptor.InitForDecryprion(privateKey);
+                _rsaCryptor.InitForDecryption(privateKey);
                 return _rsaCryptor;
             }
         }
@@ -799,7 +799,7 @@ namespace BaseServer.Core
             return MoveCopyFileFolderAsync(authToken, json, destinationPath, isMoveOperation);
         }
 
-        List<string> GetInstanceIDOfSerializedJsonString(string jsonNodePaths)
+        List<string> DeserializeNodePaths(string jsonNodePaths)
         {
             var nodes = JsonConvert.DeserializeObject<string[]>(jsonNodePaths);
 
@@ -835,17 +835,17 @@ namespace BaseServer.Core
         {
             VerifiedAuthenticationToken verifiedUserToken = VerifyAuthenticationToken(authToken);
 
-            var instanceIds = GetInstanceIDOfSerializedJsonString(jsonNodePaths);
+            var srcNodePaths = DeserializeNodePaths(jsonNodePaths);
 
 
             if (verifiedUserToken != null)
             {
-                if (instanceIds.Count == 0)
+                if (srcNodePaths.Count == 0)
                 {
                     return new TLAPIResponseAsyncFileOp(TLAPIResult.InvalidData);
                 }
 
-                var nodeInstance = new Guid(instanceIds[0].Split(new[] { '/' })[0]);
+                var nodeInstance = new Guid(srcNodePaths[0].Split(new[] { '/' })[0]);
 
                 if (nodeInstance == InstanceID)
                 {
@@ -858,11 +858,11 @@ namespace BaseServer.Core
                     }
 
 
-                    foreach (string instancePath in instanceIds)
+                    foreach (string srcNodePath in srcNodePaths)
                     {
                         try
                         {
-                            StorageNode srcNode = GetStorageAccessProvider(instancePath, verifiedUserToken);
+                            StorageNode srcNode = GetStorageAccessProvider(srcNodePath, verifiedUserToken);
                             if (srcNode != null)
                             {
                                 nodes.Add(srcNode);
@@ -894,7 +894,7 @@ namespace BaseServer.Core
                                                                                tlApi.MoveCopyFileFolderAsync(token, jsonNodePaths, destinationPath, isMoveOperation),
                                                                                  destinationInstance,
                                                                                  destinationPath,
-                                                                                 GetNewDestinationPaths(instanceIds, destinationPath));
+                                                                                 GetNewDestinationPaths(srcNodePaths, destinationPath));
                 }
             }
             return new TLAPIResponseAsyncFileOp(TLAPIResult.InvalidToken);

@@ -252,12 +252,12 @@ namespace BaseServer.Core.DAL
             // The delete matches by share ID within the instance. shareReceiverUserId is used only
             // to clear cache entries, so it must be the share's owner for that user's cached list
             // and flag to reflect the delete.
-            IDbCommand dlteShareCmd = DB.CreateCommand("DELETE FROM Shares WHERE InstanceID=@instanceid AND ID=@id");
-            DB.AddParam(dlteShareCmd, "@instanceid", InstanceID);
-            DB.AddParam(dlteShareCmd, "@id", shareId.ToString("N"));
+            IDbCommand deleteShareCmd = DB.CreateCommand("DELETE FROM Shares WHERE InstanceID=@instanceid AND ID=@id");
+            DB.AddParam(deleteShareCmd, "@instanceid", InstanceID);
+            DB.AddParam(deleteShareCmd, "@id", shareId.ToString("N"));
 
             // Success means exactly one row was deleted; the cache entries are cleared either way.
-            bool success = DB.Execute(dlteShareCmd) == 1;
+            bool success = DB.Execute(deleteShareCmd) == 1;
 
             cache.Remove(CacheObjects.ShareExistsForUser, InstanceID + "_" + shareReceiverUserId.ToString("N"));
             cache.Remove(CacheObjects.ShareForUser, shareReceiverUserId.ToString("N"));

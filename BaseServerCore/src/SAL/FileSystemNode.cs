@@ -783,7 +783,7 @@ namespace BaseServer.Core.SAL
             {
                 Logging.LogDebug(string.Format("FileSystemNode::SetFileContents: Overwriting existing file <{0}>.", destinationFileNode.RealPath));
                 // Rename existing file so we can revert it in case of a fail
-                bool isTargetFileValid = false;
+                bool targetMovedToTemp = false;
                 string tempfilename = string.Empty;
                 if (File.Exists(destinationFileNode.RealPath))
                 {
@@ -792,7 +792,7 @@ namespace BaseServer.Core.SAL
                     {
                         File.Move(destinationFileNode.RealPath, tempfilename);
                         Logging.LogDebug("Renamed existing file '" + destinationFileNode.RealPath + "' to '" + tempfilename + "'");
-                        isTargetFileValid = true;
+                        targetMovedToTemp = true;
                     }
                     catch (Exception ex)
                     {
@@ -804,7 +804,7 @@ namespace BaseServer.Core.SAL
                 var pathCreationResult = CreateRealPathIfNotExists(destinationFileNode.RealParentDirectory);
                 if (pathCreationResult != TLAPIResult.HTTPResultSuccess)
                 {
-                    if (isTargetFileValid)
+                    if (targetMovedToTemp)
                     {
                         try
                         {
@@ -836,7 +836,7 @@ namespace BaseServer.Core.SAL
                     Logging.LogError("Unable to copy/move contents of source file stream to '" + destinationFileNode.RealPath + "': " + ex.Message);
 
                     // Reset to previous file
-                    if (File.Exists(destinationFileNode.RealPath) && isTargetFileValid)
+                    if (File.Exists(destinationFileNode.RealPath) && targetMovedToTemp)
                         try
                         {
                             File.Delete(destinationFileNode.RealPath);
@@ -846,12 +846,12 @@ namespace BaseServer.Core.SAL
                             Logging.LogDebug("Unable to delete failed target file '" + _realPath + "' or revert temporary file!");
                             return TLAPIResult.HTTPResultServerError;
                         }
-                    if (isTargetFileValid)
+                    if (targetMovedToTemp)
 
                         try
                         {
                             File.Move(tempfilename, destinationFileNode.RealPath);
-                            isTargetFileValid= false;
+                            targetMovedToTemp= false;
                         }
                         catch (Exception)
                         {
@@ -860,7 +860,7 @@ namespace BaseServer.Core.SAL
                     }
                     return TLAPIResult.HTTPResultServerError;
                 }
-                if (isTargetFileValid)
+                if (targetMovedToTemp)
                 {
                     try
                     {

@@ -87,8 +87,8 @@ namespace BaseServer.Core.SAL
                     if (type == StorageType.INVALID) type = StorageType.FILE_SYSTEM;
                     if (type == StorageType.LOCAL_ROOT)
                     {
-                        string[] noteParts = nodePath.Split('/');
-                        if (noteParts.Length > 2)
+                        string[] nodeParts = nodePath.Split('/');
+                        if (nodeParts.Length > 2)
                         {
                             type =  StorageType.FILE_SYSTEM;
                         }
@@ -97,16 +97,16 @@ namespace BaseServer.Core.SAL
                 }
                 else
                 {
-                    var noteParts = nodePath.Split('/');
-                    if (noteParts[1] == "favorites")
+                    var nodeParts = nodePath.Split('/');
+                    if (nodeParts[1] == "favorites")
                     {
                         return StorageType.FAVORITES;
                     }
-                    if (noteParts[1] == "shares")
+                    if (nodeParts[1] == "shares")
                     {
                         return StorageType.SHARES;
                     }
-                    if (noteParts[1] == "cameraroll")
+                    if (nodeParts[1] == "cameraroll")
                     {
                         return StorageType.CAMERAROLL;
                     }

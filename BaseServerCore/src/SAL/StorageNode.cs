@@ -1276,15 +1276,15 @@ namespace BaseServer.Core.SAL
                             Logging.LogDebug("Copying {0} files.", fileOperationState.TotalNodes);
 
                         }
-                        Stopwatch x = new Stopwatch();
-                        x.Start();
+                        Stopwatch stopWatch = new Stopwatch();
+                        stopWatch.Start();
                         StorageNode.MoveCopyTreeNode(localInstance,
                                                          baseTree,
                                                          destinationNodePath,
                                                          ref fileOperationFlags,
                                                          fileOperationId,
                                                          fileOperationState,
-                                                         x,
+                                                         stopWatch,
                                                          isMoveOperation,
                                                          requestAuthToken);
                         if (isMoveOperation)
@@ -1315,7 +1315,7 @@ namespace BaseServer.Core.SAL
 
                         fileOperationState.SetDone();
                         localInstance.UpdateFileOperationState(fileOperationId, fileOperationState);
-                        x.Stop();
+                        stopWatch.Stop();
                     }
                     catch(Exception ex)
                     {

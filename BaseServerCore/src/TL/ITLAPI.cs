@@ -14,7 +14,7 @@ namespace BaseServer.Core.TL
         TLAPIResponse RemoveFavorite(string nodePath, RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetInstanceID);
         TLAPIResponseFolderFileNode GetFavorites(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetInstanceID);
 
-        TLAPIResponse SetPhotoIndexerSetting(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetinstacneId, DeviceSetting setting);
+        TLAPIResponse SetPhotoIndexerSetting(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetInstanceId, DeviceSetting setting);
         TLAPIResponseDeviceSetting GetPhotoIndexerSetting(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetinstanceId);
         TLAPIResponseBool IndexingDone(RemoteInstanceAccessToken remoteInstanceAccessToken);
         TLAPIResponse AddPhotoIndexerPath(RemoteInstanceAccessToken remoteInstanceAccessToken, string pathToIndex);
@@ -38,6 +38,6 @@ namespace BaseServer.Core.TL
         TLAPIResponseFileOpState FileOperationState(RemoteInstanceAccessToken remoteInstanceAccessToken, string fileOperationId);
         TLAPIResponse FileOperationUserCommand(RemoteInstanceAccessToken remoteInstanceAccessToken, string fileOperationId, FileOpUserCommand command);
 
-        TLSelectInstanceResponse SendTLSelectInstanceRequest(Guid remoteInstanceId, int p);
+        TLSelectInstanceResponse SendTLSelectInstanceRequest(Guid remoteInstanceId, int timeout);
     }
 }

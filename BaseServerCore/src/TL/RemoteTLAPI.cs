@@ -65,9 +65,9 @@ namespace BaseServer.Core.TL
             return Request<TLAPIResponseFolderFileNode>(TLCommandType.GetFavorites, new BaseAuthenticatedRequest(remoteInstanceAccessToken));
         }
 
-        public TLAPIResponse SetPhotoIndexerSetting(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetinstacneId, DeviceSetting setting)
+        public TLAPIResponse SetPhotoIndexerSetting(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetInstanceId, DeviceSetting setting)
         {
-            return Request<TLAPIResponse>(TLCommandType.PhotosSetIndexerSetting, new SetDeviceSettingRequest(remoteInstanceAccessToken, targetinstacneId, setting));
+            return Request<TLAPIResponse>(TLCommandType.PhotosSetIndexerSetting, new SetDeviceSettingRequest(remoteInstanceAccessToken, targetInstanceId, setting));
         }
 
         public TLAPIResponseDeviceSetting GetPhotoIndexerSetting(RemoteInstanceAccessToken remoteInstanceAccessToken, Guid targetinstanceId)

@@ -426,8 +426,8 @@ namespace Components.Cameraroll.Classes {
             int year = Year;
             int month = Month;
             if (year != -1 && month != -1) {
-                PhotoLibrary pmanager = new PhotoLibrary(RequestAuthToken);
-                TLAPIResponseFolderFileNode result = pmanager.PhotosByMonth(year, month, 0, 99999, share, storageAccessProvider);
+                PhotoLibrary photoLibrary = new PhotoLibrary(RequestAuthToken);
+                TLAPIResponseFolderFileNode result = photoLibrary.PhotosByMonth(year, month, 0, 99999, share, storageAccessProvider);
                 return result.ResultList.ToList ();
 
             } else {

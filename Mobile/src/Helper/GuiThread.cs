@@ -193,7 +193,7 @@ namespace Mobile.Helper
 						}
 					}
 					if (!foundInst) {
-						addCollectionItemAction.collection.InstertSorted (inst);
+						addCollectionItemAction.collection.InsertSorted (inst);
 						if (inst.Focused) {
 							scrollTo = inst;
 						}

@@ -12,7 +12,7 @@ namespace Mobile.Helper
     {
         private static readonly ConcurrentDictionary<string, FileImageSource> imageSources = new ConcurrentDictionary<string, FileImageSource>();
 
-        internal static Task<FileImageSource> GetImageAsync2(string file)
+        internal static Task<FileImageSource> GetImageAsync(string file)
         {
             return Task.FromResult(imageSources.GetOrAdd(file, name => (FileImageSource)ImageSource.FromFile(name)));
         }

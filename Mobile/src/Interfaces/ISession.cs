@@ -45,7 +45,7 @@ namespace Mobile.Interfaces
         /// Unlike LoginAsync, which takes a user name and password and returns an authentication
         /// response, this takes a single code and returns a plain string.
         /// </summary>
-        Task<string> LoginWithGoolgeOAuthCodeAsync(string code);
+        Task<string> LoginWithGoogleOAuthCodeAsync(string code);
         /// <summary>
         /// This member and KeepMeLoggedIn are plain synchronous calls, unlike the other account
         /// members, so they can be read without awaiting.

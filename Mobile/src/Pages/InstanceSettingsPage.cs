@@ -23,9 +23,9 @@ namespace Mobile.Pages
 
         internal void Init()
         {
-            var iesv = new InstanceSettingsView(Session);
-            iesv.Init(instance);
-            Content = iesv;
+            var instanceSettingsView = new InstanceSettingsView(Session);
+            instanceSettingsView.Init(instance);
+            Content = instanceSettingsView;
         }
     }
 }

@@ -508,7 +508,7 @@ namespace Mobile.UserSession
         /// is left unchanged, so the returned string is the previous token, or empty or null when
         /// there was none. Comparing it before and after the call tells whether sign-in worked.
         /// </summary>
-        public async Task<string> LoginWithGoolgeOAuthCodeAsync(string code)
+        public async Task<string> LoginWithGoogleOAuthCodeAsync(string code)
         {
             AuthenticateUserResponse authUserResponse = await Task.Run(() =>
             {

@@ -37,7 +37,7 @@ namespace Mobile.ViewModels
 
 		}
 
-        internal void InstertSorted(BaseViewModel toInsert)
+        internal void InsertSorted(BaseViewModel toInsert)
         {
             for (int i = 0; i<Count; i++)
             {

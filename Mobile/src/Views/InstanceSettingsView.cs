@@ -168,8 +168,7 @@ namespace Mobile.Views
             if (instanceNameEntry.Text.Length<1)
             {
                 instanceNameEntry.Focus();
-                var toatsr=SharedClasses.DependencyResolver.Resolver.Resolve<IToast>();
-                toatsr.ShowCenteredToast(TranslationGetter.Get("Entered name is invalid"));
+                SharedClasses.DependencyResolver.Resolver.Resolve<IToast>().ShowCenteredToast(TranslationGetter.Get("Entered name is invalid"));
                 return false;
             }
             return true;

@@ -1,9 +1,9 @@
 /*
  * Holds one RSA public key and one private key, each with its own OAEP cipher. GenerateKeyPair
  * creates a 2048-bit pair and sets up both ciphers. InitForEncryptionFromX509SubjectPublicKeyInfo
- * and InitForDecryprion each load only one side, so Encrypt and Decrypt need the matching setup
+ * and InitForDecryption each load only one side, so Encrypt and Decrypt need the matching setup
  * first. The private key is exported as a Java object stream of modulus and private exponent, the
- * same layout InitForDecryprion reads back.
+ * same layout InitForDecryption reads back.
  */
 using System;
 using BaseServer.Core.TL.Helper;
@@ -117,7 +117,7 @@ namespace BaseServer.Core.Android.Helper
 			InitEncCipher ();
 		}
 
-		public void InitForDecryprion (byte[] privateKeyData)
+		public void InitForDecryption (byte[] privateKeyData)
 		{
 			using (var bi = new MemoryStream(privateKeyData))
 			{

@@ -8,7 +8,7 @@ namespace BaseServer.Core.TL.Helper
         byte[] GetRSAPrivateKey();
         void GenerateKeyPair();
         void InitForEncryptionFromX509SubjectPublicKeyInfo(byte[] x509SubjectPublicKeyInfo);
-        void InitForDecryprion(byte[] privateKeyData);
+        void InitForDecryption(byte[] privateKeyData);
         byte[] Encrypt(byte[] plaintext);
         byte[] Decrypt(byte[] plaintext);
     }

@@ -68,9 +68,9 @@ namespace Mobile.Android.OpenInIntent
                     return false;
                 });
 
-            RootFolder openWithSegementRootFolder;
+            RootFolder openWithSegmentRootFolder;
 
-            if (session.TryGetRootFolder(rootSegmentPair.Key, out openWithSegementRootFolder))
+            if (session.TryGetRootFolder(rootSegmentPair.Key, out openWithSegmentRootFolder))
             {
                 openWithRoot = rootSegmentPair.Key;
                 relativePath = rootSegmentPair.Value;
@@ -82,7 +82,7 @@ namespace Mobile.Android.OpenInIntent
                 relativePath = string.Empty;
             }
 
-            fullPath = Path.Combine(openWithSegementRootFolder != null ? openWithSegementRootFolder.Path : Core.Instance.GetBaseDocumentsPath(), Core.TempDirectory, "Cache_o_" + filename);
+            fullPath = Path.Combine(openWithSegmentRootFolder != null ? openWithSegmentRootFolder.Path : Core.Instance.GetBaseDocumentsPath(), Core.TempDirectory, "Cache_o_" + filename);
 
             FileItem item = new FileItem(
                                 Path.Combine(relativePath, Core.TempDirectory, "Cache_o_" + filename),

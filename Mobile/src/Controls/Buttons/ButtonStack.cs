@@ -29,7 +29,7 @@ namespace Mobile.Controls.Buttons
             foreach (ButtonStackEntry entry in entries)
             {
                 IconButton button = new IconButton() { Text = entry.Text, Command = entry.Command };
-                button.Image = await Mobile.Helper.ImageSourceCache.GetImageAsync2(entry.IconFile);
+                button.Image = await Mobile.Helper.ImageSourceCache.GetImageAsync(entry.IconFile);
                 stackLayout.Children.Add(button);
             }
         }

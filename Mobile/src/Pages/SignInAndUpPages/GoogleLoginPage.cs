@@ -137,7 +137,7 @@ namespace Mobile.Pages.SignInAndUpPages
 
         internal async Task InitAsync()
         {
-            Icon = await ImageSourceCache.GetImageAsync2("tabbedpage_googlesignin.png");
+            Icon = await ImageSourceCache.GetImageAsync("tabbedpage_googlesignin.png");
 
             Padding = 0;
 
@@ -228,7 +228,7 @@ namespace Mobile.Pages.SignInAndUpPages
                 WriteEmptyResponse(httpContext.Response);
 
                 Logging.LogInfo("Google OAuth callback URL: " + httpContext.Request.Url);
-                await Session.LoginWithGoolgeOAuthCodeAsync(oauth2Code);
+                await Session.LoginWithGoogleOAuthCodeAsync(oauth2Code);
                 if (dialog != null)
                 {
                     dialog.HideDialog();

@@ -36,7 +36,7 @@ namespace Mobile.Pages.SignInAndUpPages
 
         internal async Task InitAsync()
         {
-            Icon = await ImageSourceCache.GetImageAsync2("tabbedpage_signin.png");
+            Icon = await ImageSourceCache.GetImageAsync("tabbedpage_signin.png");
             loginEntry = new BigEntry
             {
                 Keyboard = Keyboard.Email,

@@ -28,7 +28,7 @@ namespace Mobile.Pages.SignInAndUpPages
 
         internal async Task InitAsync()
         {
-            Icon = await ImageSourceCache.GetImageAsync2("tabbedpage_register.png");
+            Icon = await ImageSourceCache.GetImageAsync("tabbedpage_register.png");
 
             nameEntry = new BigEntry { Hint = TranslationGetter.Get("Full name") };
             emailEntry = new BigEntry { Hint = TranslationGetter.Get("Email address") };

@@ -35,25 +35,25 @@ namespace Components.Cameraroll.Classes.Platforms.Database
         {
             if (!children.ContainsKey(photoId)) return null;
 
-            bool isClonedNode = true;
-            string photoIdString;
+            bool isOwnerAccess = true;
+            string rootSegment;
             if (shareId != Guid.Empty)
             {
-                photoIdString = shareId.ToString("N");
-                isClonedNode = false;
+                rootSegment = shareId.ToString("N");
+                isOwnerAccess = false;
             } else
             {
-                photoIdString = "cameraroll";
+                rootSegment = "cameraroll";
             }
 
             FolderFileNode node = children[photoId];
-            if (isClonedNode)
+            if (isOwnerAccess)
             {
                 node.Permissions = StorageAccessPermissions.READ | StorageAccessPermissions.WRITE | StorageAccessPermissions.CREATE;
             }
             else node.Permissions = StorageAccessPermissions.READ;
 
-            node.Id = $"{localInstanceId.ToString("N")}/{photoIdString}/{photoId}";
+            node.Id = $"{localInstanceId.ToString("N")}/{rootSegment}/{photoId}";
 
             return node;
         }

@@ -150,14 +150,14 @@ namespace Mobile.Android.Renderer.PdfViewPager
                 // giving 1080 x 1397. In landscape, 1920 x 1080, the height 2485 exceeds 1080, so
                 // the height becomes 1080 and the width 1080 * 0.773 = 834.
                 var aspectRatioHeight = (double) currentPage.Height/currentPage.Width;
-                var aspectRtioWidth = (double) currentPage.Width/currentPage.Height;
+                var aspectRatioWidth = (double) currentPage.Width/currentPage.Height;
                 var bitmapWidthInPixels = width;
                 var bitmapHeightInPixels = bitmapWidthInPixels*aspectRatioHeight;
 
                 if (bitmapHeightInPixels > height)
                 {
                     bitmapHeightInPixels = height;
-                    bitmapWidthInPixels = bitmapHeightInPixels*aspectRtioWidth;
+                    bitmapWidthInPixels = bitmapHeightInPixels*aspectRatioWidth;
                 }
 
                 var bitmap = Bitmap.CreateBitmap(

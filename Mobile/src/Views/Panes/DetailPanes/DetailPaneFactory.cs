@@ -25,17 +25,17 @@ namespace Mobile.Views.Panes.DetailPanes
 
                     if(node.OpenInVideoView)
                     {
-                        VideoPreviewView vpv = new VideoPreviewView(session, parent);
-                        await vpv.InitAsync(node);
+                        VideoPreviewView videoView = new VideoPreviewView(session, parent);
+                        await videoView.InitAsync(node);
 
-                        return vpv;
+                        return videoView;
                     }
                     else if(node.OpenInAudioView)
                     {
-                        AudioFileView afv = new AudioFileView(session, backgroundColor, parent);
-                        await afv.InitAsync(i, allItemsCopy);
+                        AudioFileView audioView = new AudioFileView(session, backgroundColor, parent);
+                        await audioView.InitAsync(i, allItemsCopy);
 
-                        return afv;
+                        return audioView;
                     }
                     else if (node.ImagePreview)
                     {

@@ -105,7 +105,7 @@ namespace Mobile.Views.Panes.DetailPanes
 
                     new IconButton
                     {
-                        Image = await Mobile.Helper.ImageSourceCache.GetImageAsync2("iconbutton_delete.png"),
+                        Image = await Mobile.Helper.ImageSourceCache.GetImageAsync("iconbutton_delete.png"),
                         Text = TranslationGetter.Get("Delete"),
                         Command = new Command(OnDeleteClicked),
                         HorizontalOptions = LayoutOptions.Center

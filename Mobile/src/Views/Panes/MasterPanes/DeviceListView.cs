@@ -39,7 +39,7 @@ namespace Mobile.Views.Panes.MasterPanes
         /// Set after the instance settings page is opened so that the next appearance refreshes; it
         /// is cleared before refreshing, so this happens once per visit.
         /// </summary>
-        private bool reloadOnReappiering;
+        private bool reloadOnReappearing;
         private MultiSelectListView listView;
 
         internal DeviceListView(ISession session)
@@ -239,7 +239,7 @@ namespace Mobile.Views.Panes.MasterPanes
                 var instance = viewModels.First();
 
                 PageFactory.ShowInstanceSettingsPage(Session, instance);
-                reloadOnReappiering = true;
+                reloadOnReappearing = true;
             }
         }
 
@@ -255,9 +255,9 @@ namespace Mobile.Views.Panes.MasterPanes
             // reload.
             await Task.Run(() => listView.OnAppearing());
 
-            if (reloadOnReappiering)
+            if (reloadOnReappearing)
             {
-                reloadOnReappiering = false;
+                reloadOnReappearing = false;
                 await this.ExecuteRefreshAsync();
             }
         }

@@ -12,8 +12,7 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 2:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Operations.ShareRelatedRequest(), reader);
-                    global::System.Guid tmp2;
-                    obj.ShareID = tmp2 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.ShareID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 default:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Operations.ShareRelatedRequest(), reader);
@@ -64,28 +63,23 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 2:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosByMonthRequest(), reader);
-                    int tmp2;
-                    obj.Year = tmp2 = reader.ReadInt32();
+                    obj.Year = reader.ReadInt32();
                     break;
                 case 3:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosByMonthRequest(), reader);
-                    int tmp3;
-                    obj.Month = tmp3 = reader.ReadInt32();
+                    obj.Month = reader.ReadInt32();
                     break;
                 case 4:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosByMonthRequest(), reader);
-                    int tmp4;
-                    obj.StartIndex = tmp4 = reader.ReadInt32();
+                    obj.StartIndex = reader.ReadInt32();
                     break;
                 case 5:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosByMonthRequest(), reader);
-                    int tmp5;
-                    obj.Count = tmp5 = reader.ReadInt32();
+                    obj.Count = reader.ReadInt32();
                     break;
                 case 6:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosByMonthRequest(), reader);
-                    global::System.Guid tmp6;
-                    obj.ShareId = tmp6 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.ShareId = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 default:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosByMonthRequest(), reader);
@@ -137,18 +131,15 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
                     break;
                 case 3:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosPrecedingRequest(), reader);
-                    int tmp3;
-                    obj.NumBefore = tmp3 = reader.ReadInt32();
+                    obj.NumBefore = reader.ReadInt32();
                     break;
                 case 4:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosPrecedingRequest(), reader);
-                    int tmp4;
-                    obj.NumAfter = tmp4 = reader.ReadInt32();
+                    obj.NumAfter = reader.ReadInt32();
                     break;
                 case 5:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosPrecedingRequest(), reader);
-                    bool tmp5;
-                    obj.IsAlbumView = tmp5 = reader.ReadBoolean();
+                    obj.IsAlbumView = reader.ReadBoolean();
                     break;
                 default:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.PhotosPrecedingRequest(), reader);
@@ -184,8 +175,7 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 20:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Favorites.AddRemoveFavoriteRequest(), reader);
-                    global::System.Guid tmp2;
-                    obj.InstanceID = tmp2 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.InstanceID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 case 21:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Favorites.AddRemoveFavoriteRequest(), reader);
@@ -220,8 +210,7 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 20:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Favorites.GetFavoritesRequest(), reader);
-                    global::System.Guid tmp2;
-                    obj.InstanceID = tmp2 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.InstanceID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 default:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Favorites.GetFavoritesRequest(), reader);
@@ -267,23 +256,19 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 20:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetAlbumsRequest(), reader);
-                    global::System.Guid tmp2;
-                    obj.InstanceID = tmp2 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.InstanceID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 case 22:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetAlbumsRequest(), reader);
-                    int tmp3;
-                    obj.Index = tmp3 = reader.ReadInt32();
+                    obj.Index = reader.ReadInt32();
                     break;
                 case 23:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetAlbumsRequest(), reader);
-                    int tmp4;
-                    obj.Count = tmp4 = reader.ReadInt32();
+                    obj.Count = reader.ReadInt32();
                     break;
                 case 24:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetAlbumsRequest(), reader);
-                    global::System.Guid tmp5;
-                    obj.ShareID = tmp5 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.ShareID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 default:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetAlbumsRequest(), reader);
@@ -318,13 +303,11 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 20:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetNumAlbumsRequest(), reader);
-                    global::System.Guid tmp2;
-                    obj.InstanceID = tmp2 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.InstanceID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 case 24:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetNumAlbumsRequest(), reader);
-                    global::System.Guid tmp3;
-                    obj.ShareID = tmp3 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.ShareID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 default:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetNumAlbumsRequest(), reader);
@@ -376,23 +359,19 @@ public sealed partial class TransportObjectsSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 20:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetPhotosInAlbumRequest(), reader);
-                    global::System.Guid tmp2;
-                    obj.InstanceID = tmp2 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.InstanceID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 case 22:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetPhotosInAlbumRequest(), reader);
-                    int tmp3;
-                    obj.Index = tmp3 = reader.ReadInt32();
+                    obj.Index = reader.ReadInt32();
                     break;
                 case 23:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetPhotosInAlbumRequest(), reader);
-                    int tmp4;
-                    obj.Count = tmp4 = reader.ReadInt32();
+                    obj.Count = reader.ReadInt32();
                     break;
                 case 24:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetPhotosInAlbumRequest(), reader);
-                    global::System.Guid tmp5;
-                    obj.ShareID = tmp5 = global::ProtoBuf.BclHelpers.ReadGuid(reader);
+                    obj.ShareID = global::ProtoBuf.BclHelpers.ReadGuid(reader);
                     break;
                 case 25:
                     if (obj == null) global::ProtoBuf.ProtoReader.NoteObject(obj = new global::BaseServer.TransportObjects.TL.TransportObjects.Photos.GetPhotosInAlbumRequest(), reader);

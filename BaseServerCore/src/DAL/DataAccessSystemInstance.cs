@@ -61,8 +61,7 @@ namespace BaseServer.Core.DAL
                 {
                     IDbCommand cmd = DB.CreateCommand(@"SELECT RSAPrivateKey FROM Instances WHERE InstanceID = @instanceid");
                     DB.AddParam(cmd, "@instanceid", InstanceID);
-                    object result = (byte[])DB.ExecuteScalar(cmd);
-                    return (byte[])result;
+                    return (byte[])DB.ExecuteScalar(cmd);
                 }
                 catch (Exception ex)
                 {

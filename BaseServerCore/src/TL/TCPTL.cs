@@ -302,8 +302,7 @@ namespace BaseServer.Core.TL
         
         internal ushort NewMessageId()
         {
-            ushort iResult = (ushort)(System.Threading.Interlocked.Increment(ref this.RequestId) % 65536);
-            return iResult;
+            return (ushort)(System.Threading.Interlocked.Increment(ref this.RequestId) % 65536);
         }
         
         public bool SendMessage(TLCommandType cmd, ushort id, bool request, bool success)

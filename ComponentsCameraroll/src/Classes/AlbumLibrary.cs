@@ -205,7 +205,7 @@ namespace Components.Cameraroll.Classes
             if (CameraRollNode.CamerarollFolderPermissions.TryGetValue(instanceID.ToString("N") + "_" + userID.ToString("N"), out permissions))
                 result.Permissions = permissions;
             else
-                result.Permissions = (StorageAccessPermissions)0;
+                result.Permissions = StorageAccessPermissions.None;
 
             return result;
         }

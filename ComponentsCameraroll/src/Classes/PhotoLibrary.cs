@@ -345,7 +345,7 @@ namespace Components.Cameraroll.Classes
                 if (CameraRollNode.CamerarollFolderPermissions.TryGetValue (instanceID.ToString("N") + "_" + userID.ToString("N"), out permissions))
                     photoNode.Permissions = permissions;
                 else
-                    photoNode.Permissions = (StorageAccessPermissions)0;
+                    photoNode.Permissions = StorageAccessPermissions.None;
             }
             else
             {

@@ -40,8 +40,7 @@ namespace SharedClasses.Database
 		{
 			// The path is wrapped in double quotes, so a path containing spaces or semicolons
 			// stays one value.
-			string s = "Data Source=\"" + DatabaseName + "\"";
-			return s;
+			return "Data Source=\"" + DatabaseName + "\"";
 		}
 
 		public DbParameter CreateParameter (DbType type, string name)

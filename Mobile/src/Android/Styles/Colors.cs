@@ -14,7 +14,7 @@ namespace Mobile.Android.Styles
     const uint Fourth = 0xff2B3F4D;
     const uint Fifth = 0xff2A3943;
     const uint Accent = 0xff0FA5E6;
-    const uint Selected = (uint)(0xffEBEFF2 & 0x96ffffff);
+    const uint Selected = 0xffEBEFF2 & 0x96ffffff;
     const uint Hint = 0xfffd8205;
     #endregion
     

@@ -100,7 +100,7 @@ namespace Mobile.Views.Panes.MasterPanes
                     return new FolderFileNodeListCell();
                 }),
                 // when updating this also update FileOperationCell!
-                RowHeight = (int)metrics.TwoLineCellHeight,
+                RowHeight = metrics.TwoLineCellHeight,
             };
             // UpdateFolders is passed as the loader, so every ForceUpdate in this class ends up
             // calling it to refetch the folder's children.

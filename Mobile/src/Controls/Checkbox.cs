@@ -5,6 +5,7 @@ using Mobile.MobileDependencyServices;
 using MobileInterfaces;
 using SharedClasses;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Controls
 {
@@ -34,7 +35,7 @@ namespace Mobile.Controls
 			{
 				YAlign = Xamarin.Forms.TextAlignment.Start,
 				HorizontalOptions = LayoutOptions.CenterAndExpand,
-				FontSize = 16
+				FontSize = FontSizes.Large
 			};
 			HorizontalOptions = LayoutOptions.FillAndExpand;
 			Children.Add(titleLabel,
@@ -45,7 +46,7 @@ namespace Mobile.Controls
 			{
 				YAlign = TextAlignment.Start,
 				HorizontalOptions = LayoutOptions.CenterAndExpand,
-				FontSize = 14,
+				FontSize = FontSizes.Regular,
 				TextColor = colors.PrimaryColor.DetailTextColorForThisBackground()
 			};
 			Children.Add(detailLabel,

@@ -2,6 +2,7 @@ using SharedClasses;
 using Mobile.MobileDependencyServices;
 using Mobile.Extensions;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Controls
 {
@@ -21,7 +22,7 @@ namespace Mobile.Controls
 			{
 				(Content as StackLayout).Children.Add (new BaseLabel ()
 				{
-					FontSize = 20,
+					FontSize = FontSizes.VeryLarge,
 					TextColor = colors.PrimaryColor.TitleTextColorForThisBackground (),
 					XAlign = TextAlignment.Start,
 					YAlign = TextAlignment.Center,
@@ -34,7 +35,7 @@ namespace Mobile.Controls
             {
                 (Content as StackLayout).Children.Add(new BaseLabel()
                 {
-                    FontSize = 20,
+                    FontSize = FontSizes.VeryLarge,
                     TextColor = colors.PrimaryColor.DetailTextColorForThisBackground(),
                     XAlign = TextAlignment.Start,
                     YAlign = TextAlignment.Center,

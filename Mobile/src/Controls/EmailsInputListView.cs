@@ -15,6 +15,7 @@ using MobileInterfaces;
 using SharedClasses;
 using SharedClasses.Properties;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Controls
 {
@@ -36,7 +37,7 @@ namespace Mobile.Controls
 
             headerLabel = new BaseLabel
             {
-                FontSize = 16,
+                FontSize = FontSizes.Large,
                 XAlign = TextAlignment.Start
             };
 

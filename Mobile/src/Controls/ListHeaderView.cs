@@ -4,6 +4,7 @@ using Mobile.ViewModels;
 using SharedClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Mobile.Styles;
 
 namespace Mobile.Controls
 {
@@ -16,7 +17,7 @@ namespace Mobile.Controls
             var metrics = DependencyResolver.Resolver.Resolve<MobileDependencyServices.IMetrics>();
 	        var textLabel = new BaseLabel()
 	        {
-                FontSize = 14,
+                FontSize = FontSizes.Regular,
                 TextColor = colors.PrimaryColor.DetailTextColorForThisBackground(),
             };	        
             textLabel.SetBinding(Label.TextProperty, "Text");

@@ -24,6 +24,7 @@ using FolderFileNodeViewModel = Mobile.ViewModels.FolderFileNodeViewModel;
 using Mobile.Helper;
 using ListHeaderView = Mobile.Controls.ListHeaderView;
 using Mobile.Views.Panes.MasterPanes;
+using Mobile.Styles;
 
 namespace Mobile.Controls
 {
@@ -329,7 +330,7 @@ namespace Mobile.Controls
                     YAlign = TextAlignment.Center,
                     XAlign = TextAlignment.Start,
                     BackgroundColor = Color.Transparent,
-                    FontSize = 20,
+                    FontSize = FontSizes.VeryLarge,
                     LineBreakMode = LineBreakMode.WordWrap,
                     Text = hint,
                     VerticalOptions = LayoutOptions.Fill,

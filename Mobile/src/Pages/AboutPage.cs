@@ -9,6 +9,7 @@ using SharedClasses;
 using SharedClasses.Properties;
 using System;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Pages
 {
@@ -51,10 +52,10 @@ namespace Mobile.Pages
 									HorizontalOptions = LayoutOptions.Start,
 									XAlign = TextAlignment.Start,
 									Text = TranslationGetter.Get("Version") + " " + BaseServer.Core.Instance.GetApplicationVersion().Version,
-									FontSize = 16
+									FontSize = FontSizes.Large
 								},
-								new BaseLabel { XAlign = TextAlignment.Start, Text = string.Format(TranslationGetter.Get("Copyright {0} Alsalor GmbH"), DateTime.Now.Year), FontSize = 16 },
-								new BaseLabel { XAlign = TextAlignment.Start, Text = TranslationGetter.Get("Please contact us any time with your feedback, problems, suggestions & ideas:"), FontSize = 14 },
+								new BaseLabel { XAlign = TextAlignment.Start, Text = string.Format(TranslationGetter.Get("Copyright {0} Alsalor GmbH"), DateTime.Now.Year), FontSize = FontSizes.Large },
+								new BaseLabel { XAlign = TextAlignment.Start, Text = TranslationGetter.Get("Please contact us any time with your feedback, problems, suggestions & ideas:"), FontSize = FontSizes.Regular },
 								new LineButton(Session) { ImgSrc="menu_contact.png", Text = "support@helpdesk.example", Command = new Command(EmailClicked) },
 								new BoxView { Color = Color.Transparent, VerticalOptions = LayoutOptions.FillAndExpand },
 								new LineButton(Session) { ImgSrc="menu_open.png", Text = TranslationGetter.Get("Show licenses"), Command = new Command (ShowLicencesClicked), VerticalOptions = LayoutOptions.End}

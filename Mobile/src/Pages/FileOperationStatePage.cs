@@ -10,6 +10,7 @@ using Mobile.UserSession;
 using SharedClasses;
 using SharedClasses.Properties;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Pages
 {
@@ -44,7 +45,7 @@ namespace Mobile.Pages
 				HorizontalOptions = LayoutOptions.Center,
 				YAlign = TextAlignment.Center,
 				XAlign = TextAlignment.Center,
-				FontSize = 20,
+				FontSize = FontSizes.VeryLarge,
 				TextColor = customColor
 			};
 			titleLabel.SetBinding(Label.TextProperty, "Title");
@@ -56,7 +57,7 @@ namespace Mobile.Pages
 				HorizontalOptions = LayoutOptions.Center,
 				YAlign = TextAlignment.Center,
 				XAlign = TextAlignment.Center,
-				FontSize = 20,
+				FontSize = FontSizes.VeryLarge,
 				TextColor = customColor
 			};
 			stateLabel.SetBinding(Label.TextProperty, "Detail");

@@ -7,6 +7,7 @@ namespace Mobile.Pages
     using Mobile.Helper;
     using Mobile.Interfaces;
     using Mobile.MobileDependencyServices;
+    using Mobile.Styles;
     using SharedClasses;
     using SharedClasses.Properties;
     using System;
@@ -54,7 +55,7 @@ namespace Mobile.Pages
                             HorizontalOptions = LayoutOptions.Center,
                             XAlign = TextAlignment.Center,
                             Text = TranslationGetter.Get("Generating encryption keypair..."),
-                            FontSize = 16
+                            FontSize = FontSizes.Large
                         },
                         indicator
                     },

@@ -10,6 +10,7 @@ namespace Mobile.Pages
     using Mobile.Extensions;
     using Mobile.Interfaces;
     using Mobile.MobileDependencyServices;
+    using Mobile.Styles;
     using SharedClasses;
     using SharedClasses.Properties;
     using System.Threading;
@@ -39,7 +40,7 @@ namespace Mobile.Pages
                         HorizontalOptions = LayoutOptions.Center,
                         XAlign = TextAlignment.Center,
                         Text = TranslationGetter.Get("Stand by..."),
-                        FontSize = 16
+                        FontSize = FontSizes.Large
                     },
                     new ActivityIndicator
                     {

@@ -5,6 +5,7 @@ using MobileInterfaces;
 using SharedClasses;
 using SharedClasses.Properties;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Views
 {
@@ -17,7 +18,7 @@ namespace Mobile.Views
 		{
 			InputTransparent = true,
 			TextColor = colors.PrimaryColor.TitleTextColorForThisBackground(),
-			FontSize = 16,
+			FontSize = FontSizes.Large,
 			YAlign = TextAlignment.Center,
 			LineBreakMode = LineBreakMode.TailTruncation
 		};

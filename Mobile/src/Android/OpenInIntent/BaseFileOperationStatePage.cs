@@ -13,6 +13,7 @@ using Mobile.UserSessionInterface;
 using Mobile.Views.Panes.DetailPanes;
 using SharedClasses.DependencyResolver;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Controls.Pages
 {
@@ -33,7 +34,7 @@ namespace Mobile.Controls.Pages
 			{
 				HorizontalOptions = LayoutOptions.Center,
 				XAlign = TextAlignment.Center,
-				FontSize = 20,
+				FontSize = FontSizes.VeryLarge,
 				TextColor = textColor,
 				Text = request.Title
 			};
@@ -42,7 +43,7 @@ namespace Mobile.Controls.Pages
 			{
 				HorizontalOptions = LayoutOptions.Center,
 				XAlign = TextAlignment.Center,
-				FontSize = 20,
+				FontSize = FontSizes.VeryLarge,
 				TextColor = textColor,
 				BindingContext = request
 			};

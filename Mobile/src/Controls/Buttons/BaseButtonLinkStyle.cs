@@ -7,6 +7,7 @@ using Mobile.Extensions;
 using SharedClasses;
 using Xamarin.Forms;
 using Mobile.MobileDependencyServices;
+using Mobile.Styles;
 
 namespace Mobile.Controls.Buttons
 {
@@ -42,7 +43,7 @@ namespace Mobile.Controls.Buttons
                 }
             );
 
-            FontSize = 14;
+            FontSize = FontSizes.Regular;
             HeightRequest = metrics.ButtonHeight;
         }
 

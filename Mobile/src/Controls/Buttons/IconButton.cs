@@ -1,6 +1,7 @@
 using Mobile.Extensions;
 using SharedClasses;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Controls.Buttons
 {
@@ -14,7 +15,7 @@ namespace Mobile.Controls.Buttons
             BackgroundColor = colors.AccentColor;
             TextColor = BackgroundColor.TitleTextColorForThisBackground();
             BorderRadius = metrics.ButtonBorderRadius;
-            FontSize = 16;
+            FontSize = FontSizes.Large;
             VerticalOptions=LayoutOptions.Center;
             HorizontalOptions = LayoutOptions.FillAndExpand;
             BorderWidth = 0;

@@ -2,6 +2,7 @@ using Mobile.Interfaces;
 using Mobile.MobileDependencyServices;
 using SharedClasses;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Controls.Buttons
 {
@@ -29,7 +30,7 @@ namespace Mobile.Controls.Buttons
             button = new BaseButtonLinkStyle()
             {
                 HeightRequest = metrics.AvatarImageContentSize,                 
-                FontSize = 16,
+                FontSize = FontSizes.Large,
                 BackgroundColor = Color.Transparent,
             };
             Children.Add (button, Constraint.Constant (metrics.ListTextX - metrics.DefaultPadding), Constraint.Constant (0), null, null);

@@ -5,6 +5,7 @@ using SharedClasses.Properties;
 using Xamarin.Forms;
 using Mobile.Extensions;
 using Mobile.MobileDependencyServices;
+using Mobile.Styles;
 
 namespace Mobile.Controls.Entries
 {
@@ -30,7 +31,7 @@ namespace Mobile.Controls.Entries
 			{
 				InputTransparent = true,
 				TextColor = colors.PrimaryColor.HintTextColorForThisBackground(),
-				FontSize = 12,
+				FontSize = FontSizes.Small,
 				HeightRequest = metrics.EntryWithLabelLabelHeight,
 				XAlign = TextAlignment.Start,
 				YAlign = TextAlignment.Center,

@@ -4,6 +4,7 @@ using Mobile.MobileDependencyServices;
 using Mobile.ViewModels;
 using SharedClasses;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Views.Cells
 {
@@ -17,17 +18,17 @@ namespace Mobile.Views.Cells
 			deviceIcon = new Image ();
 			deviceIcon.SetBinding (Image.OpacityProperty, "ImageOpacity");
 			BaseLabel title = new BaseLabel {
-				FontSize = 16
+				FontSize = FontSizes.Large
 			};
-			title.FontSize = 16;
+			title.FontSize = FontSizes.Large;
 			title.YAlign = TextAlignment.Start;
 			title.LineBreakMode = LineBreakMode.TailTruncation;
 			title.SetBinding (Label.TextProperty, "Title");
 			title.SetBinding (Label.TextColorProperty, "TitleTextColor");
 
 
-			BaseLabel detailLabel = new BaseLabel{ FontSize = 14 };
-			detailLabel.FontSize = 14;
+			BaseLabel detailLabel = new BaseLabel{ FontSize = FontSizes.Regular };
+			detailLabel.FontSize = FontSizes.Regular;
 			detailLabel.YAlign = TextAlignment.Start;
 			detailLabel.LineBreakMode = LineBreakMode.TailTruncation;
 			detailLabel.SetBinding (Label.TextProperty, "DetailText");

@@ -6,6 +6,7 @@ using Mobile.ViewModels;
 using Mobile.Extensions;
 using System.Threading;
 using System.IO;
+using Mobile.Styles;
 
 namespace Mobile.Views.Cells
 {
@@ -23,19 +24,19 @@ namespace Mobile.Views.Cells
 			};
 			icon.InputTransparent = true;
 			BaseLabel title = new BaseLabel {
-				FontSize = 16
+				FontSize = FontSizes.Large
 			};
 			title.SetBinding (Label.TextProperty, "Title");
 			title.SetBinding (Label.TextColorProperty, "TitleTextColor");
 			title.InputTransparent = true;
-			title.FontSize = 16;
+			title.FontSize = FontSizes.Large;
 			title.YAlign = TextAlignment.Start;
 			title.LineBreakMode = LineBreakMode.TailTruncation;
-			BaseLabel detailLabel = new BaseLabel{ FontSize = 14 };
+			BaseLabel detailLabel = new BaseLabel{ FontSize = FontSizes.Regular };
 			detailLabel.SetBinding (Label.TextProperty, "DetailText");
 			detailLabel.SetBinding (Label.TextColorProperty, "DetailTextColor");
 			detailLabel.InputTransparent = true;
-			detailLabel.FontSize = 14;
+			detailLabel.FontSize = FontSizes.Regular;
 			detailLabel.YAlign = TextAlignment.Start;
 			detailLabel.LineBreakMode = LineBreakMode.WordWrap;
 

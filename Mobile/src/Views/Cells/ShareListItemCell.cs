@@ -2,6 +2,7 @@ using Mobile.Controls;
 using Mobile.ViewModels;
 using SharedClasses;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Views.Cells
 {
@@ -19,7 +20,7 @@ namespace Mobile.Views.Cells
 
             var title = new BaseLabel
             {
-                FontSize = 16,
+                FontSize = FontSizes.Large,
                 InputTransparent = true,
                 YAlign = TextAlignment.Start,
                 LineBreakMode = LineBreakMode.TailTruncation
@@ -29,7 +30,7 @@ namespace Mobile.Views.Cells
 
             var permissions = new BaseLabel
             {
-                FontSize = 14,
+                FontSize = FontSizes.Regular,
                 InputTransparent = true,
                 YAlign = TextAlignment.End,
                 LineBreakMode = LineBreakMode.TailTruncation
@@ -39,7 +40,7 @@ namespace Mobile.Views.Cells
 
             var detail = new BaseLabel
             {
-                FontSize = 14,
+                FontSize = FontSizes.Regular,
                 InputTransparent = true,
                 YAlign = TextAlignment.Start,
                 LineBreakMode = LineBreakMode.TailTruncation
@@ -49,7 +50,7 @@ namespace Mobile.Views.Cells
 
             var path = new BaseLabel
             {
-                FontSize = 14,
+                FontSize = FontSizes.Regular,
                 InputTransparent = true,
                 YAlign = TextAlignment.Start,
                 LineBreakMode = LineBreakMode.TailTruncation

@@ -9,6 +9,7 @@ using SharedClasses.Properties;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Mobile.Styles;
 
 namespace Mobile.Views.Panes.DetailPanes
 {
@@ -66,32 +67,32 @@ namespace Mobile.Views.Panes.DetailPanes
                 {
                     new BaseLabel
                     {
-                        FontSize = 14,
+                        FontSize = FontSizes.Regular,
                         Text = TranslationGetter.Get("Shared folder"),
                         TextColor = BackgroundColor.HintTextColorForThisBackground()
                     },
                     new BaseLabel
                     {
-                        FontSize = 16,
+                        FontSize = FontSizes.Large,
                         Text = share.RootPathLabel,
                         TextColor = BackgroundColor.TitleTextColorForThisBackground()
                     },
                     new BaseLabel
                     {
-                        FontSize = 14,
+                        FontSize = FontSizes.Regular,
                         Text = TranslationGetter.Get("Shared with"),
                         TextColor = BackgroundColor.HintTextColorForThisBackground()
                     },
                     new BaseLabel
                     {
-                        FontSize = 16,
+                        FontSize = FontSizes.Large,
                         Text = share.HumanReadableUsername(),
                         TextColor = BackgroundColor.TitleTextColorForThisBackground()
                     },
 
                     new BaseLabel
                     {
-                        FontSize = 14,
+                        FontSize = FontSizes.Regular,
                         Text = TranslationGetter.Get("Permissions"),
                         TextColor = BackgroundColor.HintTextColorForThisBackground()
                     },

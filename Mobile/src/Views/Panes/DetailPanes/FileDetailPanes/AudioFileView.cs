@@ -13,6 +13,7 @@ using Mobile.Extensions;
 using Mobile.Interfaces;
 using Mobile.MobileDependencyServices;
 using Mobile.ViewModels;
+using Mobile.Styles;
 
 namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 {
@@ -166,7 +167,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
                 HorizontalOptions = LayoutOptions.Center,
                 YAlign = TextAlignment.Center,
                 XAlign = TextAlignment.Center,
-                FontSize = 20,
+                FontSize = FontSizes.VeryLarge,
 				TextColor = titleTextColor
             };
             titleLabel.SetBinding(Label.TextProperty, "TrackTitle");
@@ -178,7 +179,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 				TextColor = titleTextColor,
                 YAlign = TextAlignment.Center,
                 XAlign = TextAlignment.Center,
-                FontSize = 20,
+                FontSize = FontSizes.VeryLarge,
             };
             trackLabel.SetBinding(Label.TextProperty, "TrackLabel");
             trackLabel.BindingContext = audioPlayer;
@@ -189,7 +190,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
                 YAlign = TextAlignment.Center,
 				TextColor = titleTextColor,
                 XAlign = TextAlignment.Center,
-                FontSize = 20,
+                FontSize = FontSizes.VeryLarge,
             };
             positionLabel.SetBinding(Label.TextProperty, "PositionAndComplete");
             positionLabel.BindingContext = audioPlayer;

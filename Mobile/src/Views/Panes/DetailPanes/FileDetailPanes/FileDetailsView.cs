@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using System.Threading;
 using Mobile.Interfaces;
 using SharedClasses;
+using Mobile.Styles;
 
 namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 {
@@ -84,7 +85,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
                     {
                         new BaseLabel
                         {
-                            FontSize = 20,
+                            FontSize = FontSizes.VeryLarge,
                             Text = CurrentFile.Title,
                             TextColor = BackgroundColor.TitleTextColorForThisBackground(),
                         },
@@ -98,7 +99,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
 
                         new BaseLabel
                         {
-                        FontSize = 16,
+                        FontSize = FontSizes.Large,
                             XAlign = TextAlignment.Start,
                             Text = CurrentFile.DocTypeName,
                             TextColor = BackgroundColor.TitleTextColorForThisBackground(),
@@ -108,7 +109,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
                         {
                             XAlign = TextAlignment.Start,
                             Text = CurrentFile.UpdatedAtString,
-                            FontSize = 16,
+                            FontSize = FontSizes.Large,
                             TextColor = BackgroundColor.TitleTextColorForThisBackground(),
                         },
 
@@ -116,7 +117,7 @@ namespace Mobile.Views.Panes.DetailPanes.FileDetailPanes
                         {
                             XAlign = TextAlignment.Start,
                             Text = CurrentFile.SizeString,
-                            FontSize = 16,
+                            FontSize = FontSizes.Large,
                             TextColor = BackgroundColor.TitleTextColorForThisBackground(),
 
                         },

@@ -218,11 +218,6 @@ namespace BaseServer.Core.TL.Helper
                         Dispose(true);
                     }
                 }
-                else if (downloadStreamWriter.Result == TLAPIResult.RANGE_UNAVAILABLE)
-                {
-                    Dispose(true);
-                    return;
-                }
                 else
                 {
                     Dispose(true);

@@ -3,10 +3,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using BaseServer.Core;
+using BaseServer.Core.DAL;
 using BaseServer.TransportObjects.FilesFolders;
 using SharedClasses.Authentication;
 using SharedClasses.Defines;
 using SharedClasses.Models;
+using SharedClasses.RestTransportObjects.APIv1.User.Token;
 using SharedClasses.ServerCommunication;
 using Xunit;
 
@@ -119,11 +121,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// A new folder with a file, shared with the address; returns the folder's name.
+        /// A new folder with a file (named as given, else a name of its own), shared with the
+        /// address; returns the folder's name.
         /// </summary>
-        public string Share(string email, StorageAccessPermissions permissions)
+        public string Share(string email, StorageAccessPermissions permissions, string folder = null)
         {
-            string folder = "s" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            folder = folder ?? "s" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Directory.CreateDirectory(Path.Combine(Storage, folder));
             File.WriteAllText(Path.Combine(Storage, folder, "a.txt"), "shared");
             string path = InstanceId.ToString("N") + "/storage/" + folder;
@@ -266,6 +269,34 @@ namespace Tests
                 System.Threading.Thread.Sleep(100);
             }
             Assert.Null(SharedFolders(receiver));
+        }
+
+        [Fact]
+        public void FoldersWhoseNamesBeginAlikeAreEachSharedOnTheirOwn()
+        {
+            string email = NewAddress();
+            SignUp(email);
+            var receiver = SignIn(email);
+            string folder = "s" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+            // The shorter name is no parent of the longer one shared before it, nor after it.
+            sharing.Share(email, StorageAccessPermissions.Read, folder + "b");
+            sharing.Share(email, StorageAccessPermissions.Read, folder);
+            sharing.Share(email, StorageAccessPermissions.Read, folder + "c");
+            Assert.Equal(new[] { folder, folder + "b", folder + "c" }, SharedFolders(receiver).OrderBy(name => name, StringComparer.Ordinal));
+        }
+
+        [Fact]
+        public void AUsersSharesAreReadForTheInstanceAskedOnly()
+        {
+            var user = new VerifiedAuthenticationToken { UserID = Guid.NewGuid() };
+            using (var thisInstance = new DataAccess(here.InstanceID, user))
+            using (var otherInstance = new DataAccess(Guid.NewGuid(), user))
+            {
+                Assert.Equal(TLAPIResult.Success, thisInstance.CreateShare("Work", FolderFileNode.FolderFileNodeType.FS_FOLDER, "/work", user.UserID, StorageAccessPermissions.Read, Guid.NewGuid()));
+                Assert.Single(thisInstance.Shares);
+                Assert.Empty(otherInstance.Shares);
+            }
         }
 
         [Fact]

@@ -2290,7 +2290,7 @@ namespace BaseServer.Core
                     && instanceDataAccessSystem.SetReceiverForUnassignedShare(shareIdToUpdate, response.AssignedTo))
                 {
                     // The receiver's shares may be cached from before, without this one.
-                    cache.Remove(CacheObjects.ShareForUser, response.AssignedTo.ToString("N"));
+                    cache.Remove(CacheObjects.ShareForUser, InstanceID.ToString("N") + "_" + response.AssignedTo.ToString("N"));
                     cache.Remove(CacheObjects.ShareExistsForUser, InstanceID.ToString("N") + "_" + response.AssignedTo.ToString("N"));
                     return true;
                 }

@@ -134,16 +134,17 @@ namespace BaseServer.Core.DAL
         /// <summary>
         /// Returns one user's shares within this instance. The cache is read once without the lock
         /// and again inside it, so threads that waited on the lock reuse a list another thread just
-        /// loaded instead of querying again. The cache key is the user ID alone.
+        /// loaded instead of querying again. The cache key is the instance ID, an underscore, then
+        /// the user ID.
         /// </summary>
         internal Collection<Share> GetSharesForUser(Guid userID)
         {
-            Collection<Share> returnObject = (Collection<Share>)cache.Get(CacheObjects.ShareForUser, userID.ToString("N"));
+            Collection<Share> returnObject = (Collection<Share>)cache.Get(CacheObjects.ShareForUser, InstanceID + "_" + userID.ToString("N"));
             if (returnObject == null)
             {
                 lock (getSharesForUserLock)
                 {
-                    returnObject = (Collection<Share>)cache.Get(CacheObjects.ShareForUser, userID.ToString("N"));
+                    returnObject = (Collection<Share>)cache.Get(CacheObjects.ShareForUser, InstanceID + "_" + userID.ToString("N"));
                     if (returnObject == null)
                     {
                         // The instance parameter is set only here, since InstanceID does not
@@ -185,7 +186,7 @@ namespace BaseServer.Core.DAL
                         }
                         // An empty list is cached too, so a user with no shares does not cause a
                         // query on every call until the entry is removed or lapses.
-                        cache.Set(CacheObjects.ShareForUser, userID.ToString("N"), returnObject, 300);
+                        cache.Set(CacheObjects.ShareForUser, InstanceID + "_" + userID.ToString("N"), returnObject, 300);
                     }
                 }
             }
@@ -260,7 +261,7 @@ namespace BaseServer.Core.DAL
             bool success = DB.Execute(deleteShareCmd) == 1;
 
             cache.Remove(CacheObjects.ShareExistsForUser, InstanceID + "_" + shareReceiverUserId.ToString("N"));
-            cache.Remove(CacheObjects.ShareForUser, shareReceiverUserId.ToString("N"));
+            cache.Remove(CacheObjects.ShareForUser, InstanceID + "_" + shareReceiverUserId.ToString("N"));
             return success;
         }
 
@@ -279,7 +280,7 @@ namespace BaseServer.Core.DAL
             DB.AddParam(updateShareCmd, "@permissions", ((int)access).ToString());
             bool success = DB.Execute(updateShareCmd) == 1;
 
-            cache.Remove(CacheObjects.ShareForUser, shareReceiverUserId.ToString("N"));
+            cache.Remove(CacheObjects.ShareForUser, InstanceID + "_" + shareReceiverUserId.ToString("N"));
             return success;
         }
 
@@ -317,7 +318,7 @@ namespace BaseServer.Core.DAL
                 string shrFullRealPath = string.Empty;
                 // shr.InstanceID always equals this object's InstanceID (set in GetSharesForUser),
                 // so a root share's full path is the bare instance ID, which every other full path
-                // in the instance contains.
+                // in the instance begins with, followed by a slash.
                 if (shr.RootPath != shr.InstanceID)
                 {
                     shrFullRealPath += InstanceID + '/';
@@ -328,7 +329,7 @@ namespace BaseServer.Core.DAL
                 // and higher ones fall through to the next test, which removes the old share. A
                 // parent match with higher new permissions adds the new share alongside the
                 // parent.
-                if (newShareFullRealPath.Contains(shrFullRealPath)) // Identical or parent folder are already shared.
+                if (newShareFullRealPath == shrFullRealPath || newShareFullRealPath.StartsWith(shrFullRealPath + "/", StringComparison.Ordinal)) // Identical or parent folder are already shared.
                 {
                     if (newSharePermissions <= shr.Permissions)
                     {
@@ -340,7 +341,7 @@ namespace BaseServer.Core.DAL
                 // the new permissions are at least as high, the child is deleted and the result
                 // becomes SUCCESS_SHARE_REPLACE. RemoveShare clears the cache, not the list being
                 // walked, so several children can go in one pass.
-                if (shrFullRealPath.Contains(newShareFullRealPath)) // New shared folder is a parent folder to already shared folder
+                if (shrFullRealPath == newShareFullRealPath || shrFullRealPath.StartsWith(newShareFullRealPath + "/", StringComparison.Ordinal)) // New shared folder is a parent folder to already shared folder
                 {
                     if (newSharePermissions >= shr.Permissions) // New permissions to the parent is identical or higher than the previously shared child => Remove the old share. The new will cover it.
                     {
@@ -367,7 +368,7 @@ namespace BaseServer.Core.DAL
             if (DB.Execute(createNewShareCmd) == 1)
             {
                 cache.Remove(CacheObjects.ShareExistsForUser, InstanceID + "_" + shareReceiverUserId.ToString("N"));
-                cache.Remove(CacheObjects.ShareForUser, shareReceiverUserId.ToString("N"));
+                cache.Remove(CacheObjects.ShareForUser, InstanceID + "_" + shareReceiverUserId.ToString("N"));
                 return returnResult;
             }
 

@@ -8,8 +8,11 @@ using Android.Content;
 using BaseServer.Core.DAL;
 using BaseServer.TransportObjects.FilesFolders;
 using Mobile.Android;
+using Mobile.Controls;
+using Mobile.Controls.ToolbarControl;
 using Mobile.Helper;
 using Mobile.MobileDependencyServices;
+using Mobile.Pages.SignInAndUpPages;
 using Mobile.UserSession;
 using Mobile.ViewModels;
 using Mobile.Views.Panes.MasterPanes;
@@ -176,6 +179,47 @@ namespace Tests
             var ran = new TaskCompletionSource<bool>();
             GuiThread.ExecuteCustomAction(() => ran.TrySetResult(true));
             Assert.True(await ran.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
+        public async Task AListUpdateThatFailsOrOutlivesTheListLeavesLaterUpdatesRunning()
+        {
+            int calls = 0;
+            var answer = new TaskCompletionSource<bool>();
+            var list = new MultiSelectListView();
+            list.Init(session, () => ++calls == 1 ? Task.FromException(new IOException("network")) : calls == 2 ? Task.CompletedTask : answer.Task, null, ToolbarButtonType.None, null);
+
+            // The failed update's error reaches its caller, and the next update runs.
+            await Assert.ThrowsAsync<IOException>(list.ForceUpdate);
+            await list.ForceUpdate().WaitAsync(TimeSpan.FromSeconds(10));
+
+            // The list is disposed while an update waits for its answer.
+            Task last = list.ForceUpdate();
+            list.Dispose();
+            answer.SetResult(true);
+            await last.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+
+        [Fact]
+        public async Task AGoogleSignInPageListensForTheRedirectAfterAnotherWasDisposed()
+        {
+            int port = TestDevice.FreePort();
+            Environment.SetEnvironmentVariable("GOOGLE_REDIRECT_PORT", port.ToString());
+            new GoogleLoginPage(session).Dispose();
+            var page = new GoogleLoginPage(session);
+            try
+            {
+                await page.InitAsync();
+                using (var client = new System.Net.Http.HttpClient())
+                {
+                    Assert.Equal("<HTML><BODY> </BODY></HTML>", await client.GetStringAsync("http://127.0.0.1:" + port + "/?state=other"));
+                }
+            }
+            finally
+            {
+                page.Dispose();
+                Environment.SetEnvironmentVariable("GOOGLE_REDIRECT_PORT", null);
+            }
         }
 
         [Fact]

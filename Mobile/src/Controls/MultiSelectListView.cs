@@ -251,9 +251,16 @@ namespace Mobile.Controls
             if (UpdateCollection != null)
             {
                 await updateLock.WaitAsync();
-                await UpdateCollection();
-                lastUpdate = DateTime.Now;
-                updateLock.Release();
+                try
+                {
+                    await UpdateCollection();
+                    lastUpdate = DateTime.Now;
+                }
+                finally
+                {
+                    // Null once the control is disposed while the delegate ran.
+                    updateLock?.Release();
+                }
             }
         }
 
@@ -512,11 +519,23 @@ namespace Mobile.Controls
                 // The CurrentCount check and this wait are separate steps. If ForceUpdate takes
                 // the lock in between, this call waits for it instead of skipping.
                 await updateLock.WaitAsync();
-                await UpdateCollection();
-                // Stamped after the delegate finishes, so the 2000 ms gap is measured from the end
-                // of an update.
-                lastUpdate = DateTime.Now;
-                updateLock.Release();
+                try
+                {
+                    await UpdateCollection();
+                    // Stamped after the delegate finishes, so the 2000 ms gap is measured from the end
+                    // of an update.
+                    lastUpdate = DateTime.Now;
+                }
+                catch (Exception ex)
+                {
+                    // A failed update is dropped like a skipped tick.
+                    Logging.LogError(ex);
+                }
+                finally
+                {
+                    // Null once the control is disposed while the delegate ran.
+                    updateLock?.Release();
+                }
             }
         }
 

@@ -73,8 +73,6 @@ namespace Mobile.Pages.SignInAndUpPages
                         httpListener = null;
                     }
                 }
-
-                httpListenerStartStopLock = null;
             }
         }
 

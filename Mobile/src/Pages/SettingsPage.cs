@@ -178,7 +178,7 @@ namespace Mobile.Pages
 		async Task UpdateViewsGuiThreadAsync()
 		{
             long size = await Task.Run<long>(() => ImageCache.GetCacheSize());
-            clearCacheSetting.Detail = Tools.HumanReadableFilesize(size, Resolver.Resolve<IDeviceProperties>().Language);
+            GuiThread.ExecuteCustomAction(() => clearCacheSetting.Detail = Tools.HumanReadableFilesize(size, Resolver.Resolve<IDeviceProperties>().Language));
 			if (Session.LoggedIn)
 			{
 			    SharedClasses.RestTransportObjects.APIv1.User.UserTransportObj user = await Session.GetCurrentUserDetailsAsync();
@@ -193,7 +193,7 @@ namespace Mobile.Pages
 			{
 				Session.ResourceLoader.GetResourceImageSource("menu_selectionon.png", src =>
 				{
-					keepMeLoggedInSetting.Icon = src;
+					GuiThread.ExecuteCustomAction(() => keepMeLoggedInSetting.Icon = src);
 				});
 				Resolver.Resolve<IUIThread>().Invoke(() =>
 				{
@@ -204,7 +204,7 @@ namespace Mobile.Pages
 			{
 				Session.ResourceLoader.GetResourceImageSource("menu_selectionoff.png", src =>
 				{
-					keepMeLoggedInSetting.Icon = src;
+					GuiThread.ExecuteCustomAction(() => keepMeLoggedInSetting.Icon = src);
 				});
 				Resolver.Resolve<IUIThread>().Invoke(() =>
 				{

@@ -4,7 +4,7 @@
  * orientation listener is enabled in the constructor. On a portrait/landscape switch it rebuilds
  * the adapter so pages are drawn again for the new screen size, keeping the current page index. Touch and generic motion events go to a
  * GestureDetector, and taps reach the element through the adapter's click listener. Disposal stops
- * the listener and unhooks the event handlers.
+ * the listener, unhooks the event handlers and disposes the adapter.
  */
 using System;
 using System.ComponentModel;
@@ -65,6 +65,15 @@ namespace Mobile.Android.Renderer.PdfViewPager
                     orientationListener.Dispose();
                     orientationListener = null;
                 }
+
+                // The pager is detached from its adapter before the adapter closes its renderer
+                // and file, as SetAdapter does.
+                var adapter = Control?.Adapter;
+                if (adapter != null)
+                {
+                    Control.Adapter = null;
+                    adapter.Dispose();
+                }
             }
             catch (Exception ex)
             {
@@ -115,9 +124,11 @@ namespace Mobile.Android.Renderer.PdfViewPager
             {
                 // Page bitmaps are sized when pages are instantiated, so a fresh adapter is what
                 // makes them fit the new screen. The index is saved first and restored on the new
-                // adapter.
+                // adapter; the old one is disposed once the pager no longer holds it.
                 var currentPage = Control.CurrentItem;
+                var oldAdapter = Control.Adapter;
                 Control.Adapter = new PdfControlAdapter(Element, Context);
+                oldAdapter?.Dispose();
                 Control.CurrentItem = currentPage;
             }
         }

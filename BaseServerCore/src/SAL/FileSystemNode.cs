@@ -778,7 +778,7 @@ namespace BaseServer.Core.SAL
             IPhysicalFileNode destinationFileNode = destinationNode as IPhysicalFileNode;  // We rely on the node being a file system node - we need to diversify later... hard...
             if (destinationFileNode != null  // Source and target are FileSystemNodes...
                 && File.Exists(RealPath) && File.Exists(destinationFileNode.RealPath)  // ...source and destination are existing files...
-                && RealPath[0] != destinationFileNode.RealPath[0] ) // ...The write lock strategy can't be used (Operations.MoveFileAndWriteContents) because we need two Node objects which intersect
+                && DriveOf(RealPath) != DriveOf(destinationFileNode.RealPath) ) // ...The write lock strategy can't be used (Operations.MoveFileAndWriteContents) because we need two Node objects which intersect
 
             {
                 Logging.LogDebug(string.Format("FileSystemNode::SetFileContents: Overwriting existing file <{0}>.", destinationFileNode.RealPath));
@@ -910,6 +910,17 @@ namespace BaseServer.Core.SAL
 
             // Otherwise use a stream copy
             return base.MoveCopyFile(destinationNode, isMoveOperation, fileOperationState);
+        }
+
+        /// <summary>
+        /// The drive that holds a real path: the longest drive name (mount point) it begins with,
+        /// such as "C:\" on Windows or a memory card's "/storage/1234-ABCD/" on Android.
+        /// </summary>
+        private static string DriveOf(string path)
+        {
+            return DriveInfo.GetDrives().Select(drive => drive.Name.TrimEnd('/', '\\') + Path.DirectorySeparatorChar)
+                            .Where(name => path.StartsWith(name, StringComparison.Ordinal))
+                            .OrderByDescending(name => name.Length).FirstOrDefault();
         }
 
         private static TLAPIResult CreateRealPathIfNotExists(string path)

@@ -17,6 +17,7 @@ namespace BaseServer.TransportObjects.Operations
     /// <summary>
     /// Gets and sets the device settings requested.
     /// </summary>
+    [ProtoMember(1, IsRequired = false)]
     public int _setting { get; set; }
   }
 }
